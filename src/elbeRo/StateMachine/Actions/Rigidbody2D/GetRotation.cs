@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace elbeRo.StateMachine.Actions.Rigidbody2D
 {
-    [AddComponentMenu("Rigidbody2D/Rigidbody2D: Get Position")]
+    [AddComponentMenu("Rigidbody2D/Rigidbody2D: Get Rotation")]
     [HelpURL("https://docs.unity3d.com/ScriptReference/Rigidbody2D-rotation.html")]
     public sealed class GetRotation : AbstractRigidbody2DAction
     {

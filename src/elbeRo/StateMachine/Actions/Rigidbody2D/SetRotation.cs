@@ -9,7 +9,7 @@ namespace elbeRo.StateMachine.Actions.Rigidbody2D
     /// <summary>
     /// https://docs.unity3d.com/ScriptReference/Rigidbody2D-rotation.html
     /// </summary>
-    [AddComponentMenu("Rigidbody2D/Rigidbody2D: Set Position")]
+    [AddComponentMenu("Rigidbody2D/Rigidbody2D: Set Rotation")]
     [HelpURL("https://docs.unity3d.com/ScriptReference/Rigidbody2D-rotation.html")]
     public sealed class SetRotation : AbstractRigidbody2DAction
     {

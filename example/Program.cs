@@ -1,0 +1,62 @@
+// Does the Unity host's part for a scene: creates the GameObjects and components in code, sets the
+// actions' fields as the inspector would, runs the frames (Start, Update, LateUpdate) and prints
+// the parameters the actions wrote.
+using System;
+using elbeRo.StateMachine;
+using elbeRo.StateMachine.Actions.Physics2D;
+using elbeRo.StateMachine.Actions.PlayerPrefs;
+using elbeRo.StateMachine.Actions.Rigidbody2D;
+using elbeRo.StateMachine.Actions.Scene;
+using UnityEditor;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+internal static class Program
+{
+    private static void Main()
+    {
+        SceneManager.LoadScene("Reef");
+        PlayerPrefs.SetInt("Dolphin.Jumps", 7);
+
+        AddWall("Near wall", 5);
+        AddWall("Far wall", 10);
+
+        var dolphin = new GameObject("Dolphin");
+        dolphin.AddComponent<UnityEngine.Rigidbody2D>();
+        dolphin.AddComponent<State>();
+        var raycast = dolphin.AddComponent<Raycast>();
+        Set(raycast, "direction.value", new Vector2(1, 0));
+        var setVelocity = dolphin.AddComponent<SetVelocity>();
+        Set(setVelocity, "velocity.value", new Vector2(3, 4));
+        var getVelocity = dolphin.AddComponent<GetVelocity>();
+        Set(getVelocity, "everyFrame", true);
+        var jumps = dolphin.AddComponent<GetPlayerPrefInt>();
+        Set(jumps, "key.value", "Dolphin.Jumps");
+        var scene = dolphin.AddComponent<GetActiveSceneName>();
+
+        for (int frame = 1; frame <= 3; frame++)
+        {
+            if (frame == 1)
+                dolphin.SendMessage("Start");
+            dolphin.SendMessage("Update");
+            dolphin.SendMessage("LateUpdate");
+
+            var hit = (RaycastHit2D)Get(raycast, "hitInfo.value");
+            Console.WriteLine($"frame {frame}: raycast hit {hit.collider.name} at {hit.point}, distance {hit.distance:F2}; " +
+                $"velocity {Get(getVelocity, "velocity.value")}; jumps {Get(jumps, "result.value")}; scene {Get(scene, "scene.value")}");
+        }
+    }
+
+    private static void AddWall(string name, float x)
+    {
+        var wall = new GameObject(name);
+        wall.transform.position = new Vector3(x, 0, 0);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(1, 4);
+    }
+
+    private static void Set(UnityEngine.Object target, string path, object value) =>
+        new SerializedObject(target).FindProperty(path).boxedValue = value;
+
+    private static object Get(UnityEngine.Object target, string path) =>
+        new SerializedObject(target).FindProperty(path).boxedValue;
+}

@@ -1,0 +1,52 @@
+// Does the Unity host's part for the tests: a fresh scene per test, fields set as the inspector
+// would, and frames run as Unity runs them. The engine's statics are shared, so tests run one at a time.
+using elbeRo.StateMachine;
+using UnityEditor;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public abstract class Host
+    {
+        protected Host()
+        {
+            SceneManager.LoadScene("Test");
+            PlayerPrefs.DeleteAll();
+        }
+
+        /// <summary>A GameObject holding a state; add its actions, then call Frame.</summary>
+        protected static GameObject NewState(string name = "State")
+        {
+            var owner = new GameObject(name);
+            owner.AddComponent<State>();
+            return owner;
+        }
+
+        protected static BoxCollider2D Box(string name, float x, float y, float z = 0, int layer = 0, float width = 1, float height = 1)
+        {
+            var box = new GameObject(name) { layer = layer };
+            box.transform.position = new Vector3(x, y, z);
+            var collider = box.AddComponent<BoxCollider2D>();
+            collider.size = new Vector2(width, height);
+            return collider;
+        }
+
+        /// <summary>One frame; the first also starts the state, which enters its actions.</summary>
+        protected static void Frame(GameObject owner, bool first = false)
+        {
+            if (first)
+                owner.SendMessage("Start");
+            owner.SendMessage("Update");
+            owner.SendMessage("LateUpdate");
+        }
+
+        protected static void Set(Object target, string path, object value) =>
+            new SerializedObject(target).FindProperty(path).boxedValue = value;
+
+        protected static object Get(Object target, string path) =>
+            new SerializedObject(target).FindProperty(path).boxedValue;
+    }
+}
