@@ -2,6 +2,7 @@
 // actions' fields as the inspector would, runs the frames (Start, Update, LateUpdate) and prints
 // the parameters the actions wrote.
 using System;
+using CYVATRA.Shop;
 using elbeRo.StateMachine;
 using elbeRo.StateMachine.Actions.Physics2D;
 using elbeRo.StateMachine.Actions.PlayerPrefs;
@@ -45,6 +46,24 @@ internal static class Program
             Console.WriteLine($"frame {frame}: raycast hit {hit.collider.name} at {hit.point}, distance {hit.distance:F2}; " +
                 $"velocity {Get(getVelocity, "velocity.value")}; jumps {Get(jumps, "result.value")}; scene {Get(scene, "scene.value")}");
         }
+
+        Shop();
+    }
+
+    // The shop after a level: the costume the coins can buy, a try-out of a better costume and the
+    // tempt-buy offer, read from the shipped settings.
+    private static void Shop()
+    {
+        CostumeManager.OnCostumeChanged += c => Console.WriteLine($"shop: now wearing {c.name}");
+        PlayerPrefs.SetInt("CreditsCoin", 450);
+        Console.WriteLine($"shop: wearing {CostumeManager.CurrentCostume.name}; 450 coins buy at most {CostumeManager.GetNewCostume().name}");
+        var tryOut = ShopManager.GetTryOutCostume(random: false);
+        ShopManager.CurrentTryOutCostume = tryOut;
+        Console.WriteLine($"shop: trying out {tryOut.name}, try-outs used today {ShopManager.UsedTryOutAmount}");
+        ShopManager.FinishTryOutCostume();
+        string nextMenu = "LevelSelect";
+        if (ShopManager.TryShowTemptBuy(ref nextMenu))
+            Console.WriteLine($"shop: next menu {nextMenu} offers {((UnityEngine.Object)ShopManager.CurrentShopItem).name}");
     }
 
     private static void AddWall(string name, float x)

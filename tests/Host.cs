@@ -46,6 +46,17 @@ namespace Tests
         protected static void Set(Object target, string path, object value) =>
             new SerializedObject(target).FindProperty(path).boxedValue = value;
 
+        /// <summary>An asset with its serialized fields set, enabled afterwards as Unity does on load.</summary>
+        protected static T Asset<T>(string name, params (string field, object value)[] fields) where T : ScriptableObject
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            asset.name = name;
+            foreach (var (field, value) in fields)
+                Set(asset, field, value);
+            typeof(ScriptableObject).GetMethod("Enable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(asset, null);
+            return asset;
+        }
+
         protected static object Get(Object target, string path) =>
             new SerializedObject(target).FindProperty(path).boxedValue;
     }

@@ -80,6 +80,9 @@ namespace UnityEngine
         public const float Deg2Rad = (float)(Math.PI / 180);
 
         public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
+        public static int Clamp(int value, int min, int max) => Math.Max(min, Math.Min(max, value));
+        public static int FloorToInt(float value) => (int)Math.Floor(value);
+        public static int RoundToInt(float value) => (int)Math.Round(value, MidpointRounding.ToEven);
         public static float Abs(float value) => Math.Abs(value);
         public static float Sin(float value) => (float)Math.Sin(value);
         public static float Cos(float value) => (float)Math.Cos(value);

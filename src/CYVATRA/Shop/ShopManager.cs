@@ -10,16 +10,12 @@
 namespace CYVATRA.Shop
 {
     using elbeRo;
-    using elbeRo.General.Persistency;
-    using elbeRo.InspectorTag;
     using elbeRo.UI.Window;
     using CYVATRA;
     using CYVATRA.Game;
     using CYVATRA.Game.Costumes;
     using CYVATRA.GameLogic;
-    using CYVATRA.Legacy;
     using CYVATRA.Platform.IAP.Components;
-    using CYVATRA.Shop.Categories;
     using CYVATRA.Shop.Packages;
     using CYVATRA.Shop.Packages.Unlockables;
     using CYVATRA.Show;

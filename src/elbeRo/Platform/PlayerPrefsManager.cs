@@ -1,7 +1,10 @@
 /*
- * Reads the player preferences with a default for keys that were never stored. A bool is stored as
- * an int, non-zero meaning true. The secret is handed on with each key; no cipher is applied to it.
+ * Reads and writes the player preferences with a default for keys that were never stored. A bool
+ * is stored as an int, non-zero meaning true, and an object as JSON text. The secret is handed on
+ * with each key; no cipher is applied to it.
  */
+using System.Text.Json;
+
 using UnityEngine;
 
 namespace elbeRo.Platform
@@ -21,6 +24,36 @@ namespace elbeRo.Platform
         public static float GetFloat(string key, float defaultValue = 0, string secret = null)
         {
             return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetFloat(key) : defaultValue;
+        }
+
+        public static string GetString(string key, string defaultValue = "", string secret = null)
+        {
+            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key) : defaultValue;
+        }
+
+        public static T GetObject<T>(string key, T defaultValue = default(T), string secret = null)
+        {
+            return PlayerPrefs.HasKey(key) ? JsonSerializer.Deserialize<T>(PlayerPrefs.GetString(key)) : defaultValue;
+        }
+
+        public static void SetBool(string key, bool value, string secret = null)
+        {
+            PlayerPrefs.SetInt(key, value ? 1 : 0);
+        }
+
+        public static void SetInt(string key, int value, string secret = null)
+        {
+            PlayerPrefs.SetInt(key, value);
+        }
+
+        public static void SetString(string key, string value, string secret = null)
+        {
+            PlayerPrefs.SetString(key, value);
+        }
+
+        public static void SetObject<T>(string key, T value, string secret = null)
+        {
+            PlayerPrefs.SetString(key, JsonSerializer.Serialize(value));
         }
     }
 }

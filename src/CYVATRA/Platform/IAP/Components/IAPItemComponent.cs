@@ -1,0 +1,34 @@
+/*
+ * Parts of an IAP item: the package it unlocks, or the promotion deal it offers and the
+ * unlockable that deal targets. Each knows the item it belongs to.
+ */
+using CYVATRA.Shop.Packages;
+using CYVATRA.Shop.Packages.Unlockables;
+
+using UnityEngine;
+
+namespace CYVATRA.Platform.IAP.Components
+{
+    public abstract class IAPItemComponent : ScriptableObject
+    {
+        public IAPItemSettings Item { get; internal set; }
+    }
+
+    public class PackageComponent : IAPItemComponent
+    {
+        [SerializeField]
+        private BasicPackage package;
+
+        public BasicPackage Package { get { return package; } }
+    }
+
+    public class PromotionDealComponent : IAPItemComponent
+    {
+        [SerializeField]
+        private AbstractUnlockable targetUnlockable;
+
+        public AbstractUnlockable TargetUnlockable { get { return targetUnlockable; } }
+
+        public IAPItemSettings DealItem { get { return Item; } }
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * The menu that shows the current shop item for buying.
+ */
+using elbeRo.UI.Window;
+
+namespace CYVATRA.UI.Shop
+{
+    public class UIShopBuyMenu : Menu
+    {
+    }
+
+    /// <summary>An item the shop can show in a preview.</summary>
+    public interface IPreviewItem
+    {
+    }
+}

@@ -1,0 +1,50 @@
+/*
+ * The local player's money and shop promotion state. Each money type's balance is kept in the
+ * player prefs under the name CurrencyUtils gives it. The current deal promotion is stored by its
+ * SKU and looked up among the promotion deals in the game settings.
+ */
+using CYVATRA.GameLogic;
+using CYVATRA.Platform.IAP;
+
+using elbeRo.Platform;
+
+using SpilGames.Unity.Helpers.PlayerData;
+
+public static class LocalPlayer
+{
+	public static int GetCredits(MoneyType type)
+	{
+		return PlayerPrefsManager.GetInt(CurrencyUtils.GetMoneyPlayerPrefName(type));
+	}
+
+	public static void AddCredits(int amount, MoneyType type, PlayerDataUpdateReasons reason, string location)
+	{
+		PlayerPrefsManager.SetInt(CurrencyUtils.GetMoneyPlayerPrefName(type), GetCredits(type) + amount);
+	}
+
+	public static int LastShownPromotionIndex
+	{
+		get { return PlayerPrefsManager.GetInt("Promotion.LastShownIndex", -1); }
+		set { PlayerPrefsManager.SetInt("Promotion.LastShownIndex", value); }
+	}
+
+	public static IAPItemSettings CurrentDealPromotion
+	{
+		get
+		{
+			string sku = PlayerPrefsManager.GetString("Promotion.CurrentDeal", string.Empty);
+			return GameSettings.OrderedPromotionDeals.Find(d => d.Sku == sku);
+		}
+		set { PlayerPrefsManager.SetString("Promotion.CurrentDeal", value ? value.Sku : string.Empty); }
+	}
+
+	public static bool ShouldShowDealPromotion
+	{
+		get { return CurrentDealPromotion != null; }
+	}
+
+	public static bool ShouldShowPackPromotion
+	{
+		get { return GameSettings.OrderedPromotionItems.Count > 0; }
+	}
+}
