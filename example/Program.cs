@@ -48,6 +48,7 @@ internal static class Program
         }
 
         Shop();
+        PowerUp();
     }
 
     // The shop after a level: the costume the coins can buy, a try-out of a better costume and the
@@ -64,6 +65,40 @@ internal static class Program
         string nextMenu = "LevelSelect";
         if (ShopManager.TryShowTemptBuy(ref nextMenu))
             Console.WriteLine($"shop: next menu {nextMenu} offers {((UnityEngine.Object)ShopManager.CurrentShopItem).name}");
+    }
+
+    // A falling dolphin with the parachute power-up switched on: the backpack goes on, the canopy
+    // opens and holds the fall, then the power-up is switched off again.
+    private static void PowerUp()
+    {
+        var backpack = new GameObject("Backpack");
+        var canopy = new GameObject("Canopy");
+        canopy.transform.parent = backpack.transform;
+        Set(backpack.AddComponent<CYVATRA.PowerUps.ParachuteController>(), "parachute", canopy);
+        var parachute = ScriptableObject.CreateInstance<CYVATRA.PowerUp.Parachute>();
+        Set(parachute, "id", CYVATRA.PowerUp.PowerUpType.Parachute);
+        Set(parachute, "backpack", backpack);
+        Set(new GameObject("PowerUps").AddComponent<CYVATRA.PowerUp.PowerUpManager>(), "powerUps",
+            new System.Collections.Generic.List<CYVATRA.PowerUp.PowerUpBase> { parachute });
+
+        var dolphin = new GameObject("Player");
+        dolphin.AddComponent<CYVATRA.Game.Dolphin.Dolphin>();
+        var body = dolphin.AddComponent<Rigidbody>();
+        dolphin.AddComponent<CYVATRA.PowerUps.DolphinPowerUpController>();
+        new GameObject("Attach_Parachute").transform.parent = dolphin.transform;
+        dolphin.SendMessage("Awake");
+        dolphin.SendMessage("OnEnable");
+
+        CYVATRA.PowerUp.PowerUpManager.Instance.EnablePowerUp(CYVATRA.PowerUp.PowerUpType.Parachute, true);
+        Transform attached = dolphin.transform.GetChild(0).GetChild(0);
+        attached.gameObject.SendMessage("Awake");
+        Console.WriteLine($"power-up: parachute on, {attached.gameObject.name} on {attached.parent.gameObject.name}");
+        dolphin.transform.position = new Vector3(0, 60, 0);
+        body.velocity = new Vector3(0, -8, 0);
+        dolphin.BroadcastMessage("LateUpdate");
+        Console.WriteLine($"power-up: falling at -8, canopy scale {attached.GetChild(0).localScale}, velocity now {body.velocity}");
+        CYVATRA.PowerUp.PowerUpManager.Instance.EnablePowerUp(CYVATRA.PowerUp.PowerUpType.Parachute, false);
+        Console.WriteLine($"power-up: parachute off, backpack active {attached.gameObject.activeSelf}, attached {dolphin.transform.GetChild(0).childCount}");
     }
 
     private static void AddWall(string name, float x)

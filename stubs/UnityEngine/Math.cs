@@ -46,6 +46,7 @@ namespace UnityEngine
         public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
+        public static Vector3 one => new Vector3(1, 1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
@@ -62,16 +63,18 @@ namespace UnityEngine
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
-    /// <summary>A rotation; only the rotation about z is kept, which is all 2D physics uses.</summary>
+    /// <summary>A rotation kept as its Euler angles; 2D physics reads only the angle about z.</summary>
     [Serializable]
     public struct Quaternion
     {
+        public float eulerX;
+        public float eulerY;
         public float eulerZ;
 
         public static Quaternion identity => new Quaternion();
-        public Vector3 eulerAngles => new Vector3(0, 0, eulerZ);
+        public Vector3 eulerAngles => new Vector3(eulerX, eulerY, eulerZ);
 
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerZ = z };
+        public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerX = x, eulerY = y, eulerZ = z };
     }
 
     public static class Mathf

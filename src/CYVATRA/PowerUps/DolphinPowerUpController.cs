@@ -13,7 +13,6 @@ using elbeRo.EventSystems;
 using elbeRo.Singleton;
 using elbeRo.Pooling;
 using System.Collections.Generic;
-using CYVATRA.Audio;
 
 using PowerUpGameObjects = System.Collections.Generic.List<UnityEngine.GameObject>;
 

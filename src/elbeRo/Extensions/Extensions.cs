@@ -3,6 +3,7 @@
  */
 using System;
 using System.Globalization;
+using UnityEngine;
 
 namespace elbeRo.Extensions
 {
@@ -20,6 +21,28 @@ namespace elbeRo.Extensions
         public static string IntToStringCulture(this int value)
         {
             return value.ToString("N0", CultureInfo.CurrentCulture);
+        }
+    }
+
+    public static class TransformExtensions
+    {
+        /// <summary>The first child at any depth with the given name, searched breadth first; null when none.</summary>
+        public static Transform FindDeepChild(this Transform parent, string name)
+        {
+            var queue = new System.Collections.Generic.Queue<Transform>();
+            queue.Enqueue(parent);
+            while (queue.Count > 0)
+            {
+                Transform current = queue.Dequeue();
+                for (int i = 0; i < current.childCount; i++)
+                {
+                    Transform child = current.GetChild(i);
+                    if (child.gameObject.name == name)
+                        return child;
+                    queue.Enqueue(child);
+                }
+            }
+            return null;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace elbeRo.Singleton
     {
     }
 
-    public abstract class MonoBehaviourSingleton<T> : MonoBehaviour, ISingleton where T : MonoBehaviour
+    public abstract class MonoBehaviourSingleton<T> : elbeRo.General.CachedMonoBehaviour, ISingleton where T : MonoBehaviour
     {
         private static T instance;
 
@@ -34,7 +34,7 @@ namespace elbeRo.Singleton
         }
     }
 
-    public abstract class WeakMonoBehaviourSingleton<T> : MonoBehaviour, ISingleton where T : MonoBehaviour
+    public abstract class WeakMonoBehaviourSingleton<T> : elbeRo.General.CachedMonoBehaviour, ISingleton where T : MonoBehaviour
     {
         public static T Instance
         {

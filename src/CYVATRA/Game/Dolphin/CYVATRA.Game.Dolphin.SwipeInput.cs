@@ -11,7 +11,6 @@ using elbeRo.Pooling;
 using elbeRo.Singleton;
 using CYVATRA.Events;
 using UnityEngine;
-using Debug = elbeRo.General.Debug;
 using Random = UnityEngine.Random;
 
 namespace CYVATRA.Game.Dolphin

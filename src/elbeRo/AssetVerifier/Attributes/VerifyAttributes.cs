@@ -17,4 +17,8 @@ namespace elbeRo.AssetVerifier.Attributes
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class VerifyLocalizationAvailableAttribute : Attribute { }
+
+    /// <summary>The string field holds a localization key.</summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class LocalizedStringAttribute : Attribute { }
 }

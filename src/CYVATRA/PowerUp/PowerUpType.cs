@@ -1,0 +1,8 @@
+namespace CYVATRA.PowerUp
+{
+    public enum PowerUpType
+    {
+        DoubleJump,
+        Parachute
+    }
+}
