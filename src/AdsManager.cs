@@ -1,7 +1,13 @@
 /*
- * The game's ad switch. Once all ads are disabled, for example by the remove-ads package, the flag
- * is kept in the player prefs.
+ * The game's ads. Once all ads are disabled, for example by the remove-ads package, the flag is
+ * kept in the player prefs. Rewarded videos come from the ad network; each one watched to the end
+ * counts toward its location's daily limit from the game settings.
  */
+using System;
+using System.Collections.Generic;
+using CYVATRA.Ads;
+using CYVATRA.GameLogic;
+using elbeRo.Data;
 using elbeRo.Platform;
 
 public static class AdsManager
@@ -10,5 +16,38 @@ public static class AdsManager
 	{
 		get { return PlayerPrefsManager.GetBool("Ads.AllDisabled"); }
 		set { PlayerPrefsManager.SetBool("Ads.AllDisabled", value); }
+	}
+
+	/// <summary>The location of the video on screen, or General while none is.</summary>
+	public static AdLocation ActiveAdLocation { get; private set; } = AdLocation.General;
+
+	public static bool HasRewardedVideo()
+	{
+		return AdNetwork.IsVideoReady;
+	}
+
+	public static bool IsDailyLimitReached(AdLocation location)
+	{
+		RewardedVideoLimits limit = GameSettings.RewardedVideoLimits.Find(l => l.location == location.ToString());
+		return limit != null && RewardVideoData.WatchedToday(location) >= limit.dailyLimit;
+	}
+
+	public static string GetRewardedVideoStartDate()
+	{
+		return RewardVideoData.StartDate;
+	}
+
+	/// <summary>onComplete gets whether the video was watched to the end. The loading screen,
+	/// tracking and confirmation options are the ad network's; this one takes none.</summary>
+	public static void ShowRewardedVideo(Action<bool> onComplete, AdLocation location, bool showLoading, Dictionary<string, object> trackingParameters, bool skipConfirmation = false, Action onConfirmed = null)
+	{
+		ActiveAdLocation = location;
+		AdNetwork.ShowRewardedVideo(watched =>
+		{
+			ActiveAdLocation = AdLocation.General;
+			if (watched)
+				RewardVideoData.AddWatched(location);
+			onComplete(watched);
+		});
 	}
 }

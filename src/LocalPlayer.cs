@@ -1,11 +1,16 @@
 /*
  * The local player's money and shop promotion state. Each money type's balance is kept in the
  * player prefs under the name CurrencyUtils gives it. The current deal promotion is stored by its
- * SKU and looked up among the promotion deals in the game settings.
+ * SKU and looked up among the promotion deals in the game settings; it runs for its deal's duration
+ * from the moment it was set.
  */
+using System;
+
+using CYVATRA.Platform.IAP.Components;
 using CYVATRA.GameLogic;
 using CYVATRA.Platform.IAP;
 
+using elbeRo.General;
 using elbeRo.Platform;
 
 using SpilGames.Unity.Helpers.PlayerData;
@@ -35,7 +40,40 @@ public static class LocalPlayer
 			string sku = PlayerPrefsManager.GetString("Promotion.CurrentDeal", string.Empty);
 			return GameSettings.OrderedPromotionDeals.Find(d => d.Sku == sku);
 		}
-		set { PlayerPrefsManager.SetString("Promotion.CurrentDeal", value ? value.Sku : string.Empty); }
+		set
+		{
+			PlayerPrefsManager.SetString("Promotion.CurrentDeal", value ? value.Sku : string.Empty);
+			PlayerPrefsManager.SetObject("Promotion.DealStart", DateTime.Now);
+		}
+	}
+
+	public static TimeSpan DealRemainingTime
+	{
+		get
+		{
+			IAPItemSettings deal = CurrentDealPromotion;
+			if (deal == null)
+				return TimeSpan.Zero;
+			DateTime start = PlayerPrefsManager.GetObject("Promotion.DealStart", DateTime.Now);
+			return start + deal.GetComponent<PromotionDealComponent>().Duration - DateTime.Now;
+		}
+	}
+
+	public static bool DealPromotionActive
+	{
+		get { return ShouldShowDealPromotion && DealRemainingTime.TotalSeconds > 0; }
+	}
+
+	private static TimeTracker dealPromotionTimer;
+
+	public static TimeTracker DealPromotionTimer
+	{
+		get
+		{
+			if (dealPromotionTimer == null && DealPromotionActive)
+				dealPromotionTimer = new TimeTracker(DateTime.Now, 1);
+			return dealPromotionTimer;
+		}
 	}
 
 	public static bool ShouldShowDealPromotion

@@ -1,5 +1,6 @@
-// Stand-in for Unity's 3D physics body and particle system: only the members this project calls.
-// The body keeps its velocity; the physics step that would move it is not rebuilt.
+// Stand-in for Unity's 3D physics body and collider, particle system and animator: only the members
+// this project calls. The body keeps its velocity; the physics step, the particles and the
+// animation clips are not rebuilt.
 namespace UnityEngine
 {
     public sealed class Rigidbody : Component
@@ -7,9 +8,17 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
     }
 
+    public class Collider : Behaviour
+    {
+    }
+
     public sealed class ParticleSystem : Component
     {
         private bool emitting = true;
+
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = true;
 
         public EmissionModule emission => new EmissionModule(this);
 
@@ -26,5 +35,28 @@ namespace UnityEngine
                 set { system.emitting = value; }
             }
         }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public float length { get; internal set; }
+    }
+
+    /// <summary>Keeps the parameters set on it; every state lasts stateLength seconds.</summary>
+    public sealed class Animator : Behaviour
+    {
+        [SerializeField]
+        private float stateLength = 1f;
+        private readonly System.Collections.Generic.Dictionary<int, bool> parameters = new System.Collections.Generic.Dictionary<int, bool>();
+
+        public static int StringToHash(string name) => name.GetHashCode();
+
+        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
+
+        public void SetTrigger(int id) => parameters[id] = true;
+
+        public bool GetBool(string name) => parameters.TryGetValue(StringToHash(name), out bool value) && value;
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { length = stateLength };
     }
 }

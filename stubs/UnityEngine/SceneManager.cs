@@ -5,6 +5,9 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
+
+        /// <summary>The scene's GameObjects that have no parent; the host sends them each frame's messages.</summary>
+        public GameObject[] GetRootGameObjects() => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(GameObject.All, g => g.transform.parent == null));
     }
 
     public static class SceneManager

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace CYVATRA.Level
 {
-    public class RegularLevelData : ScriptableObject
+    public class RegularLevelData : PlayableLevelData
     {
         [SerializeField]
         private int levelId;

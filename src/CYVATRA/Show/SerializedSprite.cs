@@ -1,5 +1,6 @@
 /*
- * A sprite named by its atlas and sprite name, as the costume previews store it.
+ * A sprite named by its atlas and sprite name, with its size in pixels, as the costume previews
+ * store it.
  */
 using System;
 
@@ -10,5 +11,7 @@ namespace CYVATRA.Show
     {
         public string atlasName;
         public string spriteName;
+        public int width;
+        public int height;
     }
 }

@@ -12,7 +12,6 @@ using elbeRo.Legacy.NGUIExtensions.Extension;
 using System;
 using UnityEngine;
 using elbeRo.Localization;
-using CYVATRA.Events.Items;
 using CYVATRA.Game;
 using CYVATRA.Shop;
 using CYVATRA.Shop.Packages.Unlockables;

@@ -15,7 +15,13 @@ namespace elbeRo.Audio
         public static void Play(AudioObject audio)
         {
             if (audio)
-                Debug.Log("audio: " + audio.name);
+                Play(audio.name, null);
+        }
+
+        /// <summary>Plays the sound by its name, at the position of parent when one is given.</summary>
+        public static void Play(string soundName, Transform parent)
+        {
+            Debug.Log("audio: " + soundName);
         }
     }
 }

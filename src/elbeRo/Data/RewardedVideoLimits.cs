@@ -1,5 +1,6 @@
 /*
- * One entry of the rewarded video limits in the game settings.
+ * One entry of the rewarded video limits in the game settings: how many videos a day the ad
+ * location named by location may show.
  */
 using System;
 
@@ -8,5 +9,7 @@ namespace elbeRo.Data
     [Serializable]
     public class RewardedVideoLimits
     {
+        public string location;
+        public int dailyLimit;
     }
 }

@@ -13,6 +13,14 @@ namespace elbeRo.Extensions
         {
             return string.Equals(text, other, StringComparison.OrdinalIgnoreCase);
         }
+
+        /// <summary>The text with each key of replacements replaced by its value.</summary>
+        public static string Substitute(this string text, System.Collections.Generic.Dictionary<string, string> replacements)
+        {
+            foreach (var replacement in replacements)
+                text = text.Replace(replacement.Key, replacement.Value);
+            return text;
+        }
     }
 
     public static class NumberExtensions
@@ -21,6 +29,22 @@ namespace elbeRo.Extensions
         public static string IntToStringCulture(this int value)
         {
             return value.ToString("N0", CultureInfo.CurrentCulture);
+        }
+    }
+
+    public static class TimeSpanExtensions
+    {
+        /// <summary>
+        /// The time left in its two largest units: with format "D", 2 days 5 hours gives "2d 05h",
+        /// 3 hours 4 minutes gives "03h 04m" and less than an hour "04m 05s".
+        /// </summary>
+        public static string ToDynamicTimeString(this TimeSpan time, string dayFormat)
+        {
+            if (time.TotalDays >= 1)
+                return time.Days.ToString(dayFormat) + "d " + time.Hours.ToString("D2") + "h";
+            if (time.TotalHours >= 1)
+                return time.Hours.ToString("D2") + "h " + time.Minutes.ToString("D2") + "m";
+            return time.Minutes.ToString("D2") + "m " + time.Seconds.ToString("D2") + "s";
         }
     }
 

@@ -1,7 +1,9 @@
 /*
- * Tracks time from a start moment in steps of a fixed interval in seconds.
+ * Tracks time from a start moment in steps of a fixed interval in seconds: OnTimerInterval is
+ * raised after each interval.
  */
 using System;
+using System.Collections;
 
 namespace elbeRo.General
 {
@@ -11,10 +13,23 @@ namespace elbeRo.General
         {
             StartTime = startTime;
             Interval = interval;
+            Coroutine.Create(Tick(), true);
         }
+
+        public event Action OnTimerInterval;
 
         public DateTime StartTime { get; private set; }
 
         public float Interval { get; private set; }
+
+        private IEnumerator Tick()
+        {
+            while (true)
+            {
+                yield return new UnityEngine.WaitForSeconds(Interval);
+                if (OnTimerInterval != null)
+                    OnTimerInterval();
+            }
+        }
     }
 }

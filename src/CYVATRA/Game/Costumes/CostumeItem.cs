@@ -1,7 +1,8 @@
 /*
  * A dolphin costume in the shop: its id, coin price, speed and air time, how it can be unlocked
  * and its try-out state. Ownership is a cloud-saved flag that stays true once set; a costume owned
- * from the start counts as unlocked. The try-out flags are kept in the player prefs.
+ * from the start counts as unlocked. The try-out flags are kept in the player prefs. As a prize it
+ * shows its preview image and is unlocked.
  */
 using CYVATRA.Shop.Packages.Unlockables;
 using CYVATRA.Show;
@@ -12,7 +13,7 @@ using UnityEngine;
 
 namespace CYVATRA.Game.Costumes
 {
-    public class CostumeItem : AbstractUnlockable
+    public class CostumeItem : AbstractPrizeItem
     {
         [SerializeField]
         private int coinPrice;
@@ -45,6 +46,7 @@ namespace CYVATRA.Game.Costumes
         public bool UnlockedExclusive { get { return unlockedExclusive; } }
         public bool CanTryOut { get { return canTryOut; } }
         public SerializedSprite PreviewImage { get { return previewImage; } }
+        public override SerializedSprite PrizeIcon { get { return previewImage; } }
 
         /// <summary>A tempt offer is a locked costume marked for it whose offer wasn't shown yet.</summary>
         public bool CanBeTemptOffer { get { return canBeTemptOffer && !IsUnlocked && !TemptBuyOfferShown; } }
@@ -78,6 +80,11 @@ namespace CYVATRA.Game.Costumes
         private string Key(string state)
         {
             return "Costume." + CostumeId + "." + state;
+        }
+
+        public override void UnlockPrizeItem(int amount)
+        {
+            IsUnlocked = true;
         }
     }
 }

@@ -9,7 +9,6 @@
  */
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.Extensions;
-using elbeRo.Game;
 using elbeRo.General;
 using elbeRo.Localization;
 using elbeRo.Singleton;

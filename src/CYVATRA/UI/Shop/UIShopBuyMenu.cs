@@ -5,7 +5,7 @@ using elbeRo.UI.Window;
 
 namespace CYVATRA.UI.Shop
 {
-    public class UIShopBuyMenu : Menu
+    public class UIShopBuyMenu : elbeRo.UI.Window.Menu
     {
     }
 

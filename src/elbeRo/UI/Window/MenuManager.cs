@@ -62,6 +62,11 @@ namespace elbeRo.UI.Window
                 Debug.LogWarning("no menu by name '" + menuName + "' found");
                 return;
             }
+            ActivateMenu(menu, onComplete, deactivationType);
+        }
+
+        public void ActivateMenu(Menu menu, Action onComplete, MenuDeactivationType deactivationType)
+        {
             if (CurrentMenu && CurrentMenu != menu)
             {
                 history.Add(CurrentMenu);

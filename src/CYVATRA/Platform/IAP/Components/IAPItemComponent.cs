@@ -26,8 +26,20 @@ namespace CYVATRA.Platform.IAP.Components
     {
         [SerializeField]
         private AbstractUnlockable targetUnlockable;
+        [SerializeField]
+        private string titleLoca;
+        [SerializeField]
+        private Texture image;
+        [SerializeField]
+        private Vector2 imageSize;
+        [SerializeField]
+        private float durationHours;
 
         public AbstractUnlockable TargetUnlockable { get { return targetUnlockable; } }
+        public string TitleLoca { get { return titleLoca; } }
+        public Texture Image { get { return image; } }
+        public Vector2 ImageSize { get { return imageSize; } }
+        public System.TimeSpan Duration { get { return System.TimeSpan.FromHours(durationHours); } }
 
         public IAPItemSettings DealItem { get { return Item; } }
     }

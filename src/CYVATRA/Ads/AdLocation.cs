@@ -1,0 +1,9 @@
+namespace CYVATRA.Ads
+{
+    public enum AdLocation
+    {
+        None,
+        General,
+        Shop
+    }
+}

@@ -1,0 +1,47 @@
+/*
+ * A coroutine that needs no component of its own: it runs on a shared runner object in the scene,
+ * goes on each frame after the runner's Update and can be killed before it ends.
+ */
+using System;
+using System.Collections;
+using elbeRo.Singleton;
+
+namespace elbeRo.General
+{
+    public sealed class Coroutine
+    {
+        private readonly UnityEngine.Coroutine running;
+
+        private Coroutine(IEnumerator routine)
+        {
+            running = MonoBehaviourSingleton<CoroutineRunner>.Instance.StartCoroutine(routine);
+        }
+
+        /// <summary>Runs routine; with autoStart false it is not started at all.</summary>
+        public static Coroutine Create(IEnumerator routine, bool autoStart)
+        {
+            return autoStart ? new Coroutine(routine) : null;
+        }
+
+        /// <summary>Calls then once seconds have passed.</summary>
+        public static Coroutine WaitForSeconds(float seconds, Action then)
+        {
+            return new Coroutine(Wait(seconds, then));
+        }
+
+        public void KillCoroutine()
+        {
+            MonoBehaviourSingleton<CoroutineRunner>.Instance.StopCoroutine(running);
+        }
+
+        private static IEnumerator Wait(float seconds, Action then)
+        {
+            yield return new UnityEngine.WaitForSeconds(seconds);
+            then();
+        }
+
+        private sealed class CoroutineRunner : MonoBehaviourSingleton<CoroutineRunner>
+        {
+        }
+    }
+}
