@@ -49,6 +49,7 @@ internal static class Program
 
         Shop();
         PowerUp();
+        Dialog();
     }
 
     // The shop after a level: the costume the coins can buy, a try-out of a better costume and the
@@ -99,6 +100,25 @@ internal static class Program
         Console.WriteLine($"power-up: falling at -8, canopy scale {attached.GetChild(0).localScale}, velocity now {body.velocity}");
         CYVATRA.PowerUp.PowerUpManager.Instance.EnablePowerUp(CYVATRA.PowerUp.PowerUpType.Parachute, false);
         Console.WriteLine($"power-up: parachute off, backpack active {attached.gameObject.activeSelf}, attached {dolphin.transform.GetChild(0).childCount}");
+    }
+
+    // The daily reward dialog: shown with the coins collected, then closed by its close button.
+    private static void Dialog()
+    {
+        var go = new GameObject("DailyLoginRewardDialogue");
+        var dialog = go.AddComponent<CYVATRA.UI.Dialogues.DailyLoginRewardDialogue>();
+        var close = new GameObject("Close");
+        close.transform.parent = go.transform;
+        close.AddComponent<Collider>();
+        var coins = new GameObject("Coins").AddComponent<UILabel>();
+        coins.transform.parent = go.transform;
+        Set(dialog, "closeButton", close);
+        Set(dialog, "coinsLabel", coins);
+        go.SendMessage("Awake");
+        dialog.Show(750);
+        Console.WriteLine($"dialog: shown, active {go.activeSelf}, coins label {coins.text}");
+        close.SendMessage("OnClick");
+        Console.WriteLine($"dialog: closed, active {go.activeSelf}");
     }
 
     private static void AddWall(string name, float x)
