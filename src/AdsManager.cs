@@ -1,6 +1,6 @@
 /*
  * The game's ads. Once all ads are disabled, for example by the remove-ads package, the flag is
- * kept in the player prefs. Rewarded videos come from the ad network; each one watched to the end
+ * kept in the player prefs, and a change of it is told to OnDisableAdsChanged. Rewarded videos come from the ad network; each one watched to the end
  * counts toward its location's daily limit from the game settings.
  */
 using System;
@@ -15,8 +15,15 @@ public static class AdsManager
 	public static bool AllAdsDisabled
 	{
 		get { return PlayerPrefsManager.GetBool("Ads.AllDisabled"); }
-		set { PlayerPrefsManager.SetBool("Ads.AllDisabled", value); }
+		set
+		{
+			PlayerPrefsManager.SetBool("Ads.AllDisabled", value);
+			if (OnDisableAdsChanged != null)
+				OnDisableAdsChanged();
+		}
 	}
+
+	public static event Action OnDisableAdsChanged;
 
 	/// <summary>The location of the video on screen, or General while none is.</summary>
 	public static AdLocation ActiveAdLocation { get; private set; } = AdLocation.General;
@@ -49,5 +56,17 @@ public static class AdsManager
 				RewardVideoData.AddWatched(location);
 			onComplete(watched);
 		});
+	}
+
+	/// <summary>The same, as the upgrade menu names the options.</summary>
+	public static void ShowRewardedVideo(Action<bool> onComplete, AdLocation adLocation, bool applyArcadeOptions, Dictionary<string, object> customParameters)
+	{
+		ShowRewardedVideo(onComplete, adLocation, applyArcadeOptions, customParameters, false);
+	}
+
+	/// <summary>The same, as the costume preview names the options.</summary>
+	public static void ShowRewardedVideo(Action<bool> onComplete, AdLocation location, bool overrideParentalGate, Dictionary<string, object> paramDict, bool chargeItAnyway)
+	{
+		ShowRewardedVideo(onComplete, location, overrideParentalGate, paramDict, chargeItAnyway, null);
 	}
 }

@@ -2,9 +2,14 @@
  * The local player's money and shop promotion state. Each money type's balance is kept in the
  * player prefs under the name CurrencyUtils gives it. The current deal promotion is stored by its
  * SKU and looked up among the promotion deals in the game settings; it runs for its deal's duration
- * from the moment it was set.
+ * from the moment it was set. Upgrading a costume's skill for coins takes the upgrade's price and
+ * raises CostumeUpgradeEvent; the skill the next free upgrade goes to is kept too.
  */
 using System;
+
+using CYVATRA.Events.Costumes;
+using CYVATRA.Game.Costumes;
+using elbeRo.EventSystems;
 
 using CYVATRA.Platform.IAP.Components;
 using CYVATRA.GameLogic;
@@ -84,5 +89,39 @@ public static class LocalPlayer
 	public static bool ShouldShowPackPromotion
 	{
 		get { return GameSettings.OrderedPromotionItems.Count > 0; }
+	}
+
+	/// <summary>The IAP item of the unlockable that the current deal promotion sells.</summary>
+	public static IAPItemSettings CurrentDealPromotionTarget
+	{
+		get { return CurrentDealPromotion.GetComponent<PromotionDealComponent>().TargetUnlockable.IapItem; }
+	}
+
+	public static Skill CurrentFreeUpgrade
+	{
+		get { return (Skill)PlayerPrefsManager.GetInt("Upgrade.CurrentFree", (int)Skill.None); }
+		set { PlayerPrefsManager.SetInt("Upgrade.CurrentFree", (int)value); }
+	}
+
+	public static UpgradeError TryUpgradeSpeed(CostumeItem costume)
+	{
+		return TryUpgrade(costume, Skill.Speed, costume.GetNextSpeedUpgradeCosts(), costume.UpgradeSpeed);
+	}
+
+	public static UpgradeError TryUpgradeAirTime(CostumeItem costume)
+	{
+		return TryUpgrade(costume, Skill.Airtime, costume.GetNextAirTimeUpgradeCosts(), costume.UpgradeAirTime);
+	}
+
+	private static UpgradeError TryUpgrade(CostumeItem costume, Skill skill, int costs, Action upgrade)
+	{
+		if (costs <= 0)
+			return UpgradeError.MaxReached;
+		if (GetCredits(MoneyType.Coin) < costs)
+			return UpgradeError.NotEnoughCredits;
+		AddCredits(-costs, MoneyType.Coin, PlayerDataUpdateReasons.ItemBought, costume.name);
+		upgrade();
+		EventSystem.Instance.Raise(new CostumeUpgradeEvent { Costume = costume, Skill = skill });
+		return UpgradeError.None;
 	}
 }

@@ -6,16 +6,44 @@ using UnityEngine;
 
 public abstract class AbstractGoTween
 {
+    public float totalDuration { get; internal set; }
+    public float totalElapsedTime { get; internal set; }
+
+    public void destroy()
+    {
+    }
 }
 
 public sealed class GoTween : AbstractGoTween
 {
+    public object target { get; internal set; }
 }
 
 public sealed class GoTweenConfig
 {
     internal Vector3? endScale;
     internal Action<AbstractGoTween> completed;
+    internal Action<AbstractGoTween> updated;
+    internal Vector3? endPosition;
+    internal Vector3? endLocalPosition;
+
+    public GoTweenConfig position(Vector3 endValue)
+    {
+        endPosition = endValue;
+        return this;
+    }
+
+    public GoTweenConfig localPosition(Vector3 endValue, bool isRelative = false)
+    {
+        endLocalPosition = endValue;
+        return this;
+    }
+
+    public GoTweenConfig onUpdate(Action<AbstractGoTween> onUpdate)
+    {
+        updated = onUpdate;
+        return this;
+    }
 
     public GoTweenConfig scale(Vector3 endValue)
     {
@@ -34,9 +62,15 @@ public static class Go
 {
     public static GoTween to(object target, float duration, GoTweenConfig config)
     {
-        var tween = new GoTween();
+        var tween = new GoTween { target = target, totalDuration = duration, totalElapsedTime = duration };
         if (config.endScale.HasValue)
             ((Transform)target).localScale = config.endScale.Value;
+        if (config.endPosition.HasValue)
+            ((Transform)target).position = config.endPosition.Value;
+        if (config.endLocalPosition.HasValue)
+            ((Transform)target).localPosition = config.endLocalPosition.Value;
+        if (config.updated != null)
+            config.updated(tween);
         if (config.completed != null)
             config.completed(tween);
         return tween;

@@ -8,6 +8,7 @@ public class UIWidget : MonoBehaviour
     public float alpha { get; set; } = 1f;
     public int width { get; set; }
     public int height { get; set; }
+    public Color color { get; set; } = Color.white;
 
     public GameObject cachedGameObject => gameObject;
 }
@@ -17,7 +18,14 @@ public class UILabel : UIWidget
     public string text { get; set; } = string.Empty;
 }
 
-public class UISprite : UIWidget
+public class UIBasicSprite : UIWidget
+{
+    public enum Flip { Nothing, Horizontally }
+
+    public Flip flip { get; set; }
+}
+
+public class UISprite : UIBasicSprite
 {
     public string spriteName { get; set; }
 }
@@ -27,12 +35,34 @@ public class UITexture : UIWidget
     public Texture mainTexture { get; set; }
 }
 
-public class UITable : MonoBehaviour
+public class UIWidgetContainer : MonoBehaviour
 {
     /// <summary>Lays out the active children on screen; nothing is drawn here.</summary>
-    public void Reposition()
+    public virtual void Reposition()
     {
     }
+}
+
+public class UITable : UIWidgetContainer
+{
+}
+
+public class UIGrid : UIWidgetContainer
+{
+}
+
+public class UIButton : UIWidgetContainer
+{
+}
+
+/// <summary>The camera that draws the user interface, found by the layer it draws.</summary>
+public class UICamera : MonoBehaviour
+{
+    public static Camera currentCamera => Camera.main;
+
+    public Camera cachedCamera => Camera.main;
+
+    public static UICamera FindCameraForLayer(int layer) => new GameObject("UICamera").AddComponent<UICamera>();
 }
 
 public class UIEventListener : MonoBehaviour
@@ -60,6 +90,8 @@ public static class NGUITools
     {
         go.SetActive(state);
     }
+
+    public static Camera FindCameraForLayer(int layer) => Camera.main;
 
     /// <summary>Builds the draw calls of the panels under go; nothing is drawn here.</summary>
     public static void ImmediatelyCreateDrawCalls(GameObject go)

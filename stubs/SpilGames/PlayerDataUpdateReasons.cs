@@ -2,5 +2,5 @@
 // player's money. Only the values this project names.
 namespace SpilGames.Unity.Helpers.PlayerData
 {
-    public enum PlayerDataUpdateReasons { IAP, DailyBonus, RewardedVideo }
+    public enum PlayerDataUpdateReasons { IAP, DailyBonus, RewardedVideo, ItemBought }
 }

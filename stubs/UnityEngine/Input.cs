@@ -35,6 +35,13 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    public sealed class WaitForSecondsRealtime
+    {
+        internal readonly float seconds;
+
+        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
+    }
+
     public sealed class Coroutine
     {
         private readonly IEnumerator routine;
@@ -50,7 +57,7 @@ namespace UnityEngine
                 return true;
             if (!routine.MoveNext())
                 return false;
-            waitLeft = routine.Current is WaitForSeconds wait ? wait.seconds : 0;
+            waitLeft = routine.Current is WaitForSeconds wait ? wait.seconds : routine.Current is WaitForSecondsRealtime real ? real.seconds : 0;
             return true;
         }
     }

@@ -20,6 +20,14 @@ namespace UnityEngine
 
         public void Play() => isPlaying = true;
 
+        public void Stop(bool withChildren = true)
+        {
+            isPlaying = false;
+            if (withChildren)
+                foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
+                    child.isPlaying = false;
+        }
+
         public EmissionModule emission => new EmissionModule(this);
 
         /// <summary>A view on the system's emission; setting it changes the system, as in Unity.</summary>

@@ -4,6 +4,8 @@ namespace CYVATRA.Ads
     {
         None,
         General,
-        Shop
+        Shop,
+        FreeSkillUpgrade,
+        UpgradeMenu
     }
 }

@@ -1,6 +1,8 @@
 /*
- * A level of the regular worlds: its id over all worlds and its index within its world.
+ * A level of the regular worlds: its id over all worlds, its world and its index within it, and
+ * the speed and air time a costume should have for it.
  */
+using CYVATRA.World;
 using UnityEngine;
 
 namespace CYVATRA.Level
@@ -11,8 +13,17 @@ namespace CYVATRA.Level
         private int levelId;
         [SerializeField]
         private int indexInWorld;
+        [SerializeField]
+        private AbstractWorld world;
+        [SerializeField]
+        private float recommendedSpeed;
+        [SerializeField]
+        private float recommendedAirtime;
 
         public int LevelId { get { return levelId; } }
         public int IndexInWorld { get { return indexInWorld; } }
+        public AbstractWorld World { get { return world; } }
+        public float RecommendedSpeed { get { return recommendedSpeed; } }
+        public float RecommendedAirtime { get { return recommendedAirtime; } }
     }
 }

@@ -1,7 +1,7 @@
 /*
  * Knows the power-ups of the scene and which of them are active. A power-up is active while the
  * player has switched it on (saved) or while it is on for the current level only; each change of
- * the active state raises PowerUpActivated or PowerUpDeactivated.
+ * the active state raises PowerUpActivated or PowerUpDeactivated. Owning a power-up is saved.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,18 @@ namespace CYVATRA.PowerUp
         public List<PowerUpBase> GetAllPowerUps()
         {
             return powerUps;
+        }
+
+        public List<PowerUpBase> PowerUps { get { return powerUps; } }
+
+        public bool OwnsPowerUp(PowerUpType id)
+        {
+            return PlayerPrefsManager.GetBool("PowerUp." + id + ".Owned");
+        }
+
+        public void BuyPowerUp(PowerUpType id)
+        {
+            PlayerPrefsManager.SetBool("PowerUp." + id + ".Owned", true);
         }
 
         public bool PowerUpEnabled(PowerUpType id)

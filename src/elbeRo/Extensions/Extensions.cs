@@ -46,6 +46,21 @@ namespace elbeRo.Extensions
                 return time.Hours.ToString("D2") + "h " + time.Minutes.ToString("D2") + "m";
             return time.Minutes.ToString("D2") + "m " + time.Seconds.ToString("D2") + "s";
         }
+
+        /// <summary>The time left as "D" days format, e.g. "2d 05h"; see ToDynamicTimeString.</summary>
+        public static string ToDayTimeString(this TimeSpan time)
+        {
+            return time.ToDynamicTimeString("D");
+        }
+    }
+
+    public static class ComponentExtensions
+    {
+        /// <summary>The T on the object or below it, inactive children included when asked.</summary>
+        public static T GetComponent<T>(this Component component, bool includeInactive)
+        {
+            return component.GetComponentInChildren<T>(includeInactive);
+        }
     }
 
     public static class TransformExtensions

@@ -18,7 +18,7 @@ namespace elbeRo.General
         }
 
         /// <summary>Runs routine; with autoStart false it is not started at all.</summary>
-        public static Coroutine Create(IEnumerator routine, bool autoStart)
+        public static Coroutine Create(IEnumerator routine, bool autoStart = true)
         {
             return autoStart ? new Coroutine(routine) : null;
         }
@@ -27,6 +27,11 @@ namespace elbeRo.General
         public static Coroutine WaitForSeconds(float seconds, Action then)
         {
             return new Coroutine(Wait(seconds, then));
+        }
+
+        public static implicit operator bool(Coroutine coroutine)
+        {
+            return !ReferenceEquals(coroutine, null);
         }
 
         public void KillCoroutine()

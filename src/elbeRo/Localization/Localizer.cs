@@ -26,3 +26,18 @@ namespace elbeRo.Localization
         }
     }
 }
+
+namespace elbeRo.Localization
+{
+    /// <summary>A localization key picked in the inspector, and its text.</summary>
+    [Serializable]
+    public class LocalizationSelector
+    {
+        [UnityEngine.SerializeField]
+        private string locaID;
+
+        public string LocaID { get { return locaID; } }
+
+        public string LocalizedString { get { return Localizer.Get(locaID); } }
+    }
+}

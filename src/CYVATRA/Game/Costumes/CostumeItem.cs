@@ -2,8 +2,13 @@
  * A dolphin costume in the shop: its id, coin price, speed and air time, how it can be unlocked
  * and its try-out state. Ownership is a cloud-saved flag that stays true once set; a costume owned
  * from the start counts as unlocked. The try-out flags are kept in the player prefs. As a prize it
- * shows its preview image and is unlocked.
+ * shows its preview image and is unlocked. Speed and air time grow by upgrades, kept in the player
+ * prefs, up to the settings' maximum; the next upgrade's price comes from the settings. A costume
+ * bought after its try-out costs less by the settings' try-out discount.
  */
+using CYVATRA.Game.Dolphin;
+using CYVATRA.GameLogic;
+using CYVATRA.Level;
 using CYVATRA.Shop.Packages.Unlockables;
 using CYVATRA.Show;
 
@@ -35,11 +40,40 @@ namespace CYVATRA.Game.Costumes
         private bool canBeTemptOffer;
         [SerializeField]
         private SerializedSprite previewImage;
+        [SerializeField]
+        private DolphinCostume costumePrefab;
 
         public int CostumeId { get { return Id; } }
-        public int CoinPrice { get { return coinPrice; } }
-        public float Speed { get { return speed; } }
-        public float AirTime { get { return airTime; } }
+        public string CostumeName { get { return name; } }
+        public int CoinPrice { get { return UseTryOutDiscount ? Mathf.RoundToInt(coinPrice * (1f - GameSettings.TryOutCostumeDiscount)) : coinPrice; } }
+        public float Speed { get { return PlayerPrefsManager.GetFloat(Key("Speed"), speed); } }
+        public float AirTime { get { return PlayerPrefsManager.GetFloat(Key("AirTime"), airTime); } }
+        public bool UseTryOutDiscount { get; set; }
+
+        /// <summary>The costume's model. Models are art that isn't shipped here: a costume without one gets a blank model.</summary>
+        public DolphinCostume CostumePrefab
+        {
+            get
+            {
+                if (!costumePrefab)
+                {
+                    var model = new GameObject(name + " model");
+                    model.SetActive(false);
+                    costumePrefab = model.AddComponent<DolphinCostume>();
+                }
+                return costumePrefab;
+            }
+        }
+
+        /// <summary>Green when the costume is as fast as the selected level recommends, red when slower.</summary>
+        public Color GetSpeedLabelColor
+        {
+            get
+            {
+                var level = LevelManager.CurrentSelectedLevel as RegularLevelData;
+                return !level || Speed >= level.RecommendedSpeed ? Color.green : Color.red;
+            }
+        }
         public bool InitiallyOwned { get { return initiallyOwned; } }
         public bool UnlockedByIAP { get { return unlockedByIAP; } }
         public bool UnlockedByVideo { get { return unlockedByVideo; } }
@@ -51,7 +85,34 @@ namespace CYVATRA.Game.Costumes
         /// <summary>A tempt offer is a locked costume marked for it whose offer wasn't shown yet.</summary>
         public bool CanBeTemptOffer { get { return canBeTemptOffer && !IsUnlocked && !TemptBuyOfferShown; } }
 
-        public bool CanAfford { get { return LocalPlayer.GetCredits(MoneyType.Coin) >= coinPrice; } }
+        public bool CanAfford { get { return LocalPlayer.GetCredits(MoneyType.Coin) >= CoinPrice; } }
+
+        /// <summary>The price of the next speed upgrade; 0 at the maximum.</summary>
+        public int GetNextSpeedUpgradeCosts()
+        {
+            return Speed < GameSettings.MaxUpgradeableSpeed ? GameSettings.GetUpgradeCosts(Speed + GameSettings.SkillIncreasePerUpgrade) : 0;
+        }
+
+        public int GetNextAirTimeUpgradeCosts()
+        {
+            return AirTime < GameSettings.MaxUpgradeableAirTime ? GameSettings.GetUpgradeCosts(AirTime + GameSettings.SkillIncreasePerUpgrade) : 0;
+        }
+
+        public void UpgradeSpeed()
+        {
+            PlayerPrefsManager.SetFloat(Key("Speed"), Upgraded(Speed, GameSettings.MaxUpgradeableSpeed));
+        }
+
+        public void UpgradeAirTime()
+        {
+            PlayerPrefsManager.SetFloat(Key("AirTime"), Upgraded(AirTime, GameSettings.MaxUpgradeableAirTime));
+        }
+
+        /// <summary>One step up, rounded to hundredths so that ten steps of 0.1 make exactly 1.</summary>
+        private static float Upgraded(float value, float max)
+        {
+            return System.Math.Min(max, (float)System.Math.Round(value + GameSettings.SkillIncreasePerUpgrade, 2));
+        }
 
         public override bool IsUnlocked
         {

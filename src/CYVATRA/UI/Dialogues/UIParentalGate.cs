@@ -25,7 +25,7 @@ namespace CYVATRA.UI.Dialogues
         private Action onFailAction;
         private Action onSuccessAction;
 
-        public void ShowIOS(string id, bool showOnAllPlatforms, Action onShow, Action onHide, Action onSuccess, Action onFail = null)
+        public void ShowIOS(string id, bool showOnAllPlatforms = false, Action onShow = null, Action onHide = null, Action onSuccess = null, Action onFail = null)
         {
             if (Application.platform != RuntimePlatform.IPhonePlayer && !showOnAllPlatforms)
             {

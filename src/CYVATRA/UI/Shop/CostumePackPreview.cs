@@ -33,6 +33,8 @@ using CYVATRA.Shop.Packages;
 
 namespace CYVATRA.UI.Shop
 {
+    using Menu = elbeRo.UI.Window.Menu;
+
 	public class CostumePackPreview : AbstractPreviewContainer
 	{
 		[VerifyNotNull]

@@ -31,6 +31,8 @@ using UnityEngine;
 
 namespace CYVATRA.UI.Shop
 {
+    using Menu = elbeRo.UI.Window.Menu;
+
 	public class SingleCostumePreview : AbstractPreviewContainer
 	{
 		[VerifyNotNull]

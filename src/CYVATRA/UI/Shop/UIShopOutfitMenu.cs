@@ -41,6 +41,8 @@ using Coroutine = elbeRo.General.Coroutine;
 
 namespace CYVATRA.UI.Shop 
 {
+    using Menu = elbeRo.UI.Window.Menu;
+
     /// <summary>
     /// Sealed shop menu whose skill rows, bars and effects are driven entirely by the handlers
     /// registered in Awake and OnEnable.

@@ -8,7 +8,7 @@ namespace elbeRo.Legacy.NGUIExtensions.Extension
 {
     public static class SpriteExtension
     {
-        public static void ApplySerializedSprite(this UISprite sprite, SerializedSprite serializedSprite, bool tryLoadSpriteFromAtlas, bool resizeWidgetToSpriteDimensions)
+        public static void ApplySerializedSprite(this UISprite sprite, SerializedSprite serializedSprite, bool tryLoadSpriteFromAtlas = true, bool resizeWidgetToSpriteDimensions = false)
         {
             if (serializedSprite == null)
                 return;

@@ -24,6 +24,10 @@ namespace elbeRo.UI.Window
         /// <summary>True while the menu is being activated or deactivated.</summary>
         public bool IsPending { get; protected set; }
 
+        public bool IsActive { get { return gameObject.activeSelf; } }
+
+        public bool IsDeactivated { get { return !gameObject.activeSelf && !IsPending; } }
+
         public virtual void Activate(Action onComplete)
         {
             gameObject.SetActive(true);
@@ -65,7 +69,7 @@ namespace elbeRo.UI.Window
             ActivateMenu(menu, onComplete, deactivationType);
         }
 
-        public void ActivateMenu(Menu menu, Action onComplete, MenuDeactivationType deactivationType)
+        public void ActivateMenu(Menu menu, Action onComplete = null, MenuDeactivationType deactivationType = MenuDeactivationType.Deactivate)
         {
             if (CurrentMenu && CurrentMenu != menu)
             {
@@ -77,6 +81,40 @@ namespace elbeRo.UI.Window
             }
             CurrentMenu = menu;
             menu.Activate(onComplete);
+        }
+
+        /// <summary>The menu that was current before menu, or null.</summary>
+        public Menu GetPreviousMenu(Menu menu)
+        {
+            int index = menu == CurrentMenu ? history.Count : history.LastIndexOf(menu);
+            return index > 0 ? history[index - 1] : null;
+        }
+
+        /// <summary>Goes back to the previous menu without remembering the one left.</summary>
+        public void NavigateBack()
+        {
+            Menu previous = GetPreviousMenu(CurrentMenu);
+            if (!previous)
+            {
+                return;
+            }
+            history.RemoveAt(history.Count - 1);
+            CurrentMenu.Deactivate(null);
+            CurrentMenu = previous;
+            previous.Activate(null);
+        }
+
+        public void DeactivateMenu(string menuName, Action onComplete = null)
+        {
+            Menu menu = GetMenu(menuName);
+            if (menu)
+            {
+                menu.Deactivate(onComplete);
+            }
+            else if (onComplete != null)
+            {
+                onComplete();
+            }
         }
 
         public void DeactivateMenuImmediately(Menu menu)

@@ -1,7 +1,10 @@
 /*
- * Parts of an IAP item: the package it unlocks, or the promotion deal it offers and the
- * unlockable that deal targets. Each knows the item it belongs to.
+ * Parts of an IAP item: the package it unlocks, the promotion deal it offers and the unlockable
+ * that deal targets, the power-up it sells, or the limited deal (a costume and a coin gift) it
+ * sells. Each knows the item it belongs to.
  */
+using CYVATRA.Game.Costumes;
+using CYVATRA.PowerUp;
 using CYVATRA.Shop.Packages;
 using CYVATRA.Shop.Packages.Unlockables;
 
@@ -20,6 +23,28 @@ namespace CYVATRA.Platform.IAP.Components
         private BasicPackage package;
 
         public BasicPackage Package { get { return package; } }
+    }
+
+    public class PowerUpComponent : IAPItemComponent
+    {
+        [SerializeField]
+        private PowerUpBase power;
+
+        public PowerUpBase Power { get { return power; } }
+    }
+
+    public class LimitedDealComponent : IAPItemComponent
+    {
+        [SerializeField]
+        private CostumeItem costume;
+        [SerializeField]
+        private int coinGift;
+        [SerializeField]
+        private int dealId;
+
+        public CostumeItem Costume { get { return costume; } }
+        public int CoinGift { get { return coinGift; } }
+        public int DealId { get { return dealId; } }
     }
 
     public class PromotionDealComponent : IAPItemComponent
