@@ -92,7 +92,6 @@ internal static class Program
 
         CYVATRA.PowerUp.PowerUpManager.Instance.EnablePowerUp(CYVATRA.PowerUp.PowerUpType.Parachute, true);
         Transform attached = dolphin.transform.GetChild(0).GetChild(0);
-        attached.gameObject.SendMessage("Awake");
         Console.WriteLine($"power-up: parachute on, {attached.gameObject.name} on {attached.parent.gameObject.name}");
         dolphin.transform.position = new Vector3(0, 60, 0);
         body.velocity = new Vector3(0, -8, 0);
