@@ -1,0 +1,356 @@
+// The shop screens as the scene holds them: the outfit menu with its three tabs, the buy menu with
+// its previews, the powers grid, package and limited-offer tiles and the upgrade menu. The store
+// answers unpaid unless a test puts a paid answer in its place.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using CYVATRA.Events.Costumes;
+using CYVATRA.Game.Costumes;
+using CYVATRA.Level;
+using CYVATRA.Platform.IAP;
+using CYVATRA.Platform.IAP.Components;
+using CYVATRA.PowerUp;
+using CYVATRA.Shop;
+using CYVATRA.Shop.Packages;
+using CYVATRA.Shop.Packages.Unlockables;
+using CYVATRA.UI.Menu;
+using CYVATRA.UI.Shop;
+using elbeRo.Database;
+using elbeRo.EventSystems;
+using elbeRo.UI.Window;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Shop
+{
+    public class ShopScreenTests : Host
+    {
+        public ShopScreenTests()
+        {
+            ShopManager.CurrentTryOutCostume = null;
+            ShopManager.TemptBuyOfferMode = false;
+            LevelManager.CurrentSelectedLevel = null;
+            AppStore.Checkout = sku => false;
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            CostumeManager.SetCostume(0);
+        }
+
+        private static CostumeItem Costume(int id) => CostumeDatabase.GetCostumeItem(id);
+
+        private static void Click(GameObject button) => button.SendMessage("OnClick");
+
+        /// <summary>Each serialized GameObject or component field still empty gets a child of its
+        /// own, as the scene holds it; a GameObject child is a button with a collider.</summary>
+        private static T Wire<T>(T component, params (string field, object value)[] fields) where T : Component
+        {
+            foreach (var (field, value) in fields)
+                Set(component, field, value);
+            for (System.Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    bool isObject = field.FieldType == typeof(GameObject);
+                    bool isComponent = typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract;
+                    if (!field.IsDefined(typeof(SerializeField)) || field.GetValue(component) as Object || !(isObject || isComponent))
+                        continue;
+                    var child = new GameObject(field.Name);
+                    child.transform.parent = component.transform;
+                    child.AddComponent<Collider>();
+                    field.SetValue(component, isObject ? child : child.AddComponent(field.FieldType));
+                }
+            return component;
+        }
+
+        /// <summary>A wired T below parent, or a root object when parent is null.</summary>
+        private static T Part<T>(GameObject parent, params (string field, object value)[] fields) where T : Component, new()
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.transform.parent = parent ? parent.transform : null;
+            return Wire(go.AddComponent<T>(), fields);
+        }
+
+        /// <summary>A template the pools copy: inactive, so it is never woken itself.</summary>
+        private static GameObject Prefab<T>() where T : Component, new()
+        {
+            GameObject prefab = Part<T>(null).gameObject;
+            prefab.SetActive(false);
+            return prefab;
+        }
+
+        /// <summary>The runtime database of T holding items, as Resources would load it.</summary>
+        private static void Database<TDatabase, T>(params T[] items) where TDatabase : AbstractGenericObjectDatabase<T> where T : IdAsset
+        {
+            var databases = (Dictionary<System.Type, object>)typeof(RuntimeDatabaseManager).GetField("databases", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            databases[typeof(T)] = Asset<TDatabase>(typeof(T).Name, ("items", items.ToList()));
+        }
+
+        private static T Menu<T>(string name, params (string field, object value)[] fields) where T : elbeRo.UI.Window.Menu, new()
+        {
+            T menu = Part<T>(null, fields);
+            menu.gameObject.name = name;
+            return menu;
+        }
+
+        private static UIShopOutfitMenu Shop(out ShopGrid outfits, out ShopPowersGrid powers)
+        {
+            var shop = new GameObject("Shop");
+            shop.SetActive(false);
+            outfits = Part<ShopGrid>(shop, ("itemPrefab", Prefab<ShopItem>()));
+            powers = Part<ShopPowersGrid>(shop, ("gridPowerPrefab", Prefab<ShopPowerItem>()), ("gridPowerDealPrefab", Prefab<ShopPowerBase>()));
+            var sales = Part<SalesGrid>(shop, ("packItemPrefab", Prefab<UIShopPackItem>()));
+            var segment = new GameObject("Segment");
+            segment.AddComponent<UISprite>();
+            segment.transform.parent = shop.transform;
+            UIShopOutfitMenu menu = Wire(shop.AddComponent<UIShopOutfitMenu>(), ("upgradeBarSegment", segment),
+                ("outfits", Part<ShopCategory>(shop, ("categoryGrid", outfits))), ("powers", Part<ShopCategory>(shop, ("categoryGrid", powers))),
+                ("sales", Part<ShopCategory>(shop, ("categoryGrid", sales))));
+            shop.SetActive(true);
+            return menu;
+        }
+
+        /// <summary>The shop buy menu with its costume preview, closed.</summary>
+        private static SingleCostumePreview BuyMenu()
+        {
+            var preview = Part<SingleCostumePreview>(null);
+            var menu = Menu<UIShopBuyMenu>("ShopBuy", ("costumePreview", preview));
+            preview.transform.parent = menu.transform;
+            menu.gameObject.SetActive(false);
+            menu.gameObject.SetActive(true);
+            menu.gameObject.SetActive(false);
+            return preview;
+        }
+
+        private static T Field<T>(Object owner, string field) => (T)Get(owner, field);
+
+        [Fact]
+        public void ShopOpensOnTheAskedTabSwitchesTabsAndGoesBackToTheLevelSelection()
+        {
+            Shop(out ShopGrid outfits, out ShopPowersGrid powers);
+            MenuManager.Instance.ActivateMenu(Menu<UILevelSelectMenu>("LevelSelect"));
+
+            AbstractShopMenu.ActivateMenuWithCategory(ShopCategoryType.Powers);
+            Assert.True(powers.gameObject.activeSelf);
+            Assert.False(outfits.gameObject.activeSelf);
+
+            AbstractShopMenu shop = outfits.GetComponentInParent<AbstractShopMenu>();
+            Click(Field<ShopCategory>(shop, "outfits").Button.gameObject);
+            Assert.True(outfits.gameObject.activeSelf);
+            Assert.False(powers.gameObject.activeSelf);
+            Assert.Equal(new[] { "Classic", "Pirate", "Diver", "Astronaut" }, outfits.GetComponentsInChildren<ShopItem>().Select(i => i.Costume.name));
+
+            Click(Field<GameObject>(shop, "backButton"));
+            Assert.Equal("LevelSelect", MenuManager.Instance.CurrentMenu.name);
+            Assert.False(shop.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TilesShowPriceAndStateOwnedCostumesAreWornAndLockedOnesAreBoughtWithCoinsInTheirPreview()
+        {
+            PlayerPrefs.SetInt("CreditsCoin", 300);
+            Costume(2).IsUnlocked = true;
+            Shop(out ShopGrid outfits, out _);
+            SingleCostumePreview preview = BuyMenu();
+            AbstractShopMenu.ActivateMenuWithCategory(ShopCategoryType.Outfits);
+            ShopItem Tile(int id) => outfits.GetItem(id);
+
+            Assert.Equal("", Field<UILabel>(Tile(0), "priceLabel").text);
+            Assert.True(Field<GameObject>(Tile(0), "wornState").activeSelf);
+            Assert.Equal("200", Field<UILabel>(Tile(1), "priceLabel").text);
+            Assert.True(Field<GameObject>(Tile(1), "lockedState").activeSelf);
+
+            Click(Tile(2).gameObject);
+            Assert.Same(Costume(2), CostumeManager.CurrentCostume);
+            Assert.True(Field<GameObject>(Tile(2), "wornState").activeSelf);
+
+            Click(Tile(1).gameObject);
+            Assert.Equal("ShopBuy", MenuManager.Instance.CurrentMenu.name);
+            Assert.Equal("200", Field<UILabel>(preview, "costsLabel").text);
+            Click(preview.BuyButton);
+
+            Assert.Equal("Shop", MenuManager.Instance.CurrentMenu.name);
+            Assert.True(Costume(1).IsUnlocked);
+            Assert.Same(Costume(1), CostumeManager.CurrentCostume);
+            Assert.Equal(100, LocalPlayer.GetCredits(MoneyType.Coin));
+        }
+
+        [Fact]
+        public void TooFewCoinsOpenTheCoinsMenuAndCancelGoesBackToTheShop()
+        {
+            PlayerPrefs.SetInt("CreditsCoin", 300);
+            Shop(out ShopGrid outfits, out _);
+            SingleCostumePreview preview = BuyMenu();
+            Menu<UIMDSMenu>("PurchaseCredits").gameObject.SetActive(false);
+            AbstractShopMenu.ActivateMenuWithCategory(ShopCategoryType.Outfits);
+
+            Click(outfits.GetItem(3).gameObject);
+            Click(preview.BuyButton);
+            Assert.Equal("PurchaseCredits", MenuManager.Instance.CurrentMenu.name);
+            Assert.False(Costume(3).IsUnlocked);
+            Assert.Equal(300, LocalPlayer.GetCredits(MoneyType.Coin));
+
+            MenuManager.Instance.NavigateBack();
+            Click(Field<GameObject>(preview, "cancelButton"));
+            Assert.Equal("Shop", MenuManager.Instance.CurrentMenu.name);
+        }
+
+        [Fact]
+        public void UpgradeMenuUpgradesForCoinsUntilTheyRunShortAndComparesWithTheLevel()
+        {
+            LevelManager.CurrentSelectedLevel = Asset<RegularLevelData>("Reef 1", ("recommendedSpeed", 0.3f), ("recommendedAirtime", 0.1f));
+            PlayerPrefs.SetInt("CreditsCoin", 350);
+            var coinsMenu = Menu<UIMDSMenu>("PurchaseCredits");
+            var go = new GameObject("Upgrade");
+            go.SetActive(false);
+            var segment = new GameObject("Segment");
+            segment.AddComponent<UISprite>();
+            var menu = Wire(go.AddComponent<UpgradeCostumeMenu>(), ("upgradeBarSegment", segment));
+            var upgrades = new List<CostumeUpgradeEvent>();
+            EventSystem.Instance.AddListener<CostumeUpgradeEvent>(upgrades.Add);
+            go.SetActive(true);
+            MenuManager.Instance.ActivateMenu(menu);
+            Assert.Equal(Color.red, Field<UILabel>(menu, "recommendedSpeedLabel").color);
+            Assert.Equal("200", Field<UILabel>(menu, "speedCostsLabel").text);
+
+            Click(Field<GameObject>(menu, "upgradeSpeedButton"));
+            Assert.Equal(0.2f, Costume(0).Speed);
+            Assert.Equal(Skill.Speed, upgrades.Single().Skill);
+            Assert.Equal(150, LocalPlayer.GetCredits(MoneyType.Coin));
+            Assert.Equal("300", Field<UILabel>(menu, "speedCostsLabel").text);
+
+            Click(Field<GameObject>(menu, "upgradeSpeedButton"));
+            Assert.Equal(0.2f, Costume(0).Speed);
+            Assert.Single(upgrades);
+            Assert.Same(coinsMenu, MenuManager.Instance.CurrentMenu);
+            EventSystem.Instance.RemoveListener<CostumeUpgradeEvent>(upgrades.Add);
+        }
+
+        [Fact]
+        public void CostumeAtTheTopSkillHasNoUpgradeLeft()
+        {
+            PlayerPrefs.SetInt("CreditsCoin", 100000);
+            for (int i = 0; i < 12; i++)
+                LocalPlayer.TryUpgradeAirTime(Costume(0));
+            Assert.Equal(1f, Costume(0).AirTime);
+            Assert.Equal(UpgradeError.MaxReached, LocalPlayer.TryUpgradeAirTime(Costume(0)));
+            Assert.Equal(0, Costume(0).GetNextAirTimeUpgradeCosts());
+        }
+
+        private static PowerUpItem Power(PowerUpType id, string sku, out IAPItemSettings item)
+        {
+            item = Asset<IAPItemSettings>(sku, ("sku", sku));
+            var power = Asset<DoubleJump>(id.ToString(), ("id", id), ("powerUpName", id + "_name"), ("iapItem", item), ("offerName", id + "_offer"));
+            item = Asset<IAPItemSettings>(sku, ("sku", sku), ("components", new List<IAPItemComponent> { Asset<PowerUpComponent>(sku + "Power", ("power", power)) }));
+            return power;
+        }
+
+        [Fact]
+        public void PowersGridListsThePowerUpsAndOnlyAPaidPurchaseOwnsAndSwitchesOnThePower()
+        {
+            var manager = Part<PowerUpManager>(null);
+            PowerUpItem jump = Power(PowerUpType.DoubleJump, "jump", out IAPItemSettings item);
+            Database<IAPItemDatabase, IAPItemSettings>(item);
+            Set(manager, "powerUps", new List<PowerUpBase> { jump });
+            Shop(out _, out ShopPowersGrid powers);
+            Part<CYVATRA.UI.Dialogues.UIParentalGate>(null);
+            AbstractShopMenu.ActivateMenuWithCategory(ShopCategoryType.Powers);
+            ShopPowerItem card = powers.GetItem(PowerUpType.DoubleJump);
+            Assert.Equal("DoubleJump_name", Field<UILabel>(card, "labelName").text);
+
+            Click(Field<GameObject>(card, "buyButton"));
+            Assert.False(PowerUpManager.Instance.OwnsPowerUp(PowerUpType.DoubleJump));
+
+            AppStore.Checkout = sku => sku == "jump";
+            Click(Field<GameObject>(card, "buyButton"));
+            Assert.True(PowerUpManager.Instance.PowerUpEnabled(PowerUpType.DoubleJump));
+            Assert.True(Field<GameObject>(card, "toggler").activeSelf);
+
+            Click(Field<GameObject>(card, "toggler"));
+            Assert.False(PowerUpManager.Instance.PowerUpEnabled(PowerUpType.DoubleJump));
+        }
+
+        [Fact]
+        public void PowerOfferCardShowsTheOfferNameAndItsBackButtonStartsTheNextLevel()
+        {
+            var level = Asset<RegularLevelData>("Reef 2", ("levelId", 2));
+            Database<LevelDatabase, PlayableLevelData>(level);
+            PowerUpItem jump = Power(PowerUpType.DoubleJump, "jump", out _);
+            var offer = Part<ShopPowerItemOffer>(null, ("shopGrid", Part<ShopPowersGrid>(null)));
+            offer.gameObject.SetActive(false);
+            offer.gameObject.SetActive(true);
+            offer.UpdateValues(jump);
+            Assert.Equal("DoubleJump_offer", Field<UILabel>(offer, "labelName").text);
+
+            offer.NextLevel = level;
+            Click(Field<GameObject>(offer, "backButton"));
+            Assert.Same(level, LevelManager.CurrentLevelController.Level);
+        }
+
+        [Fact]
+        public void PackTileShowsThePackAndItsPreviewBuysThroughTheStoreWhichAnswersUnpaidAndGoesBackToTheShop()
+        {
+            var previewPrefab = new GameObject("PackPreview");
+            var pack = Asset<OutfitPack>("Sailors", ("packageName", "Sailors"), ("hideOnAmountOfCostumesUnlocked", 2),
+                ("iapItem", Asset<IAPItemSettings>("SailorsItem", ("sku", "sailors"))), ("shopPreviewPrefab", previewPrefab),
+                ("unlockables", new List<AbstractUnlockable> { Costume(1), Costume(3) }));
+            var sprites = new GameObject("Sprites");
+            var tile = Part<OfferShopPackItem>(null, ("uiCostumes", new List<UISprite> { sprites.AddComponent<UISprite>() }));
+            tile.gameObject.SetActive(false);
+            tile.gameObject.SetActive(true);
+            tile.UpdatePackageData(pack);
+            Assert.Equal("Sailors", Field<UILabel>(tile, "packName").text);
+            Assert.Equal("Pirate", sprites.GetComponent<UISprite>().spriteName);
+            Assert.Equal("get_max_amount_txt", Field<UILabel>(tile, "airtime").text);
+            Assert.True(Field<GameObject>(tile, "previewButton").activeSelf);
+
+            Wire(previewPrefab.AddComponent<CostumePackPreview>(), ("costumeRoots", new[] { Part<CYVATRA.Game.Dolphin.DolphinSpawner>(previewPrefab) }));
+            previewPrefab.SetActive(false);
+            SingleCostumePreview costumePreview = BuyMenu();
+            Part<CYVATRA.UI.Dialogues.UIParentalGate>(null);
+            Menu<UIMDSMenu>("Shop");
+            MenuManager.Instance.ActivateMenu(Menu<UIMDSMenu>("Sale"));
+            Click(Field<GameObject>(tile, "previewButton"));
+
+            var preview = MenuManager.Instance.CurrentMenu.GetComponentInChildren<CostumePackPreview>();
+            Assert.False(costumePreview.gameObject.activeSelf);
+            Assert.Equal("Sailors", Field<UILabel>(preview, "packageNameLabel").text);
+            Assert.Equal("Pirate model(Clone)", preview.GetComponentInChildren<CYVATRA.Game.Dolphin.DolphinCostume>().name);
+            var finished = new List<(bool, string)>();
+            IAPManager.Instance.OnPurchaseFinished += (success, sku, restored) => finished.Add((success, sku));
+            Click(preview.BuyButton);
+            Assert.Equal(new[] { (false, "sailors") }, finished);
+            Assert.False(pack.IsUnlocked);
+            Assert.Equal("Shop", MenuManager.Instance.CurrentMenu.name);
+        }
+
+        [Fact]
+        public void StarterPackPreviewShowsTheBonusCoins()
+        {
+            var previewPrefab = new GameObject("StarterPreview");
+            Wire(previewPrefab.AddComponent<StarterPackPreview>(), ("costumeRoots", new CYVATRA.Game.Dolphin.DolphinSpawner[0]));
+            previewPrefab.SetActive(false);
+            ShopManager.CurrentShopItem = Asset<MultiPack>("StarterPack", ("packageName", "StarterPack"), ("bonusCoins", 1500),
+                ("iapItem", Asset<IAPItemSettings>("StarterItem", ("sku", "starter"))),
+                ("shopPreviewPrefab", previewPrefab), ("unlockables", new List<AbstractUnlockable>()));
+            BuyMenu();
+            MenuManager.Instance.ActivateMenu("ShopBuy");
+            Assert.Equal(1500.ToString("n0"), Field<UILabel>(MenuManager.Instance.CurrentMenu.GetComponentInChildren<StarterPackPreview>(), "coinsLabel").text);
+        }
+
+        [Fact]
+        public void LimitedOfferTileGoesBackToTheShopOnceItsTimeIsUp()
+        {
+            var shop = Menu<UIMDSMenu>("Shop");
+            var offerMenu = Menu<UIMDSMenu>("ShopOffer");
+            MenuManager.Instance.ActivateMenu(offerMenu);
+            var tile = offerMenu.gameObject.AddComponent<OfferShopLimitedItem>();
+            var offer = Asset<ShopLimitedItem>("Deal", ("id", 7), ("costume", Costume(3)), ("duration", 0.2f));
+            tile.UpdateLabels(offer);
+            tile.StartDeal();
+
+            tile.Update();
+            Assert.Same(offerMenu, MenuManager.Instance.CurrentMenu);
+            System.Threading.Thread.Sleep(250);
+            tile.Update();
+            Assert.Same(shop, MenuManager.Instance.CurrentMenu);
+        }
+    }
+}
