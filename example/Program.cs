@@ -49,6 +49,7 @@ internal static class Program
 
         Shop();
         PowerUp();
+        ShopScreen();
         Dialog();
     }
 
@@ -68,6 +69,71 @@ internal static class Program
             Console.WriteLine($"shop: next menu {nextMenu} offers {((UnityEngine.Object)ShopManager.CurrentShopItem).name}");
     }
 
+    // The shop screen as the scene holds it: the outfit menu with its tabs and the buy menu with the
+    // costume preview. The shop opens on the outfits, a locked costume's tile opens its preview and
+    // the buy button there pays with coins and wears it.
+    private static void ShopScreen()
+    {
+        var shop = new GameObject("Shop");
+        shop.SetActive(false);
+        var outfits = Part<CYVATRA.UI.Shop.ShopGrid>(shop, ("itemPrefab", Template<CYVATRA.UI.Shop.ShopItem>()));
+        var segment = new GameObject("Segment");
+        segment.AddComponent<UISprite>();
+        Wire<CYVATRA.UI.Shop.UIShopOutfitMenu>(shop, ("upgradeBarSegment", segment),
+            ("outfits", Part<CYVATRA.UI.Shop.ShopCategory>(shop, ("categoryGrid", outfits))),
+            ("powers", Part<CYVATRA.UI.Shop.ShopCategory>(shop, ("categoryGrid", Part<CYVATRA.UI.Shop.ShopPowersGrid>(shop, ("gridPowerPrefab", Template<ShopPowerItem>()))))),
+            ("sales", Part<CYVATRA.UI.Shop.ShopCategory>(shop, ("categoryGrid", Part<CYVATRA.UI.Shop.SalesGrid>(shop)))));
+        shop.SetActive(true);
+        var buyMenu = new GameObject("ShopBuy");
+        var preview = Part<CYVATRA.UI.Shop.SingleCostumePreview>(buyMenu);
+        Wire<CYVATRA.UI.Shop.UIShopBuyMenu>(buyMenu, ("costumePreview", preview));
+        buyMenu.SetActive(false);
+
+        CYVATRA.UI.Shop.AbstractShopMenu.ActivateMenuWithCategory(CYVATRA.UI.Shop.ShopCategoryType.Outfits);
+        foreach (var tile in outfits.GetComponentsInChildren<CYVATRA.UI.Shop.ShopItem>())
+            Console.WriteLine($"shop screen: {tile.Costume.name} {(tile.Costume.IsUnlocked ? "owned" : "costs " + ((UILabel)Get(tile, "priceLabel")).text)}");
+        outfits.GetItem(1).gameObject.SendMessage("OnClick");
+        Console.WriteLine($"shop screen: {elbeRo.UI.Window.MenuManager.Instance.CurrentMenu.name} shows {((UILabel)Get(preview, "costsLabel")).text} coins");
+        preview.BuyButton.SendMessage("OnClick");
+        Console.WriteLine($"shop screen: back in {elbeRo.UI.Window.MenuManager.Instance.CurrentMenu.name}, {LocalPlayer.GetCredits(MoneyType.Coin)} coins left");
+    }
+
+    private static T Part<T>(GameObject parent, params (string field, object value)[] fields) where T : Component, new()
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.transform.parent = parent ? parent.transform : null;
+        return Wire<T>(go, fields);
+    }
+
+    /// <summary>A component on go whose empty object and component fields get children of their
+    /// own, as the scene holds them; a GameObject child is a button with a collider.</summary>
+    private static T Wire<T>(GameObject go, params (string field, object value)[] fields) where T : Component, new()
+    {
+        T component = go.AddComponent<T>();
+        foreach (var (field, value) in fields)
+            Set(component, field, value);
+        for (Type type = typeof(T); type != typeof(MonoBehaviour); type = type.BaseType)
+            foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                bool isObject = field.FieldType == typeof(GameObject);
+                if (!field.IsDefined(typeof(SerializeField), false) || field.GetValue(component) as UnityEngine.Object
+                    || !(isObject || typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract))
+                    continue;
+                var child = new GameObject(field.Name);
+                child.transform.parent = go.transform;
+                child.AddComponent<Collider>();
+                field.SetValue(component, isObject ? child : child.AddComponent(field.FieldType));
+            }
+        return component;
+    }
+
+    private static GameObject Template<T>() where T : Component, new()
+    {
+        GameObject template = Part<T>(null).gameObject;
+        template.SetActive(false);
+        return template;
+    }
+
     // A falling dolphin with the parachute power-up switched on: the backpack goes on, the canopy
     // opens and holds the fall, then the power-up is switched off again.
     private static void PowerUp()
@@ -79,6 +145,9 @@ internal static class Program
         var parachute = ScriptableObject.CreateInstance<CYVATRA.PowerUp.Parachute>();
         Set(parachute, "id", CYVATRA.PowerUp.PowerUpType.Parachute);
         Set(parachute, "backpack", backpack);
+        var item = ScriptableObject.CreateInstance<CYVATRA.Platform.IAP.IAPItemSettings>();
+        Set(item, "sku", "parachute");
+        Set(parachute, "iapItem", item);
         Set(new GameObject("PowerUps").AddComponent<CYVATRA.PowerUp.PowerUpManager>(), "powerUps",
             new System.Collections.Generic.List<CYVATRA.PowerUp.PowerUpBase> { parachute });
 

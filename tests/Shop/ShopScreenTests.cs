@@ -336,6 +336,51 @@ namespace Tests.Shop
         }
 
         [Fact]
+        public void SelectingAnOwnedCostumeFliesItsTrailToTheShopPreviewWhichWearsIt()
+        {
+            Costume(2).IsUnlocked = true;
+            var trail = new GameObject("Trail");
+            trail.AddComponent<ParticleSystem>().Play();
+            trail.SetActive(false);
+            var model = Part<CYVATRA.Game.Dolphin.DolphinSpawner>(null).gameObject;
+            model.SetActive(false);
+            Wire(model.AddComponent<ShopPreview>(), ("Trail", trail));
+            model.SetActive(true);
+            Shop(out ShopGrid outfits, out _);
+            AbstractShopMenu.ActivateMenuWithCategory(ShopCategoryType.Outfits);
+
+            Click(outfits.GetItem(2).gameObject);
+            Assert.Same(Costume(2), CostumeManager.CurrentCostume);
+            Assert.Equal("Diver model(Clone)", model.GetComponentInChildren<CYVATRA.Game.Dolphin.DolphinCostume>(false).name);
+            Assert.False(outfits.GetComponentInParent<AbstractShopMenu>().GetComponentInChildren<ParticleSystem>().isPlaying);
+        }
+
+        [Fact]
+        public void SwimmingPackPreviewSendsThePackCostumesSwimmingInTurn()
+        {
+            var swimmer = Part<CYVATRA.Game.Dolphin.DolphinSpawner>(null).gameObject;
+            var previewPrefab = new GameObject("SwimPreview");
+            Wire(previewPrefab.AddComponent<SwimmingPackPreview>(), ("swimPreviewPrefab", swimmer), ("costumeRoots", new CYVATRA.Game.Dolphin.DolphinSpawner[0]));
+            previewPrefab.SetActive(false);
+            ShopManager.CurrentShopItem = Asset<OutfitPack>("Sailors", ("packageName", "Sailors"), ("hideOnAmountOfCostumesUnlocked", 2),
+                ("iapItem", Asset<IAPItemSettings>("SailorsItem", ("sku", "sailors"))), ("shopPreviewPrefab", previewPrefab),
+                ("unlockables", new List<AbstractUnlockable> { Costume(1), Costume(3) }));
+            BuyMenu();
+            MenuManager.Instance.ActivateMenu("ShopBuy");
+
+            var dressed = new List<string>();
+            for (int frame = 0; frame < 3; frame++)
+            {
+                GameObject swimming = UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Single(g => g.name == "DolphinSpawner(Clone)");
+                dressed.Add(swimming.GetComponentInChildren<CYVATRA.Game.Dolphin.DolphinCostume>(true).name);
+                Time.deltaTime = 0.5f;
+                foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
+                    root.BroadcastMessage("Update");
+            }
+            Assert.Equal(new[] { "Pirate model(Clone)", "Astronaut model(Clone)", "Pirate model(Clone)" }, dressed);
+        }
+
+        [Fact]
         public void LimitedOfferTileGoesBackToTheShopOnceItsTimeIsUp()
         {
             var shop = Menu<UIMDSMenu>("Shop");
