@@ -23,7 +23,7 @@ using Xunit;
 
 namespace Tests.Shop
 {
-    public class ShopScreenTests : Host
+    public class ShopScreenTests : Host, System.IDisposable
     {
         public ShopScreenTests()
         {
@@ -34,6 +34,9 @@ namespace Tests.Shop
             Application.platform = RuntimePlatform.LinuxPlayer;
             CostumeManager.SetCostume(0);
         }
+
+        /// <summary>The databases a test put in place are dropped; the next use loads them again.</summary>
+        public void Dispose() => Databases().Clear();
 
         private static CostumeItem Costume(int id) => CostumeDatabase.GetCostumeItem(id);
 
@@ -79,9 +82,11 @@ namespace Tests.Shop
         /// <summary>The runtime database of T holding items, as Resources would load it.</summary>
         private static void Database<TDatabase, T>(params T[] items) where TDatabase : AbstractGenericObjectDatabase<T> where T : IdAsset
         {
-            var databases = (Dictionary<System.Type, object>)typeof(RuntimeDatabaseManager).GetField("databases", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            databases[typeof(T)] = Asset<TDatabase>(typeof(T).Name, ("items", items.ToList()));
+            Databases()[typeof(T)] = Asset<TDatabase>(typeof(T).Name, ("items", items.ToList()));
         }
+
+        private static Dictionary<System.Type, object> Databases() =>
+            (Dictionary<System.Type, object>)typeof(RuntimeDatabaseManager).GetField("databases", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         private static T Menu<T>(string name, params (string field, object value)[] fields) where T : elbeRo.UI.Window.Menu, new()
         {
@@ -378,6 +383,34 @@ namespace Tests.Shop
                     root.BroadcastMessage("Update");
             }
             Assert.Equal(new[] { "Pirate model(Clone)", "Astronaut model(Clone)", "Pirate model(Clone)" }, dressed);
+        }
+
+        [Fact]
+        public void AfterItsLevelTheOutfitPackIsOfferedOnceAndTheStarterPackEveryFifthLevel()
+        {
+            var pack = Asset<OutfitPack>("Sailors", ("packageName", "Sailors"), ("hideOnAmountOfCostumesUnlocked", 2), ("showOnLevelFinished", 3),
+                ("iapItem", Asset<IAPItemSettings>("SailorsItem", ("sku", "sailors"))),
+                ("unlockables", new List<AbstractUnlockable> { Costume(1), Costume(3) }));
+            var starter = Asset<MultiPack>("StarterPack", ("packageName", "StarterPack"), ("hideOnAmountOfCostumesUnlocked", 2),
+                ("unlockables", new List<AbstractUnlockable> { Costume(1), Costume(3) }));
+            Database<PackageDatabase, BasicPackage>(pack, starter);
+            var offerMenu = Menu<UIMDSMenu>("ShopOutfitBuy");
+            var tile = Part<OfferShopPackItem>(offerMenu.gameObject, ("uiCostumes", new List<UISprite>()));
+            var dialog = Part<CYVATRA.UI.Dialogues.UISpecialOfferDialog>(null);
+            dialog.gameObject.SetActive(false);
+            dialog.gameObject.SetActive(true);
+            var level = Asset<RegularLevelData>("Reef 3", ("indexInWorld", 3));
+
+            string next = "LevelSelect";
+            Assert.True(PackageDatabase.TryShowOfferForOutfitPacks(level, ref next));
+            Assert.Equal("ShopOutfitBuy", next);
+            Assert.Same(pack, tile.Package);
+            Assert.False(PackageDatabase.TryShowOfferForOutfitPacks(level, ref next));
+
+            Assert.False(PackageDatabase.TryShowStarterPackOffer(4, null));
+            Assert.True(PackageDatabase.TryShowStarterPackOffer(5, null));
+            Assert.True(dialog.gameObject.activeSelf);
+            Assert.Equal("StarterPack", Field<UILabel>(dialog, "packNameLabel").text);
         }
 
         [Fact]
