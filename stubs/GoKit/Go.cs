@@ -12,6 +12,14 @@ public abstract class AbstractGoTween
     public void destroy()
     {
     }
+
+    public void play()
+    {
+    }
+
+    public void pause()
+    {
+    }
 }
 
 public sealed class GoTween : AbstractGoTween
@@ -27,7 +35,7 @@ public sealed class GoTweenConfig
     internal Vector3? endPosition;
     internal Vector3? endLocalPosition;
 
-    public GoTweenConfig position(Vector3 endValue)
+    public GoTweenConfig position(Vector3 endValue, bool isRelative = false)
     {
         endPosition = endValue;
         return this;

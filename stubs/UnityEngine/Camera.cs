@@ -31,6 +31,12 @@ namespace UnityEngine
     {
         private readonly List<Keyframe> keys = new List<Keyframe>();
 
+        /// <summary>Index of the new key; -1 when a key stands at that time already.</summary>
+        public int AddKey(float time, float value)
+        {
+            return keys.Exists(k => k.time == time) ? -1 : AddKey(new Keyframe(time, value, 0, 0));
+        }
+
         public int AddKey(Keyframe key)
         {
             keys.Add(key);

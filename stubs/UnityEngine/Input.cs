@@ -26,6 +26,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; set; } = 1f / 60f;
+        public static float unscaledDeltaTime => deltaTime;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     public sealed class WaitForSeconds

@@ -48,12 +48,31 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
+        public static Vector3 down => new Vector3(0, -1, 0);
+        public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+        public float sqrMagnitude => x * x + y * y + z * z;
+
+        public static Vector3 ClampMagnitude(Vector3 v, float max) => v.magnitude > max ? v.normalized * max : v;
+
+        /// <summary>Moves toward target as a critically damped spring does, as Unity's does.</summary>
+        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime)
+        {
+            float omega = 2f / Math.Max(0.0001f, smoothTime);
+            float x = omega * Time.deltaTime;
+            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+            Vector3 change = current - target;
+            Vector3 temp = (velocity + change * omega) * Time.deltaTime;
+            velocity = (velocity - temp * omega) * exp;
+            return target + (change + temp) * exp;
+        }
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
@@ -76,6 +95,21 @@ namespace UnityEngine
         public Vector3 eulerAngles => new Vector3(eulerX, eulerY, eulerZ);
 
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerX = x, eulerY = y, eulerZ = z };
+
+        /// <summary>The rotation that faces forward: its pitch and yaw in degrees; up is not used.</summary>
+        public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+        {
+            Vector3 f = forward.normalized;
+            return Euler((float)(-Math.Asin(Mathf.Clamp(f.y, -1, 1)) / Mathf.Deg2Rad), (float)(Math.Atan2(f.x, f.z) / Mathf.Deg2Rad), 0);
+        }
+
+        /// <summary>Part of the way from a to b, angle by angle.</summary>
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) =>
+            Euler(a.eulerX + (b.eulerX - a.eulerX) * t, a.eulerY + (b.eulerY - a.eulerY) * t, a.eulerZ + (b.eulerZ - a.eulerZ) * t);
+
+        /// <summary>The rotation's forward and up directions, from its pitch and yaw.</summary>
+        internal Vector3 Forward => new Vector3((float)(Math.Cos(eulerX * Mathf.Deg2Rad) * Math.Sin(eulerY * Mathf.Deg2Rad)), (float)-Math.Sin(eulerX * Mathf.Deg2Rad), (float)(Math.Cos(eulerX * Mathf.Deg2Rad) * Math.Cos(eulerY * Mathf.Deg2Rad)));
+        internal Vector3 Up => new Vector3((float)(Math.Sin(eulerX * Mathf.Deg2Rad) * Math.Sin(eulerY * Mathf.Deg2Rad)), (float)Math.Cos(eulerX * Mathf.Deg2Rad), (float)(Math.Sin(eulerX * Mathf.Deg2Rad) * Math.Cos(eulerY * Mathf.Deg2Rad)));
     }
 
     public static class Mathf
@@ -88,6 +122,9 @@ namespace UnityEngine
         public static int FloorToInt(float value) => (int)Math.Floor(value);
         public static int RoundToInt(float value) => (int)Math.Round(value, MidpointRounding.ToEven);
         public static float Abs(float value) => Math.Abs(value);
+        public static float Sign(float value) => value >= 0 ? 1 : -1;
+        public static float Clamp01(float value) => Clamp(value, 0, 1);
+        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Sin(float value) => (float)Math.Sin(value);
         public static float Cos(float value) => (float)Math.Cos(value);
     }

@@ -1,11 +1,50 @@
 // Stand-in for Unity's 3D physics body and collider, particle system and animator: only the members
 // this project calls. The body keeps its velocity; the physics step, the particles and the
 // animation clips are not rebuilt.
+using System;
+
 namespace UnityEngine
 {
+    public enum ForceMode
+    {
+        Force,
+        Acceleration,
+        Impulse,
+    }
+
+    /// <summary>A body's state; nothing is simulated. Forces change the velocity at once (mass 1),
+    /// moves and rotations apply at once.</summary>
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+
+        public Vector3 position
+        {
+            get { return transform.position; }
+            set { transform.position = value; }
+        }
+
+        public Quaternion rotation
+        {
+            get { return transform.rotation; }
+            set { transform.rotation = value; }
+        }
+
+        public void MovePosition(Vector3 target) => position = target;
+
+        public void MoveRotation(Quaternion target) => rotation = target;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
+            velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type type) { }
     }
 
     public class Collider : Behaviour

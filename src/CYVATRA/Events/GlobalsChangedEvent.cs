@@ -9,3 +9,12 @@ namespace CYVATRA.Events
     {
     }
 }
+
+namespace CYVATRA.Events
+{
+    /// <summary>Raised when the game is paused or goes on.</summary>
+    public sealed class GamePauseEvent : elbeRo.EventSystems.Events.GameEvent
+    {
+        public bool Paused { get; set; }
+    }
+}

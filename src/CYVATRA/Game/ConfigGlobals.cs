@@ -15,7 +15,11 @@ namespace CYVATRA.Game
         AirDrag,
         WaterForce,
         WaterDrag,
-        ForceModifier
+        ForceModifier,
+        BuffsAirTimeRange,
+        BuffsAirTimeMultiplier,
+        BuffsSpeedRange,
+        BuffsSpeedMultiplier
     }
 
     public sealed class ConfigGlobals : ScriptableObject

@@ -1,6 +1,7 @@
 /*
  * Tells how deep the body is in the water: submerged is 0 above the surface and grows to 1 at
- * fullDepth below it, measured each physics step.
+ * fullDepth below it, measured each physics step while buoyancy is enabled. Reset forgets the
+ * last measure.
  */
 using UnityEngine;
 
@@ -15,9 +16,17 @@ namespace CYVATRA.Physics
 
         public float submerged;
 
+        public bool EnableBuoyancy { get; set; } = true;
+
+        public void Reset()
+        {
+            submerged = 0;
+        }
+
         private void FixedUpdate()
         {
-            submerged = Mathf.Clamp((waterLevel - transform.position.y) / fullDepth, 0, 1);
+            if (EnableBuoyancy)
+                submerged = Mathf.Clamp((waterLevel - transform.position.y) / fullDepth, 0, 1);
         }
     }
 }
