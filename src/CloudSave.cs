@@ -35,4 +35,16 @@ public static class CloudSave
 		PlayerPrefsManager.SetBool(key, merged);
 		PlayerPrefsManager.SetBool(Cloud + key, merged);
 	}
+
+	/// <summary>Strings have no merge: the last one written, locally or to the cloud, wins.</summary>
+	public static string GetString(string key, string defaultValue)
+	{
+		return PlayerPrefsManager.GetString(Cloud + key, PlayerPrefsManager.GetString(key, defaultValue));
+	}
+
+	public static void SetString(string key, string value)
+	{
+		PlayerPrefsManager.SetString(key, value);
+		PlayerPrefsManager.SetString(Cloud + key, value);
+	}
 }

@@ -1,6 +1,6 @@
 /*
- * Namespaces that the shop screens import but use no type of: they hold parts of the game that
- * this code does not include.
+ * Namespaces that the shop screens and the level editor import but use no type of: they hold
+ * parts of the game that this code does not include.
  */
 namespace CYVATRA.Shop.Packages.Buffs { }
 namespace CYVATRA.Shop.Packages.Unlockables.PowerPacks { }
@@ -11,3 +11,6 @@ namespace CYVATRA.Events.UI { }
 namespace elbeRo.UI.Utility { }
 namespace elbeRo.UI.Menu { }
 namespace elbeRo.Ads { }
+namespace elbeRo.Legacy.NGUIExtensions.Base { }
+namespace elbeRo.General.GlobalNotifications { }
+namespace CYVATRA.Levelselect { }

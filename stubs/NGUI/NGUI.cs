@@ -60,6 +60,8 @@ public class UICamera : MonoBehaviour
 {
     public static Camera currentCamera => Camera.main;
 
+    public static Camera mainCamera => Camera.main;
+
     public Camera cachedCamera => Camera.main;
 
     public static UICamera FindCameraForLayer(int layer) => new GameObject("UICamera").AddComponent<UICamera>();

@@ -14,6 +14,10 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position) => position;
 
         public Vector3 ViewportToWorldPoint(Vector3 position) => position;
+
+        public Vector3 WorldToScreenPoint(Vector3 position) => position;
+
+        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
     public struct Keyframe

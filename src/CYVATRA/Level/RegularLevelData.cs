@@ -1,8 +1,9 @@
 /*
- * A level of the regular worlds: its id over all worlds, its world and its index within it, and
- * the speed and air time a costume should have for it.
+ * A level of the regular worlds: its id over all worlds, its world and its index within it, the
+ * speed and air time a costume should have for it, and the stars won in it (player prefs).
  */
 using CYVATRA.World;
+using elbeRo.Platform;
 using UnityEngine;
 
 namespace CYVATRA.Level
@@ -25,5 +26,6 @@ namespace CYVATRA.Level
         public AbstractWorld World { get { return world; } }
         public float RecommendedSpeed { get { return recommendedSpeed; } }
         public float RecommendedAirtime { get { return recommendedAirtime; } }
+        public int WonStars { get { return PlayerPrefsManager.GetInt("Level." + levelId + ".Stars"); } }
     }
 }

@@ -406,10 +406,12 @@ namespace CYVATRA.LevelEditor
                     (id) =>
                     {
                         Debug.Log("Success!");
-                        // Saves the level back to its own path so the Submitted flag persists
-                        // locally.
+                        // Saves the level back to its own path and as the editor's level, with the
+                        // cloud id, so the Submitted flag persists locally and the cached lists get it.
                         currentLevel.Submitted = true;
+                        currentLevel.Id = id;
                         currentLevel.Save(path);
+                        Utilities.CurrentEditorLevel = currentLevel;
 
                         shareState = EditorHUD.ShareState.Success;
                     },

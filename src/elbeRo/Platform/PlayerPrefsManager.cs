@@ -46,6 +46,11 @@ namespace elbeRo.Platform
             PlayerPrefs.SetInt(key, value);
         }
 
+        public static void DeleteKey(string key)
+        {
+            PlayerPrefs.DeleteKey(key);
+        }
+
         public static void SetFloat(string key, float value, string secret = null)
         {
             PlayerPrefs.SetFloat(key, value);
