@@ -51,6 +51,8 @@ internal static class Program
         PowerUp();
         ShopScreen();
         Dialog();
+        SharedLevel();
+        GhostRun();
     }
 
     // The shop after a level: the costume the coins can buy, a try-out of a better costume and the
@@ -187,6 +189,61 @@ internal static class Program
         Console.WriteLine($"dialog: shown, active {go.activeSelf}, coins label {coins.text}");
         close.SendMessage("OnClick");
         Console.WriteLine($"dialog: closed, active {go.activeSelf}");
+    }
+
+    // The level editor's level shared through the cloud store (kept on this machine), then loaded
+    // back into the custom level slot as a player who downloaded it would.
+    private static void SharedLevel()
+    {
+        var loading = new GameObject("LoadingDialogue");
+        loading.SetActive(false);
+        Set(loading.AddComponent<CYVATRA.LevelEditor.UI.Dialogues.LoadingDialogue>(), "messageLabel", new GameObject("Message").AddComponent<UILabel>());
+        loading.SetActive(true);
+        var trick = new System.Collections.Generic.Dictionary<string, string> { { "Id", "1" }, { "PositionX", "4" }, { "PositionY", "2" }, { "PositionZ", "0" } };
+        CYVATRA.LevelEditor.Utilities.CurrentEditorLevel = new CYVATRA.LevelEditor.Level.SaveData
+        {
+            Id = "my-reef-show", Creator = SystemInfo.deviceUniqueIdentifier,
+            Tricksets = { new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> { trick } },
+            Data = { { "World", 1 }, { "Regular", 1 } },
+        };
+        CYVATRA.LevelEditor.Utilities.LevelCache.Set(CYVATRA.LevelEditor.UI.Listings.LevelType.Latest, new CYVATRA.LevelEditor.Level.SaveData[0]);
+        CYVATRA.LevelEditor.Utilities.ShareLevel(() =>
+        {
+            var shared = CYVATRA.LevelEditor.Utilities.LevelCache.Get(CYVATRA.LevelEditor.UI.Listings.LevelType.Latest)[0];
+            Console.WriteLine($"level editor: shared, submitted {shared.Submitted}, new id {shared.Id.Length} characters long");
+            CYVATRA.LevelEditor.Utilities.LoadLevel(CYVATRA.LevelEditor.Utilities.CustomLevel, shared);
+            var trickset = (CYVATRA.Show.Tricks.ObstacleTrickset)CYVATRA.LevelEditor.Utilities.CustomLevel.OrderedTricksets[0];
+            Console.WriteLine($"level editor: loaded {trickset.TrickPrefabs[0].Prefab.name} at {trickset.TrickPrefabs[0].Position}, bonus {trickset.TimeBonus} s, {CYVATRA.LevelEditor.Utilities.CustomLevel.ShowType}");
+        });
+    }
+
+    // A ghost run: the ghost swims its recorded path step by step until physics takes over.
+    private static void GhostRun()
+    {
+        CYVATRA.Game.ConfigGlobals.Init();
+        Time.fixedDeltaTime = 0.5f;
+        var go = new GameObject("Ghost");
+        go.SetActive(false);
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<CYVATRA.Physics.Buoyancy>();
+        go.AddComponent<CYVATRA.Game.Dolphin.DolphinCostume>();
+        go.AddComponent<CYVATRA.Game.Dolphin.DolphinBendController>();
+        go.AddComponent<CYVATRA.Game.Dolphin.DolphinBend>();
+        go.AddComponent<CYVATRA.Multiplayer.GhostSpawner>();
+        go.AddComponent<CYVATRA.Multiplayer.GhostControls>();
+        var ghost = go.AddComponent<CYVATRA.Multiplayer.Ghost>();
+        go.SetActive(true);
+        go.SendMessage("Start");
+        var recording = new CYVATRA.Multiplayer.GhostTricksetRecording();
+        recording.TimePoints.Add(new CYVATRA.Multiplayer.TimePoint { time = 0, position = new Vector3(0, -2, 0) });
+        recording.TimePoints.Add(new CYVATRA.Multiplayer.TimePoint { time = 1, position = new Vector3(6, 4, 0) });
+        CYVATRA.Multiplayer.GhostManager.StartRun(ghost, new CYVATRA.Multiplayer.GhostData { CostumeId = 3, Speed = 0.8f, AirTime = 0.7f }, recording);
+        Console.WriteLine($"ghost: wearing {ghost.GetComponent<CYVATRA.Multiplayer.GhostSpawner>().Spawned.name}");
+        for (int step = 1; step <= 3; step++)
+        {
+            go.SendMessage("FixedUpdate");
+            Console.WriteLine($"ghost: step {step} at {ghost.CachedRigidbody.position}, {(ghost.CachedRigidbody.isKinematic ? "on its path" : "under physics")}");
+        }
     }
 
     private static void AddWall(string name, float x)

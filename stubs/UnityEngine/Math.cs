@@ -96,6 +96,8 @@ namespace UnityEngine
 
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerX = x, eulerY = y, eulerZ = z };
 
+        public override string ToString() => $"({eulerX:F1}, {eulerY:F1}, {eulerZ:F1})";
+
         /// <summary>The rotation that faces forward: its pitch and yaw in degrees; up is not used.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
         {
