@@ -27,8 +27,28 @@ public sealed class GoTween : AbstractGoTween
     public object target { get; internal set; }
 }
 
+public enum GoEaseType
+{
+    Linear,
+    QuadInOut,
+}
+
 public sealed class GoTweenConfig
 {
+    internal readonly Dictionary<string, float> floatProperties = new Dictionary<string, float>();
+
+    public GoTweenConfig setEaseType(GoEaseType easeType)
+    {
+        return this;
+    }
+
+    /// <summary>Tweens the target's float property named to its end value.</summary>
+    public GoTweenConfig floatProp(string propertyName, float endValue, bool isRelative = false)
+    {
+        floatProperties[propertyName] = endValue;
+        return this;
+    }
+
     internal Vector3? endScale;
     internal Action<AbstractGoTween> completed;
     internal Action<AbstractGoTween> updated;
@@ -77,6 +97,8 @@ public static class Go
             ((Transform)target).position = config.endPosition.Value;
         if (config.endLocalPosition.HasValue)
             ((Transform)target).localPosition = config.endLocalPosition.Value;
+        foreach (var property in config.floatProperties)
+            target.GetType().GetProperty(property.Key).SetValue(target, property.Value);
         if (config.updated != null)
             config.updated(tween);
         if (config.completed != null)

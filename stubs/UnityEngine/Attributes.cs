@@ -52,5 +52,11 @@ namespace UnityEngine
         public HelpURLAttribute(string url) { URL = url; }
     }
 
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class ContextMenu : Attribute
+    {
+        public ContextMenu(string itemName) { }
+    }
+
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 }

@@ -1,6 +1,6 @@
 /*
  * The level slot that a built or shared level is played in: its tricksets in order, filled with
- * the level's show type, arena and music, and whether the player built it. SaveData is a level as
+ * the level's show type, arena and music, and whether the player built it; it counts for no quest. SaveData is a level as
  * the editor saves and shares it: its id, creator, tricksets (each trick's id and position as
  * text) and data ("World", "Regular"); it is saved as a JSON file.
  */
@@ -26,6 +26,9 @@ namespace CYVATRA.LevelEditor.Level
         public GameObject ArenaPrefab { get; private set; }
         public AudioObject Music { get; private set; }
         public bool IsOwnedByPlayer { get; set; }
+
+        /// <summary>Levels built in the editor don't count for quests.</summary>
+        public override bool IsEligibleForQuests { get { return false; } }
 
         public void FillData(ShowType showType, GameObject arenaPrefab, List<Trickset> tricksets, AudioObject music)
         {
