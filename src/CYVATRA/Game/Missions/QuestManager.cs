@@ -22,6 +22,10 @@ namespace CYVATRA.Game.Missions
         Failed,
     }
 
+    public class QuestDatabase : AbstractGenericObjectDatabase<AbstractQuestSettings>
+    {
+    }
+
     public static class QuestManager
     {
         private const string CurrentQuestKey = "Quest.Current";
