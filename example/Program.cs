@@ -53,6 +53,23 @@ internal static class Program
         Dialog();
         SharedLevel();
         GhostRun();
+        Quest();
+    }
+
+    // A timed quest to win three shows: each won show counts, and the third finishes the quest.
+    private static void Quest()
+    {
+        CYVATRA.Game.Missions.QuestManager.StartNewQuest();
+        var quest = CYVATRA.Game.Missions.QuestManager.CurrentQuest;
+        Console.WriteLine($"quest: {quest.GetLocalizedDescription()}, {quest.Controller.GetRemainingTimeString()} left");
+        elbeRo.EventSystems.EventSystem.Instance.AddListener<CYVATRA.Game.Missions.Events.QuestFinished>(e => Console.WriteLine($"quest: finished, {e.Quest.QuestState}"));
+        var reef = Resources.Load<CYVATRA.Level.RegularLevelData>("Levels/Reef1");
+        for (int show = 0; show < 3; show++)
+        {
+            CYVATRA.Level.LevelManager.StartLevel(reef);
+            CYVATRA.Level.LevelManager.FinishLevel(true);
+            Console.WriteLine($"quest: {quest.Progress} of {quest.TargetValue}");
+        }
     }
 
     // The shop after a level: the costume the coins can buy, a try-out of a better costume and the
