@@ -1,5 +1,6 @@
 // Does the Unity host's part for the tests: a fresh scene per test, fields set as the inspector
 // would, and frames run as Unity runs them. The engine's statics are shared, so tests run one at a time.
+using System.Reflection;
 using elbeRo.StateMachine;
 using UnityEditor;
 using UnityEngine;
@@ -41,6 +42,28 @@ namespace Tests
                 owner.SendMessage("Start");
             owner.SendMessage("Update");
             owner.SendMessage("LateUpdate");
+        }
+
+        /// <summary>The fields are set, then each serialized GameObject, Transform or component field
+        /// still empty gets a child of its own, as the scene holds it; a GameObject child is a button
+        /// with a collider.</summary>
+        protected static T Wire<T>(T component, params (string field, object value)[] fields) where T : Component
+        {
+            foreach (var (field, value) in fields)
+                Set(component, field, value);
+            for (System.Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    bool isObject = field.FieldType == typeof(GameObject);
+                    bool isComponent = typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract;
+                    if (!field.IsDefined(typeof(SerializeField)) || field.GetValue(component) as Object || !(isObject || isComponent))
+                        continue;
+                    var child = new GameObject(field.Name);
+                    child.transform.parent = component.transform;
+                    child.AddComponent<Collider>();
+                    field.SetValue(component, isObject ? child : field.FieldType == typeof(Transform) ? child.transform : child.AddComponent(field.FieldType));
+                }
+            return component;
         }
 
         protected static void Set(Object target, string path, object value) =>

@@ -4,7 +4,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using CYVATRA.LevelEditor;
 using CYVATRA.LevelEditor.CloudStorage;
 using CYVATRA.LevelEditor.Level;
@@ -28,14 +27,12 @@ namespace Tests.LevelEditor
             Utilities.LevelCache = new elbeRo.General.Cache<LevelType, SaveData[]>();
         }
 
-        /// <summary>A woken T whose UILabel fields each get a label of their own.</summary>
+        /// <summary>A wired dialog, woken.</summary>
         private static T Dialog<T>() where T : Component, new()
         {
             var go = new GameObject(typeof(T).Name);
             go.SetActive(false);
-            T dialog = go.AddComponent<T>();
-            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(UILabel)))
-                field.SetValue(dialog, new GameObject(field.Name).AddComponent<UILabel>());
+            T dialog = Wire(go.AddComponent<T>());
             go.SetActive(true);
             return dialog;
         }

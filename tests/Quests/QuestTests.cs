@@ -3,7 +3,6 @@
 // progress bar passes it.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using CYVATRA.Game.Costumes;
 using CYVATRA.Game.Missions;
 using CYVATRA.Game.Missions.Events;
@@ -75,35 +74,16 @@ namespace Tests.Quests
             Assert.Equal("00m 00s", QuestManager.CurrentQuest.Controller.GetRemainingTimeString());
         }
 
-        private static T Wired<T>(GameObject go) where T : Component, new()
-        {
-            T component = go.AddComponent<T>();
-            for (System.Type type = typeof(T); type != typeof(MonoBehaviour); type = type.BaseType)
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => f.IsDefined(typeof(SerializeField))))
-                {
-                    var child = new GameObject(field.Name);
-                    child.transform.parent = go.transform;
-                    if (field.FieldType == typeof(GameObject))
-                        field.SetValue(component, child);
-                    else if (field.FieldType == typeof(Transform))
-                        field.SetValue(component, child.transform);
-                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(GoalMarker))
-                        field.SetValue(component, child.AddComponent(field.FieldType));
-                }
-            return component;
-        }
-
         [Fact]
         public void QuestDialogShowsProgressHandsOutEachPrizeTheBarPassesAndContinueEndsTheQuest()
         {
-            var go = new GameObject("QuestDialog");
-            go.SetActive(false);
-            var dialog = Wired<QuestDialog>(go);
             var marker = new GameObject("Marker");
             marker.SetActive(false);
-            Wired<GoalMarker>(marker);
-            Set(dialog, "prizeMarkerPrefab", marker);
-            Set(dialog, "mainGoalMarker", Wired<GoalMarker>(new GameObject("MainMarker")));
+            Wire(marker.AddComponent<GoalMarker>());
+            var go = new GameObject("QuestDialog");
+            go.SetActive(false);
+            var dialog = Wire(go.AddComponent<QuestDialog>(), ("prizeMarkerPrefab", marker),
+                ("mainGoalMarker", Wire(new GameObject("MainMarker").AddComponent<GoalMarker>())));
             ((UISprite)Get(dialog, "progressBarBackground")).width = 300;
             go.SetActive(true);
             QuestManager.StartNewQuest();

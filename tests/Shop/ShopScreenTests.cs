@@ -42,27 +42,6 @@ namespace Tests.Shop
 
         private static void Click(GameObject button) => button.SendMessage("OnClick");
 
-        /// <summary>Each serialized GameObject or component field still empty gets a child of its
-        /// own, as the scene holds it; a GameObject child is a button with a collider.</summary>
-        private static T Wire<T>(T component, params (string field, object value)[] fields) where T : Component
-        {
-            foreach (var (field, value) in fields)
-                Set(component, field, value);
-            for (System.Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                {
-                    bool isObject = field.FieldType == typeof(GameObject);
-                    bool isComponent = typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract;
-                    if (!field.IsDefined(typeof(SerializeField)) || field.GetValue(component) as Object || !(isObject || isComponent))
-                        continue;
-                    var child = new GameObject(field.Name);
-                    child.transform.parent = component.transform;
-                    child.AddComponent<Collider>();
-                    field.SetValue(component, isObject ? child : child.AddComponent(field.FieldType));
-                }
-            return component;
-        }
-
         /// <summary>A wired T below parent, or a root object when parent is null.</summary>
         private static T Part<T>(GameObject parent, params (string field, object value)[] fields) where T : Component, new()
         {
