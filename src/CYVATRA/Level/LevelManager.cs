@@ -6,6 +6,7 @@
  * raises LevelCompletedEvent. LevelDatabase holds every level.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CYVATRA.Events.Level;
 using elbeRo.Database;
@@ -25,16 +26,19 @@ namespace CYVATRA.Level
         /// <summary>The regular level with the level id, or null.</summary>
         public static T GetLevel<T>(int levelId) where T : PlayableLevelData
         {
-            AbstractGenericObjectDatabase<PlayableLevelData> database;
-            if (!RuntimeDatabaseManager.TryGetDatabase(out database))
-                return null;
-            return database.Items.OfType<RegularLevelData>().FirstOrDefault(l => l.LevelId == levelId) as T;
+            return RegularLevels().FirstOrDefault(l => l.LevelId == levelId) as T;
         }
 
         internal static RegularLevelData FirstRegularLevel()
         {
+            return RegularLevels().FirstOrDefault();
+        }
+
+        /// <summary>The regular levels of the database; none when there is no database.</summary>
+        private static IEnumerable<RegularLevelData> RegularLevels()
+        {
             AbstractGenericObjectDatabase<PlayableLevelData> database;
-            return RuntimeDatabaseManager.TryGetDatabase(out database) ? database.Items.OfType<RegularLevelData>().FirstOrDefault() : null;
+            return RuntimeDatabaseManager.TryGetDatabase(out database) ? database.Items.OfType<RegularLevelData>() : Enumerable.Empty<RegularLevelData>();
         }
     }
 
