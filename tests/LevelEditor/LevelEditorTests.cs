@@ -150,6 +150,7 @@ namespace Tests.LevelEditor
         public void UnlockingEveryEditorItemBuysEachBackgroundAndTrick()
         {
             Utilities.UnlockAllEditorItems();
+            Assert.Equal("Reef", Settings.Instance.Worlds.Single().name);
             Assert.True(CloudSave.GetBool("BackgroundBought1", (local, cloud) => local || cloud));
             Assert.All(Settings.Instance.Tricks, t => Assert.True(t.IsBought));
         }
