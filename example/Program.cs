@@ -50,6 +50,7 @@ internal static class Program
         Shop();
         PowerUp();
         ShopScreen();
+        StarterPackOffer();
         Dialog();
         SharedLevel();
         GhostRun();
@@ -96,12 +97,13 @@ internal static class Program
         var shop = new GameObject("Shop");
         shop.SetActive(false);
         var outfits = Part<CYVATRA.UI.Shop.ShopGrid>(shop, ("itemPrefab", Template<CYVATRA.UI.Shop.ShopItem>()));
+        var sales = Part<CYVATRA.UI.Shop.SalesGrid>(shop, ("packItemPrefab", Template<CYVATRA.UI.Shop.UIShopPackItem>()));
         var segment = new GameObject("Segment");
         segment.AddComponent<UISprite>();
         Wire<CYVATRA.UI.Shop.UIShopOutfitMenu>(shop, ("upgradeBarSegment", segment),
             ("outfits", Part<CYVATRA.UI.Shop.ShopCategory>(shop, ("categoryGrid", outfits))),
             ("powers", Part<CYVATRA.UI.Shop.ShopCategory>(shop, ("categoryGrid", Part<CYVATRA.UI.Shop.ShopPowersGrid>(shop, ("gridPowerPrefab", Template<ShopPowerItem>()))))),
-            ("sales", Part<CYVATRA.UI.Shop.ShopCategory>(shop, ("categoryGrid", Part<CYVATRA.UI.Shop.SalesGrid>(shop)))));
+            ("sales", Part<CYVATRA.UI.Shop.ShopCategory>(shop, ("categoryGrid", sales))));
         shop.SetActive(true);
         var buyMenu = new GameObject("ShopBuy");
         var preview = Part<CYVATRA.UI.Shop.SingleCostumePreview>(buyMenu);
@@ -115,6 +117,20 @@ internal static class Program
         Console.WriteLine($"shop screen: {elbeRo.UI.Window.MenuManager.Instance.CurrentMenu.name} shows {((UILabel)Get(preview, "costsLabel")).text} coins");
         preview.BuyButton.SendMessage("OnClick");
         Console.WriteLine($"shop screen: back in {elbeRo.UI.Window.MenuManager.Instance.CurrentMenu.name}, {LocalPlayer.GetCredits(MoneyType.Coin)} coins left");
+        CYVATRA.UI.Shop.AbstractShopMenu.ActivateMenuWithCategory(CYVATRA.UI.Shop.ShopCategoryType.Sale);
+        foreach (var tile in sales.GetComponentsInChildren<CYVATRA.UI.Shop.UIShopPackItem>())
+            Console.WriteLine($"shop screen: sales tab shows {((UILabel)Get(tile, "packName")).text}, {((UILabel)Get(tile, "airtime")).text}, {((UILabel)Get(tile, "speed")).text}");
+    }
+
+    // The level-complete screen's offer: the fifth level played offers the starter pack in its dialog.
+    private static void StarterPackOffer()
+    {
+        var dialog = Part<CYVATRA.UI.Dialogues.UISpecialOfferDialog>(null);
+        dialog.gameObject.SetActive(false);
+        dialog.gameObject.SetActive(true);
+        for (int played = 1; played <= 5; played++)
+            if (CYVATRA.Shop.Packages.PackageDatabase.TryShowStarterPackOffer(played, null))
+                Console.WriteLine($"offer: after level {played}, {((UILabel)Get(dialog, "packNameLabel")).text} with {((UILabel)Get(dialog, "coinsLabel")).text} bonus coins");
     }
 
     private static T Part<T>(GameObject parent, params (string field, object value)[] fields) where T : Component, new()
@@ -157,18 +173,8 @@ internal static class Program
     // opens and holds the fall, then the power-up is switched off again.
     private static void PowerUp()
     {
-        var backpack = new GameObject("Backpack");
-        var canopy = new GameObject("Canopy");
-        canopy.transform.parent = backpack.transform;
-        Set(backpack.AddComponent<CYVATRA.PowerUps.ParachuteController>(), "parachute", canopy);
-        var parachute = ScriptableObject.CreateInstance<CYVATRA.PowerUp.Parachute>();
-        Set(parachute, "id", CYVATRA.PowerUp.PowerUpType.Parachute);
-        Set(parachute, "backpack", backpack);
-        var item = ScriptableObject.CreateInstance<CYVATRA.Platform.IAP.IAPItemSettings>();
-        Set(item, "sku", "parachute");
-        Set(parachute, "iapItem", item);
-        Set(new GameObject("PowerUps").AddComponent<CYVATRA.PowerUp.PowerUpManager>(), "powerUps",
-            new System.Collections.Generic.List<CYVATRA.PowerUp.PowerUpBase> { parachute });
+        Set(new GameObject("PowerUps").AddComponent<CYVATRA.PowerUp.PowerUpManager>(), "powerUps", new System.Collections.Generic.List<CYVATRA.PowerUp.PowerUpBase>
+            { Resources.Load<CYVATRA.PowerUp.PowerUpBase>("PowerUps/Parachute"), Resources.Load<CYVATRA.PowerUp.PowerUpBase>("PowerUps/DoubleJump") });
 
         var dolphin = new GameObject("Player");
         dolphin.AddComponent<CYVATRA.Game.Dolphin.Dolphin>();

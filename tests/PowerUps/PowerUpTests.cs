@@ -1,5 +1,5 @@
-// Power-ups on the dolphin (the manager's events, the parachute and the double jump) and the swipe
-// tuning read from the shipped Resources/ConfigGlobals.json.
+// Power-ups on the dolphin (the manager's events, the shipped parachute and double jump) and the
+// swipe tuning read from the shipped Resources/ConfigGlobals.json.
 using System.Collections.Generic;
 using CYVATRA.Events;
 using CYVATRA.Game.Dolphin;
@@ -20,15 +20,8 @@ namespace Tests.PowerUps
 
         public PowerUpTests()
         {
-            var backpack = new GameObject("Backpack");
-            var canopy = new GameObject("Canopy");
-            canopy.transform.parent = backpack.transform;
-            Set(backpack.AddComponent<ParachuteController>(), "parachute", canopy);
-            var readyEffect = new GameObject("Ready");
-            readyEffect.AddComponent<ParticleSystem>();
-
-            parachute = Asset<Parachute>("Parachute", ("id", PowerUpType.Parachute), ("backpack", backpack));
-            doubleJump = Asset<DoubleJump>("DoubleJump", ("id", PowerUpType.DoubleJump), ("readyEffect", readyEffect), ("usedEffect", readyEffect));
+            parachute = Resources.Load<Parachute>("PowerUps/Parachute");
+            doubleJump = Resources.Load<DoubleJump>("PowerUps/DoubleJump");
             var manager = new GameObject("PowerUps").AddComponent<PowerUpManager>();
             Set(manager, "powerUps", new List<PowerUpBase> { parachute, doubleJump });
 

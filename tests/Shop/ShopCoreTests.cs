@@ -107,6 +107,22 @@ namespace Tests.Shop
         }
 
         [Fact]
+        public void PromotionTakesTurnsThroughThePromotedPacksUntilADealRunsWhichOffersItsTarget()
+        {
+            string nextMenu = "Level";
+            Assert.True(ShopManager.TryShowPackPromotion(ref nextMenu));
+            Assert.Equal("pack_explorers_txt", ((BasicPackage)ShopManager.CurrentShopItem).PackageName);
+            Assert.True(ShopManager.TryShowPackPromotion(ref nextMenu));
+            Assert.Equal("pack_starter_txt", ((BasicPackage)ShopManager.CurrentShopItem).PackageName);
+
+            LocalPlayer.CurrentDealPromotion = GameSettings.OrderedPromotionDeals[0];
+            Assert.True(LocalPlayer.DealPromotionActive);
+            Assert.True(ShopManager.TryShowPackPromotion(ref nextMenu));
+            Assert.Equal("pack_explorers_txt", ((BasicPackage)ShopManager.CurrentShopItem).PackageName);
+            Assert.Equal("explorers_pack", LocalPlayer.CurrentDealPromotionTarget.Sku);
+        }
+
+        [Fact]
         public void MultiPackUnlocksItsOutfitPackAndCostumesAndPaysBonusCoinsUnlessRestored()
         {
             var outfit = Asset<OutfitPack>("Outfit", ("packageName", "Outfit"), ("hideOnAmountOfCostumesUnlocked", 1),
@@ -184,7 +200,7 @@ namespace Tests.Shop
         {
             var menu = new GameObject("ShopLimitedBuy");
             menu.AddComponent<Menu>();
-            var tile = menu.AddComponent<OfferShopLimitedItem>();
+            var tile = Wire(menu.AddComponent<OfferShopLimitedItem>());
             var offer = Asset<ShopLimitedItem>("Offer", ("id", 7), ("costume", Costume(3)), ("showOnLevelFinished", 5), ("duration", 600f));
             var manager = new GameObject("Offers").AddComponent<LimitedItemManager>();
             manager.LimitedOffers = new List<ShopLimitedItem> { offer };
@@ -196,6 +212,8 @@ namespace Tests.Shop
             Assert.True(manager.TryShowOffer(secondWorld, ref nextMenu));
             Assert.Equal("ShopLimitedBuy", nextMenu);
             Assert.True(offer.IsStarted);
+            Assert.Equal("Astronaut", ((UILabel)Get(tile, "costumeLabel")).text);
+            Assert.Matches("^00:(09:59|10:00)$", ((UILabel)Get(tile, "timeLeftLabel")).text);
             Assert.Null(manager.TryFindExpiringOffer());
 
             PlayerPrefsManager.SetObject("LimitedItem.EndTime_7", DateTime.Now.AddSeconds(100));

@@ -8,7 +8,6 @@ using CYVATRA.Events.Costumes;
 using CYVATRA.Game.Costumes;
 using CYVATRA.Level;
 using CYVATRA.Platform.IAP;
-using CYVATRA.Platform.IAP.Components;
 using CYVATRA.PowerUp;
 using CYVATRA.Shop;
 using CYVATRA.Shop.Packages;
@@ -218,31 +217,25 @@ namespace Tests.Shop
             Assert.Equal(0, Costume(0).GetNextAirTimeUpgradeCosts());
         }
 
-        private static PowerUpItem Power(PowerUpType id, string sku, out IAPItemSettings item)
-        {
-            item = Asset<IAPItemSettings>(sku, ("sku", sku));
-            var power = Asset<DoubleJump>(id.ToString(), ("id", id), ("powerUpName", id + "_name"), ("iapItem", item), ("offerName", id + "_offer"));
-            item = Asset<IAPItemSettings>(sku, ("sku", sku), ("components", new List<IAPItemComponent> { Asset<PowerUpComponent>(sku + "Power", ("power", power)) }));
-            return power;
-        }
+        private static PowerUpItem DoubleJump() => Resources.Load<PowerUpItem>("PowerUps/DoubleJump");
+
+        private static BasicPackage Package(string name) => PackageDatabase.FindPackage(p => p.name == name);
 
         [Fact]
         public void PowersGridListsThePowerUpsAndOnlyAPaidPurchaseOwnsAndSwitchesOnThePower()
         {
             var manager = Part<PowerUpManager>(null);
-            PowerUpItem jump = Power(PowerUpType.DoubleJump, "jump", out IAPItemSettings item);
-            Database<IAPItemDatabase, IAPItemSettings>(item);
-            Set(manager, "powerUps", new List<PowerUpBase> { jump });
+            Set(manager, "powerUps", new List<PowerUpBase> { DoubleJump() });
             Shop(out _, out ShopPowersGrid powers);
             Part<CYVATRA.UI.Dialogues.UIParentalGate>(null);
             AbstractShopMenu.ActivateMenuWithCategory(ShopCategoryType.Powers);
             ShopPowerItem card = powers.GetItem(PowerUpType.DoubleJump);
-            Assert.Equal("DoubleJump_name", Field<UILabel>(card, "labelName").text);
+            Assert.Equal("Double Jump", Field<UILabel>(card, "labelName").text);
 
             Click(Field<GameObject>(card, "buyButton"));
             Assert.False(PowerUpManager.Instance.OwnsPowerUp(PowerUpType.DoubleJump));
 
-            AppStore.Checkout = sku => sku == "jump";
+            AppStore.Checkout = sku => sku == "double_jump";
             Click(Field<GameObject>(card, "buyButton"));
             Assert.True(PowerUpManager.Instance.PowerUpEnabled(PowerUpType.DoubleJump));
             Assert.True(Field<GameObject>(card, "toggler").activeSelf);
@@ -256,12 +249,11 @@ namespace Tests.Shop
         {
             var level = Asset<RegularLevelData>("Reef 2", ("levelId", 2));
             Database<LevelDatabase, PlayableLevelData>(level);
-            PowerUpItem jump = Power(PowerUpType.DoubleJump, "jump", out _);
             var offer = Part<ShopPowerItemOffer>(null, ("shopGrid", Part<ShopPowersGrid>(null)));
             offer.gameObject.SetActive(false);
             offer.gameObject.SetActive(true);
-            offer.UpdateValues(jump);
-            Assert.Equal("DoubleJump_offer", Field<UILabel>(offer, "labelName").text);
+            offer.UpdateValues(DoubleJump());
+            Assert.Equal("Try the double jump!", Field<UILabel>(offer, "labelName").text);
 
             offer.NextLevel = level;
             Click(Field<GameObject>(offer, "backButton"));
@@ -269,51 +261,33 @@ namespace Tests.Shop
         }
 
         [Fact]
-        public void PackTileShowsThePackAndItsPreviewBuysThroughTheStoreWhichAnswersUnpaidAndGoesBackToTheShop()
+        public void SalesTabListsTheOutfitPackWhosePreviewBuysThroughTheStoreWhichAnswersUnpaidAndGoesBackToTheShop()
         {
-            var previewPrefab = new GameObject("PackPreview");
-            var pack = Asset<OutfitPack>("Sailors", ("packageName", "Sailors"), ("hideOnAmountOfCostumesUnlocked", 2),
-                ("iapItem", Asset<IAPItemSettings>("SailorsItem", ("sku", "sailors"))), ("shopPreviewPrefab", previewPrefab),
-                ("unlockables", new List<AbstractUnlockable> { Costume(1), Costume(3) }));
-            var sprites = new GameObject("Sprites");
-            var tile = Part<OfferShopPackItem>(null, ("uiCostumes", new List<UISprite> { sprites.AddComponent<UISprite>() }));
-            tile.gameObject.SetActive(false);
-            tile.gameObject.SetActive(true);
-            tile.UpdatePackageData(pack);
-            Assert.Equal("Sailors", Field<UILabel>(tile, "packName").text);
-            Assert.Equal("Pirate", sprites.GetComponent<UISprite>().spriteName);
-            Assert.Equal("get_max_amount_txt", Field<UILabel>(tile, "airtime").text);
-            Assert.True(Field<GameObject>(tile, "previewButton").activeSelf);
-
-            Wire(previewPrefab.AddComponent<CostumePackPreview>(), ("costumeRoots", new[] { Part<CYVATRA.Game.Dolphin.DolphinSpawner>(previewPrefab) }));
-            previewPrefab.SetActive(false);
+            UIShopOutfitMenu shop = Shop(out _, out _);
             SingleCostumePreview costumePreview = BuyMenu();
             Part<CYVATRA.UI.Dialogues.UIParentalGate>(null);
-            Menu<UIMDSMenu>("Shop");
-            MenuManager.Instance.ActivateMenu(Menu<UIMDSMenu>("Sale"));
+            AbstractShopMenu.ActivateMenuWithCategory(ShopCategoryType.Sale);
+            UIShopPackItem tile = shop.GetComponentInChildren<SalesGrid>().GetComponentsInChildren<UIShopPackItem>().Single();
+            Assert.Equal("Explorer Pack", Field<UILabel>(tile, "packName").text);
+            Assert.Equal("100%[-] Airtime", Field<UILabel>(tile, "airtime").text);
             Click(Field<GameObject>(tile, "previewButton"));
 
             var preview = MenuManager.Instance.CurrentMenu.GetComponentInChildren<CostumePackPreview>();
             Assert.False(costumePreview.gameObject.activeSelf);
-            Assert.Equal("Sailors", Field<UILabel>(preview, "packageNameLabel").text);
-            Assert.Equal("Pirate model(Clone)", preview.GetComponentInChildren<CYVATRA.Game.Dolphin.DolphinCostume>().name);
+            Assert.Equal("Explorer Pack", Field<UILabel>(preview, "packageNameLabel").text);
+            Assert.Equal("Diver model(Clone)", preview.GetComponentInChildren<CYVATRA.Game.Dolphin.DolphinCostume>().name);
             var finished = new List<(bool, string)>();
             IAPManager.Instance.OnPurchaseFinished += (success, sku, restored) => finished.Add((success, sku));
             Click(preview.BuyButton);
-            Assert.Equal(new[] { (false, "sailors") }, finished);
-            Assert.False(pack.IsUnlocked);
+            Assert.Equal(new[] { (false, "explorers_pack") }, finished);
+            Assert.False(tile.Package.IsUnlocked);
             Assert.Equal("Shop", MenuManager.Instance.CurrentMenu.name);
         }
 
         [Fact]
         public void StarterPackPreviewShowsTheBonusCoins()
         {
-            var previewPrefab = new GameObject("StarterPreview");
-            Wire(previewPrefab.AddComponent<StarterPackPreview>(), ("costumeRoots", new CYVATRA.Game.Dolphin.DolphinSpawner[0]));
-            previewPrefab.SetActive(false);
-            ShopManager.CurrentShopItem = Asset<MultiPack>("StarterPack", ("packageName", "StarterPack"), ("bonusCoins", 1500),
-                ("iapItem", Asset<IAPItemSettings>("StarterItem", ("sku", "starter"))),
-                ("shopPreviewPrefab", previewPrefab), ("unlockables", new List<AbstractUnlockable>()));
+            ShopManager.CurrentShopItem = Package("StarterPack");
             BuyMenu();
             MenuManager.Instance.ActivateMenu("ShopBuy");
             Assert.Equal(1500.ToString("n0"), Field<UILabel>(MenuManager.Instance.CurrentMenu.GetComponentInChildren<StarterPackPreview>(), "coinsLabel").text);
@@ -364,32 +338,50 @@ namespace Tests.Shop
             Assert.Equal(new[] { "Pirate model(Clone)", "Astronaut model(Clone)", "Pirate model(Clone)" }, dressed);
         }
 
-        [Fact]
-        public void AfterItsLevelTheOutfitPackIsOfferedOnceAndTheStarterPackEveryFifthLevel()
+        private static CYVATRA.UI.Dialogues.UISpecialOfferDialog OfferDialog()
         {
-            var pack = Asset<OutfitPack>("Sailors", ("packageName", "Sailors"), ("hideOnAmountOfCostumesUnlocked", 2), ("showOnLevelFinished", 3),
-                ("iapItem", Asset<IAPItemSettings>("SailorsItem", ("sku", "sailors"))),
-                ("unlockables", new List<AbstractUnlockable> { Costume(1), Costume(3) }));
-            var starter = Asset<MultiPack>("StarterPack", ("packageName", "StarterPack"), ("hideOnAmountOfCostumesUnlocked", 2),
-                ("unlockables", new List<AbstractUnlockable> { Costume(1), Costume(3) }));
-            Database<PackageDatabase, BasicPackage>(pack, starter);
-            var offerMenu = Menu<UIMDSMenu>("ShopOutfitBuy");
-            var tile = Part<OfferShopPackItem>(offerMenu.gameObject, ("uiCostumes", new List<UISprite>()));
             var dialog = Part<CYVATRA.UI.Dialogues.UISpecialOfferDialog>(null);
             dialog.gameObject.SetActive(false);
             dialog.gameObject.SetActive(true);
+            return dialog;
+        }
+
+        [Fact]
+        public void AfterItsLevelTheOutfitPackIsOfferedOnceAndTheStarterPackEveryFifthLevel()
+        {
+            var offerMenu = Menu<UIMDSMenu>("ShopOutfitBuy");
+            var sprite = new GameObject("Sprite").AddComponent<UISprite>();
+            var tile = Part<OfferShopPackItem>(offerMenu.gameObject, ("uiCostumes", new List<UISprite> { sprite }));
+            var dialog = OfferDialog();
             var level = Asset<RegularLevelData>("Reef 3", ("indexInWorld", 3));
 
             string next = "LevelSelect";
             Assert.True(PackageDatabase.TryShowOfferForOutfitPacks(level, ref next));
             Assert.Equal("ShopOutfitBuy", next);
-            Assert.Same(pack, tile.Package);
+            Assert.Same(Package("Explorers"), tile.Package);
+            Assert.Equal("Diver", sprite.spriteName);
+            Assert.Equal("Get the most airtime!", Field<UILabel>(tile, "airtime").text);
             Assert.False(PackageDatabase.TryShowOfferForOutfitPacks(level, ref next));
 
             Assert.False(PackageDatabase.TryShowStarterPackOffer(4, null));
             Assert.True(PackageDatabase.TryShowStarterPackOffer(5, null));
             Assert.True(dialog.gameObject.activeSelf);
-            Assert.Equal("StarterPack", Field<UILabel>(dialog, "packNameLabel").text);
+            Assert.Equal("Starter Pack", Field<UILabel>(dialog, "packNameLabel").text);
+        }
+
+        [Fact]
+        public void APaidPurchaseOfTheOfferedStarterPackGrantsItsCostumesAndBonusCoinsOnce()
+        {
+            var dialog = OfferDialog();
+            Part<CYVATRA.UI.Dialogues.UIParentalGate>(null);
+            AppStore.Checkout = sku => sku == "starter_pack";
+            Assert.True(PackageDatabase.TryShowStarterPackOffer(5, null));
+            Click(Field<GameObject>(dialog, "buyButton"));
+
+            Assert.True(Package("StarterPack").IsUnlocked);
+            Assert.True(Costume(1).IsUnlocked && Costume(2).IsUnlocked);
+            Assert.Equal(1500, LocalPlayer.GetCredits(MoneyType.Coin));
+            Assert.False(PackageDatabase.TryShowStarterPackOffer(10, null));
         }
 
         [Fact]
@@ -398,7 +390,7 @@ namespace Tests.Shop
             var shop = Menu<UIMDSMenu>("Shop");
             var offerMenu = Menu<UIMDSMenu>("ShopOffer");
             MenuManager.Instance.ActivateMenu(offerMenu);
-            var tile = offerMenu.gameObject.AddComponent<OfferShopLimitedItem>();
+            var tile = Wire(offerMenu.gameObject.AddComponent<OfferShopLimitedItem>());
             var offer = Asset<ShopLimitedItem>("Deal", ("id", 7), ("costume", Costume(3)), ("duration", 0.2f));
             tile.UpdateLabels(offer);
             tile.StartDeal();

@@ -320,10 +320,9 @@ namespace Tests.UI
         [Fact]
         public void DealBannerShowsTheDealAndCountsDownUntilItHides()
         {
-            var deal = Asset<PromotionDealComponent>("Deal", ("titleLoca", "New"), ("imageSize", new Vector2(300, 100)), ("durationHours", 1f / 3600));
-            var item = Asset<IAPItemSettings>("DealItem", ("sku", "deal.sku"), ("components", new List<IAPItemComponent> { deal }));
-            Set(GameSettings.Instance, "orderedPromotionDeals", new List<IAPItemSettings> { item });
-            LocalPlayer.CurrentDealPromotion = item;
+            IAPItemSettings deal = GameSettings.OrderedPromotionDeals[0];
+            LocalPlayer.CurrentDealPromotion = deal;
+            PlayerPrefsManager.SetObject("Promotion.DealStart", System.DateTime.Now - deal.GetComponent<PromotionDealComponent>().Duration.Add(System.TimeSpan.FromSeconds(-1)));
 
             var go = new GameObject("Deal");
             var button = go.AddComponent<DealPromotionButton>();
@@ -332,7 +331,7 @@ namespace Tests.UI
             Set(button, "dealNameLabel", title);
             Set(button, "imageTexture", image);
             go.SendMessage("OnEnable");
-            Assert.Equal("New", title.text);
+            Assert.Equal("Explorer Pack deal", title.text);
             Assert.Equal((256, 85), (image.width, image.height));
             Assert.NotEqual(string.Empty, timer.text);
 

@@ -2,8 +2,8 @@
  * The outfit grid lists the costumes of the shop list, each tile with its price and whether it is
  * owned and worn. Selecting an owned costume wears it (the shop preview flies its trail first);
  * selecting a locked one opens its preview. Buying with coins takes the price and wears the
- * costume, or warns that the money is short. The sale grid lists the packages on sale and hands
- * out what a limited deal bought.
+ * costume, or warns that the money is short. The sale grid lists the outfit packs on sale, whose
+ * tiles show their costumes and bonuses, and hands out what a limited deal bought.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -129,7 +129,7 @@ namespace CYVATRA.UI.Shop
         public override void FillGrid()
         {
             Grid.ClearItems<AbstractPackageItem>();
-            foreach (BasicPackage package in PackageDatabase.GetPackagesByType<BasicPackage>().Where(p => p.IsVisible && p.CanBePurchased))
+            foreach (BasicPackage package in PackageDatabase.GetPackagesByType<OutfitPack>().Where(p => p.IsVisible && p.CanBePurchased))
             {
                 AbstractPackageItem item = GameObjectPool.Instantiate(packItemPrefab, Grid.transform).GetComponent<AbstractPackageItem>();
                 item.Grid = this;
