@@ -1,6 +1,6 @@
 // Stand-in for the NGUI user-interface plug-in: only the members this project calls. Widgets keep
 // what is set on them; nothing is drawn. UIEventListener receives the OnClick message that a click
-// (or the host) sends to its GameObject and hands it to onClick.
+// (or the host) sends to its GameObject and hands it to onClick, unless its collider is disabled.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -79,9 +79,11 @@ public class UIEventListener : MonoBehaviour
         return listener ? listener : go.AddComponent<UIEventListener>();
     }
 
+    /// <summary>As in NGUI, an object whose collider is disabled takes no click.</summary>
     private void OnClick()
     {
-        if (onClick != null)
+        Collider collider = GetComponent<Collider>();
+        if (onClick != null && (!collider || collider.enabled))
             onClick(gameObject);
     }
 }

@@ -182,6 +182,7 @@ namespace Tests.UI
 
             Click(collect);
             Assert.True(chest.GetBool("Open"));
+            Input.Release("Escape");
             Frames(5);
             Assert.Equal(0, LocalPlayer.GetCredits(MoneyType.Coin));
             Frames(2);
