@@ -24,6 +24,8 @@ namespace Tests.Elbero
             var missing = owner.AddComponent<GetPlayerPrefInt>();
             Set(missing, "key.value", "Never stored");
             Set(missing, "defaultValue.value", 42);
+            var unset = owner.AddComponent<GetPlayerPrefInt>();
+            Set(unset, "defaultValue.value", 5);
 
             Frame(owner, first: true);
 
@@ -31,6 +33,7 @@ namespace Tests.Elbero
             Assert.Equal(2.5f, Get(speed, "result.value"));
             Assert.Equal(true, Get(muted, "result.value"));
             Assert.Equal(42, Get(missing, "result.value"));
+            Assert.Equal(5, Get(unset, "result.value"));
         }
 
         [Fact]
