@@ -167,7 +167,7 @@ namespace UnityEngine
         internal static bool InMask(Collider2D c, int layerMask) => (layerMask & (1 << c.gameObject.layer)) != 0;
 
         private static IEnumerable<Collider2D> AllColliders() =>
-            GameObject.All.Where(g => g.activeSelf).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled);
+            GameObject.All.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled);
 
         private static IEnumerable<Collider2D> Query(int layerMask, float minDepth, float maxDepth) =>
             AllColliders().Where(c => InMask(c, layerMask) && c.depth >= minDepth && c.depth <= maxDepth);

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Rigidbody2D: plain stored properties where Unity only stores
-// them, and the point, vector and velocity queries computed from the body's own position,
-// rotation (degrees about z), velocity and angular velocity (degrees per second). Moves apply at
+// them, and the point, vector and velocity queries computed from its transform's position and
+// rotation (degrees about z) and its velocity and angular velocity (degrees per second). Moves apply at
 // once; no simulation is run.
 using System;
 using System.Linq;
@@ -16,7 +16,6 @@ namespace UnityEngine
 
     public sealed class Rigidbody2D : Component
     {
-        private float angle;
         private bool sleeping;
 
         public Vector2 position
@@ -27,8 +26,8 @@ namespace UnityEngine
 
         public float rotation
         {
-            get => angle;
-            set { angle = value; transform.rotation = Quaternion.Euler(0, 0, value); }
+            get => transform.rotation.eulerAngles.z;
+            set => transform.rotation = Quaternion.Euler(0, 0, value);
         }
 
         public Vector2 velocity { get; set; }
@@ -50,13 +49,13 @@ namespace UnityEngine
             set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation;
         }
 
-        public Vector2 worldCenterOfMass => position + Rotate(centerOfMass, angle);
+        public Vector2 worldCenterOfMass => position + Rotate(centerOfMass, rotation);
 
         /// <summary>A world point in the body's local space.</summary>
-        public Vector2 GetPoint(Vector2 point) => Rotate(point - position, -angle);
+        public Vector2 GetPoint(Vector2 point) => Rotate(point - position, -rotation);
 
         /// <summary>A world vector in the body's local space.</summary>
-        public Vector2 GetVector(Vector2 vector) => Rotate(vector, -angle);
+        public Vector2 GetVector(Vector2 vector) => Rotate(vector, -rotation);
 
         public Vector2 GetPointVelocity(Vector2 point)
         {
@@ -66,7 +65,7 @@ namespace UnityEngine
         }
 
         /// <summary>The velocity at a point given in the body's local space.</summary>
-        public Vector2 GetRelativePointVelocity(Vector2 relativePoint) => GetPointVelocity(position + Rotate(relativePoint, angle));
+        public Vector2 GetRelativePointVelocity(Vector2 relativePoint) => GetPointVelocity(position + Rotate(relativePoint, rotation));
 
         public void MovePosition(Vector2 target) => position = target;
 
@@ -87,7 +86,7 @@ namespace UnityEngine
         }
 
         private Collider2D[] Colliders() =>
-            gameObject.activeSelf ? GetComponents<Collider2D>().Where(c => c.enabled).ToArray() : new Collider2D[0];
+            gameObject.activeInHierarchy ? GetComponents<Collider2D>().Where(c => c.enabled).ToArray() : new Collider2D[0];
 
         private static Vector2 Rotate(Vector2 v, float degrees)
         {

@@ -12,6 +12,9 @@ namespace Tests.Elbero
         {
             var near = Box("near", 5, 0);
             var far = Box("far", 10, 0, z: 2);
+            var closedGate = new GameObject("closed gate");
+            closedGate.SetActive(false);
+            Box("behind the closed gate", 3, 0).transform.parent = closedGate.transform;
             var owner = NewState();
             var ray = owner.AddComponent<Raycast>();
             Set(ray, "direction.value", new Vector2(1, 0));

@@ -19,11 +19,12 @@ namespace Tests.Elbero
         public void GettersReadTheBodyInWorldAndLocalSpace()
         {
             body.position = new Vector2(2, 0);
-            body.rotation = 90;
+            owner.transform.rotation = Quaternion.Euler(0, 0, 90);
             body.velocity = new Vector2(1, 0);
             body.angularVelocity = 180 / (float)System.Math.PI;
             body.mass = 3;
             var mass = owner.AddComponent<GetMass>();
+            var rotation = owner.AddComponent<GetRotation>();
             var position = owner.AddComponent<GetPosition>();
             var local = owner.AddComponent<GetPoint>();
             Set(local, "worldPoint.value", new Vector2(2, 1));
@@ -37,6 +38,7 @@ namespace Tests.Elbero
             Frame(owner, first: true);
 
             Assert.Equal(3f, Get(mass, "mass.value"));
+            Assert.Equal(90f, Get(rotation, "rotation.value"));
             Assert.Equal(new Vector2(2, 0), Get(position, "position.value"));
             Assert.Equal(new Vector2(1, 0), Get(local, "localPoint.value"));
             Assert.Equal(new Vector2(1, 0), Get(vector, "localVector.value"));
