@@ -319,11 +319,13 @@ namespace Tests.UI
         }
 
         [Fact]
-        public void DealBannerShowsTheDealAndCountsDownUntilItHides()
+        public void DealBannerShowsTheDealAndCountsDownUntilItHidesInTheNextScene()
         {
             IAPItemSettings deal = GameSettings.OrderedPromotionDeals[0];
             LocalPlayer.CurrentDealPromotion = deal;
             PlayerPrefsManager.SetObject("Promotion.DealStart", System.DateTime.Now - deal.GetComponent<PromotionDealComponent>().Duration.Add(System.TimeSpan.FromSeconds(-1)));
+            Assert.NotNull(LocalPlayer.DealPromotionTimer);
+            SceneManager.LoadScene("Shop");
 
             var go = new GameObject("Deal");
             var button = go.AddComponent<DealPromotionButton>();

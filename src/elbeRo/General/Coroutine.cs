@@ -1,6 +1,7 @@
 /*
- * A coroutine that needs no component of its own: it runs on a shared runner object in the scene,
- * goes on each frame after the runner's Update and can be killed before it ends.
+ * A coroutine that needs no component of its own: it runs on a shared runner object, which is
+ * kept across scene loads, goes on each frame after the runner's Update and can be killed before
+ * it ends.
  */
 using System;
 using System.Collections;
@@ -14,6 +15,7 @@ namespace elbeRo.General
 
         private Coroutine(IEnumerator routine)
         {
+            UnityEngine.Object.DontDestroyOnLoad(MonoBehaviourSingleton<CoroutineRunner>.Instance);
             running = MonoBehaviourSingleton<CoroutineRunner>.Instance.StartCoroutine(routine);
         }
 
