@@ -62,9 +62,12 @@ namespace Tests.Quests
         }
 
         [Fact]
-        public void QuestWhoseTimeRunsOutFailsAndTellsSo()
+        public void QuestRestoredFromThePrefsCountsAWonShowAndFailsAndTellsSoWhenItsTimeRunsOut()
         {
-            QuestManager.StartNewQuest();
+            PlayerPrefsManager.SetObject("Quest.Current", new QuestRecord { QuestId = 1, StartTime = System.DateTime.Now, Progress = 1 });
+            Assert.Equal(1, QuestManager.CurrentQuest.Progress);
+            Play(Reef, true);
+            Assert.Equal(2, QuestManager.CurrentQuest.Progress);
             QuestManager.CurrentQuest.StartTime = System.DateTime.Now.AddDays(-2);
             Time.deltaTime = 1;
             foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())

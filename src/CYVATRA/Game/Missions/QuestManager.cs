@@ -2,7 +2,8 @@
  * Runs the player's timed quests one at a time, in the order of the quest database. Starting a
  * quest saves its record and lets the quest's settings count progress from the game's events;
  * each step is saved, and reaching the target, or the time limit running out, raises
- * QuestFinished. Finishing the quest stops counting and clears it, so the next one can start.
+ * QuestFinished. A quest saved before a restart goes on counting once its record is loaded.
+ * Finishing the quest stops counting and clears it, so the next one can start.
  */
 using System;
 using System.Linq;
@@ -35,7 +36,12 @@ namespace CYVATRA.Game.Missions
 
         public static QuestRecord CurrentQuest
         {
-            get { return currentQuest ?? (currentQuest = PlayerPrefsManager.GetObject<QuestRecord>(CurrentQuestKey)); }
+            get
+            {
+                if (currentQuest == null && (currentQuest = PlayerPrefsManager.GetObject<QuestRecord>(CurrentQuestKey)) != null)
+                    Follow();
+                return currentQuest;
+            }
         }
 
         public static QuestState CurrentQuestState
@@ -54,6 +60,12 @@ namespace CYVATRA.Game.Missions
             PlayerPrefsManager.SetInt(NextQuestKey, index + 1);
             currentQuest = new QuestRecord { QuestId = database.Items[index].Id, StartTime = DateTime.Now };
             Save();
+            Follow();
+        }
+
+        /// <summary>Counts the current quest's progress and checks its time limit.</summary>
+        private static void Follow()
+        {
             currentQuest.Settings.AddQuestProgressHandler(Advance);
             currentQuest.Controller.Timer.OnTimerInterval += CheckTimeLimit;
         }
