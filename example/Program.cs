@@ -243,7 +243,6 @@ internal static class Program
     // A ghost run: the ghost swims its recorded path step by step until physics takes over.
     private static void GhostRun()
     {
-        CYVATRA.Game.ConfigGlobals.Init();
         Time.fixedDeltaTime = 0.5f;
         var go = new GameObject("Ghost");
         go.SetActive(false);

@@ -16,7 +16,8 @@ namespace Tests.Multiplayer
         {
             CYVATRAGame.Paused = false;
             Time.fixedDeltaTime = 0.25f;
-            ConfigGlobals.Init();
+            // A fresh start: the tuning values are not loaded yet, and nothing calls ConfigGlobals.Init.
+            typeof(ConfigGlobals).GetField("loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         private static Ghost NewGhost()

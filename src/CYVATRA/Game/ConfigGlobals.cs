@@ -1,5 +1,6 @@
 /*
- * The game's tuning values, read from the ConfigGlobals settings by name. Init loads them once.
+ * The game's tuning values, read from the ConfigGlobals settings by name. Init loads them once;
+ * the first read loads them too.
  */
 using System;
 using System.Collections.Generic;
@@ -44,6 +45,7 @@ namespace CYVATRA.Game
 
         public static float GetFloat(ControlGlobals key)
         {
+            Init();
             return loaded.globals.Find(g => g.key == key.ToString()).value;
         }
     }
