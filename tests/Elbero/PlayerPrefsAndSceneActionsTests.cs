@@ -26,6 +26,9 @@ namespace Tests.Elbero
             Set(missing, "defaultValue.value", 42);
             var unset = owner.AddComponent<GetPlayerPrefInt>();
             Set(unset, "defaultValue.value", 5);
+            var otherType = owner.AddComponent<GetPlayerPrefFloat>();
+            Set(otherType, "key.value", "Jumps");
+            Set(otherType, "defaultValue.value", 9f);
 
             Frame(owner, first: true);
 
@@ -34,6 +37,7 @@ namespace Tests.Elbero
             Assert.Equal(true, Get(muted, "result.value"));
             Assert.Equal(42, Get(missing, "result.value"));
             Assert.Equal(5, Get(unset, "result.value"));
+            Assert.Equal(9f, Get(otherType, "result.value"));
         }
 
         [Fact]

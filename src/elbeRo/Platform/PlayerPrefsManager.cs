@@ -1,5 +1,6 @@
 /*
- * Reads and writes the player preferences with a default for keys that were never stored. A bool
+ * Reads and writes the player preferences with a default for keys that were never stored or hold
+ * another type. A bool
  * is stored as an int, non-zero meaning true, and an object as JSON text. The secret is handed on
  * with each key; no cipher is applied to it.
  */
@@ -13,22 +14,22 @@ namespace elbeRo.Platform
     {
         public static bool GetBool(string key, bool defaultValue = false, string secret = null)
         {
-            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key) != 0 : defaultValue;
+            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0 : defaultValue;
         }
 
         public static int GetInt(string key, int defaultValue = 0, string secret = null)
         {
-            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key) : defaultValue;
+            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key, defaultValue) : defaultValue;
         }
 
         public static float GetFloat(string key, float defaultValue = 0, string secret = null)
         {
-            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetFloat(key) : defaultValue;
+            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetFloat(key, defaultValue) : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "", string secret = null)
         {
-            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key) : defaultValue;
+            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key, defaultValue) : defaultValue;
         }
 
         public static T GetObject<T>(string key, T defaultValue = default(T), string secret = null)
