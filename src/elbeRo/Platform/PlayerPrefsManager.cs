@@ -1,8 +1,7 @@
 /*
  * Reads and writes the player preferences with a default for keys that were never stored or hold
- * another type. A bool
- * is stored as an int, non-zero meaning true, and an object as JSON text. The secret is handed on
- * with each key; no cipher is applied to it.
+ * another type. A bool is stored as an int, non-zero meaning true, and an object as JSON text. The
+ * secret is handed on with each key; no cipher is applied to it.
  */
 using System.Text.Json;
 
