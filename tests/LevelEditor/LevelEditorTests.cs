@@ -103,7 +103,7 @@ namespace Tests.LevelEditor
             CustomLevelData custom = Utilities.CustomLevel;
             Utilities.LoadLevel(custom, level);
             var first = (ObstacleTrickset)custom.OrderedTricksets[0];
-            Assert.Equal(new[] { "Coin", "Coin", "Ring" }, first.TrickPrefabs.Select(e => e.Prefab ? e.Prefab.name : "Coin"));
+            Assert.Equal(new[] { "CoinCollectObjective", "Coin", "Ring" }, first.TrickPrefabs.Select(e => e.Prefab.name));
             Assert.Equal(new Vector3(3, 4, 0), first.TrickPrefabs[2].Position);
             Assert.Equal(2f, first.TimeBonus);
             Assert.Equal(3.5f, ((ObstacleTrickset)custom.OrderedTricksets[1]).TimeBonus);
