@@ -15,8 +15,9 @@ namespace elbeRo.General
 
         private Coroutine(IEnumerator routine)
         {
-            UnityEngine.Object.DontDestroyOnLoad(MonoBehaviourSingleton<CoroutineRunner>.Instance);
-            running = MonoBehaviourSingleton<CoroutineRunner>.Instance.StartCoroutine(routine);
+            CoroutineRunner runner = MonoBehaviourSingleton<CoroutineRunner>.Instance;
+            UnityEngine.Object.DontDestroyOnLoad(runner);
+            running = runner.StartCoroutine(routine);
         }
 
         /// <summary>Runs routine; with autoStart false it is not started at all.</summary>
