@@ -13,22 +13,22 @@ namespace elbeRo.Platform
     {
         public static bool GetBool(string key, bool defaultValue = false, string secret = null)
         {
-            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0 : defaultValue;
+            return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
         }
 
         public static int GetInt(string key, int defaultValue = 0, string secret = null)
         {
-            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key, defaultValue) : defaultValue;
+            return PlayerPrefs.GetInt(key, defaultValue);
         }
 
         public static float GetFloat(string key, float defaultValue = 0, string secret = null)
         {
-            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetFloat(key, defaultValue) : defaultValue;
+            return PlayerPrefs.GetFloat(key, defaultValue);
         }
 
         public static string GetString(string key, string defaultValue = "", string secret = null)
         {
-            return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key, defaultValue) : defaultValue;
+            return PlayerPrefs.GetString(key, defaultValue);
         }
 
         public static T GetObject<T>(string key, T defaultValue = default(T), string secret = null)
