@@ -3,6 +3,7 @@
  * costume's name and the offer's time left. Starting the deal starts the offer's countdown.
  */
 using CYVATRA.Game.Costumes;
+using elbeRo.Extensions;
 
 using UnityEngine;
 
@@ -26,8 +27,7 @@ public class UILimitedItem : MonoBehaviour
 	{
 		limitedItem = item;
 		costumeLabel.text = item.Costume.CostumeName;
-		System.TimeSpan left = item.TimeLeft;
-		timeLeftLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)left.TotalHours, left.Minutes, left.Seconds);
+		timeLeftLabel.text = item.TimeLeft.ToDayTimeString();
 	}
 
 	public void StartDeal()

@@ -213,7 +213,7 @@ namespace Tests.Shop
             Assert.Equal("ShopLimitedBuy", nextMenu);
             Assert.True(offer.IsStarted);
             Assert.Equal("Astronaut", ((UILabel)Get(tile, "costumeLabel")).text);
-            Assert.Matches("^00:(09:59|10:00)$", ((UILabel)Get(tile, "timeLeftLabel")).text);
+            Assert.Matches("^(09m 59s|10m 00s)$", ((UILabel)Get(tile, "timeLeftLabel")).text);
             Assert.Null(manager.TryFindExpiringOffer());
 
             PlayerPrefsManager.SetObject("LimitedItem.EndTime_7", DateTime.Now.AddSeconds(100));
