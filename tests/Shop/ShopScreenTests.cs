@@ -261,7 +261,7 @@ namespace Tests.Shop
         }
 
         [Fact]
-        public void SalesTabListsTheOutfitPackWhosePreviewBuysThroughTheStoreWhichAnswersUnpaidAndGoesBackToTheShop()
+        public void SalesTabListsTheOutfitPackWhosePreviewStaysOpenOnAnUnpaidAnswerAndGoesBackToTheShopOncePaid()
         {
             UIShopOutfitMenu shop = Shop(out _, out _);
             SingleCostumePreview costumePreview = BuyMenu();
@@ -281,6 +281,11 @@ namespace Tests.Shop
             Click(preview.BuyButton);
             Assert.Equal(new[] { (false, "explorers_pack") }, finished);
             Assert.False(tile.Package.IsUnlocked);
+            Assert.Equal("ShopBuy", MenuManager.Instance.CurrentMenu.name);
+
+            AppStore.Checkout = sku => true;
+            Click(preview.BuyButton);
+            Assert.True(tile.Package.IsUnlocked);
             Assert.Equal("Shop", MenuManager.Instance.CurrentMenu.name);
         }
 

@@ -3,7 +3,7 @@
  * UpdateData stores the item and the given menu name, then runs InitializeItem, UpdateMenuModeData
  * and UpdateBuffDisplay in that order; derived classes supply item setup, button handling and
  * scrolling. While enabled, the panel listens to the IAP manager's purchase-finished event. When
- * that event names this item's SKU, it fades the camera, returns to the shop and scrolls to the
+ * a paid event names this item's SKU, it fades the camera, returns to the shop and scrolls to the
  * item.
  */
 using elbeRo.General;
@@ -150,9 +150,9 @@ namespace CYVATRA.UI.Shop
 
         protected virtual void HandlePurchaseFinishedEvent(bool success, string sku, bool restored)
         {
-            // Reacts to any finished purchase of this item's SKU, whether it succeeded or was a
-            // restore; purchases of other SKUs are ignored.
-            if (item && item.IapItem && sku == item.IapItem.Sku)
+            // Reacts to a successful purchase of this item's SKU, whether bought or restored;
+            // unpaid answers and purchases of other SKUs are ignored.
+            if (success && item && item.IapItem && sku == item.IapItem.Sku)
             {
                 CameraFade.FadeIn();
                 var shopMenu = MonoBehaviourSingleton<MenuManager>.Instance.GetMenu("Shop");

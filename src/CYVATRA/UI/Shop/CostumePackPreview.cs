@@ -4,7 +4,7 @@
  * is one, and UpdateData does nothing further unless package is set. It then fills the costumes,
  * name, prices and promotion panel, and subscribes HandleTimerUpdate to whichever timer applies.
  * Each tick refreshes the countdown, and when time runs out the preview unsubscribes and clicks
- * its own cancel button. A purchase-finished event for the matching SKU returns to the shop and
+ * its own cancel button. A paid purchase-finished event for the matching SKU returns to the shop and
  * scrolls to the pack, and OnReturnedToPool drops the timer subscriptions.
  */
 using elbeRo;
@@ -326,10 +326,10 @@ namespace CYVATRA.UI.Shop
 		{
 			if (item && item.IapItem)
 			{
-				// Events for other SKUs are ignored. && binds tighter than ||, so each mode is
-				// checked against its own SKU.
-				if (!promotionDealMode && sku == item.IapItem.Sku ||
-				   promotionDealMode && sku == LocalPlayer.CurrentDealPromotion.Sku)
+				// Unpaid answers and events for other SKUs are ignored. && binds tighter than ||, so
+				// each mode is checked against its own SKU.
+				if (success && (!promotionDealMode && sku == item.IapItem.Sku ||
+				   promotionDealMode && sku == LocalPlayer.CurrentDealPromotion.Sku))
 				{
 					CameraFade.FadeIn();
 

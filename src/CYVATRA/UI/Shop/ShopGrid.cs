@@ -114,9 +114,9 @@ namespace CYVATRA.UI.Shop
             UpdateData();
         }
 
+        /// <summary>The pack's costumes are owned now, so the tiles are drawn again.</summary>
         public void OnPackItemBought(BasicPackage package)
         {
-            BroadcastMessage("OnPackItemBought", package, SendMessageOptions.DontRequireReceiver);
             UpdateData();
         }
     }
@@ -140,7 +140,8 @@ namespace CYVATRA.UI.Shop
 
         public void OnPackItemBought(BasicPackage package)
         {
-            BroadcastMessage("OnPackItemBought", package, SendMessageOptions.DontRequireReceiver);
+            foreach (AbstractPackageItem item in GetComponentsInChildren<AbstractPackageItem>())
+                item.OnPackItemBought(package);
         }
 
         /// <summary>Hands out what a limited deal bought: its costume, worn, and its coins.</summary>
