@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using CYVATRA.Events.Costumes;
 using CYVATRA.Game.Costumes;
+using CYVATRA.GameLogic;
 using CYVATRA.Level;
 using CYVATRA.Platform.IAP;
 using CYVATRA.PowerUp;
@@ -204,6 +205,43 @@ namespace Tests.Shop
             Assert.Single(upgrades);
             Assert.Same(coinsMenu, MenuManager.Instance.CurrentMenu);
             EventSystem.Instance.RemoveListener<CostumeUpgradeEvent>(upgrades.Add);
+        }
+
+        [Fact]
+        public void FreeUpgradesAfterAWatchedVideoTakeTurnsBetweenAirTimeAndSpeed()
+        {
+            object shipped = Get(GameSettings.Instance, "allowFreeSkillUpgrades");
+            Set(GameSettings.Instance, "allowFreeSkillUpgrades", new FeatureSwitch { android = true });
+            try
+            {
+                LevelManager.CurrentSelectedLevel = Asset<RegularLevelData>("Reef 1");
+                Part<CYVATRA.UI.Dialogues.UIParentalGate>(null);
+                var go = new GameObject("Upgrade");
+                go.SetActive(false);
+                var segment = new GameObject("Segment");
+                segment.AddComponent<UISprite>();
+                var menu = Wire(go.AddComponent<UpgradeCostumeMenu>(), ("upgradeBarSegment", segment));
+                AdNetwork.MakeVideoReady();
+                go.SetActive(true);
+                GameObject freeAirTime = Field<GameObject>(menu, "freeAirTimeButton"), freeSpeed = Field<GameObject>(menu, "freeSpeedButton");
+                Assert.True(freeAirTime.activeSelf && !freeSpeed.activeSelf);
+
+                Click(freeAirTime);
+                AdNetwork.MakeVideoReady();
+                AdNetwork.CloseVideo(true);
+                Assert.Equal(0.2f, Costume(0).AirTime);
+                Assert.True(freeSpeed.activeSelf && !freeAirTime.activeSelf);
+
+                Click(freeSpeed);
+                AdNetwork.MakeVideoReady();
+                AdNetwork.CloseVideo(true);
+                Assert.Equal(0.2f, Costume(0).Speed);
+                Assert.True(freeAirTime.activeSelf && !freeSpeed.activeSelf);
+            }
+            finally
+            {
+                Set(GameSettings.Instance, "allowFreeSkillUpgrades", shipped);
+            }
         }
 
         [Fact]

@@ -301,13 +301,13 @@ namespace CYVATRA.UI.Shop
 			if (airTimeContainer.activeInHierarchy)
 			{
 				// The free offer needs the setting on, a rewarded video ready and air time below
-				// the free cap. It also needs no pending free skill, or Speed pending while speed
-				// is already at the cap. After a free air time upgrade the pending skill becomes
-				// Speed, so the two free offers take turns.
+				// the free cap. It also needs air time or no free skill pending, or Speed pending
+				// while speed is already at the cap. After a free air time upgrade the pending
+				// skill becomes Speed, so the two free offers take turns.
 				bool allowFreeUpgrade = GameSettings.AllowFreeSkillUpgrades 
 					&& AdsManager.HasRewardedVideo() 
 					&& costume.AirTime < GameSettings.MaxFreeUpgradeValue 
-					&& (LocalPlayer.CurrentFreeUpgrade == Skill.None 
+					&& (LocalPlayer.CurrentFreeUpgrade != Skill.Speed 
 					|| LocalPlayer.CurrentFreeUpgrade == Skill.Speed && costume.Speed >= GameSettings.MaxFreeUpgradeValue);
 
 				int cost = costume.GetNextAirTimeUpgradeCosts();
@@ -355,14 +355,13 @@ namespace CYVATRA.UI.Shop
 			if (speedContainer.activeInHierarchy)
 			{
 				// This mirrors the air time rule with the turn reversed. Speed is offered when
-				// Speed is pending, or when nothing is pending and air time is already at the free
-				// cap. With nothing pending, air time therefore gets the first free offer.
+				// Speed is pending, or when air time is already at the free cap. With nothing
+				// pending, air time therefore gets the first free offer.
 				bool allowFreeUpgrade = GameSettings.AllowFreeSkillUpgrades 
 					&& AdsManager.HasRewardedVideo() 
 					&& costume.Speed < GameSettings.MaxFreeUpgradeValue 
 					&& (LocalPlayer.CurrentFreeUpgrade == Skill.Speed 
-					|| LocalPlayer.CurrentFreeUpgrade == Skill.None 
-					&& costume.AirTime >= GameSettings.MaxFreeUpgradeValue);
+					|| costume.AirTime >= GameSettings.MaxFreeUpgradeValue);
 
 				int cost = costume.GetNextSpeedUpgradeCosts();
 
