@@ -67,6 +67,9 @@ namespace Tests.Multiplayer
             Steps(ghost, 1);
             Assert.False(ghost.CachedRigidbody.isKinematic);
             Assert.True(ghost.CachedRigidbody.useGravity);
+            CYVATRAGame.Paused = true;
+            CYVATRAGame.Paused = false;
+            Assert.False(ghost.CachedRigidbody.isKinematic);
             ghost.CachedRigidbody.velocity = new Vector3(100, 0, 0);
             Steps(ghost, 1);
             Assert.Equal(30f, ghost.CachedRigidbody.velocity.magnitude, 3);

@@ -411,7 +411,7 @@ namespace CYVATRA.Multiplayer
         /// Switches to physics, applies the impulse, then after 0.5 s tweens for 0.5 s back to the
         /// path point at the current ghostTime. ghostTime does not advance while input is off, so
         /// the ghost resumes where it was knocked away, and path following starts again when the
-        /// tween completes.
+        /// tween completes, unless the recording has ended.
         /// </summary>
         public void Bounce(Vector3 force)
         {
@@ -425,7 +425,7 @@ namespace CYVATRA.Multiplayer
                     .position(position, false)
                     .onComplete((t) =>
                     {
-                        this.InputEnabled = true;
+                        this.InputEnabled = !recordFinished;
                     }));
             });
         }
@@ -437,8 +437,9 @@ namespace CYVATRA.Multiplayer
 
         private void HandleGamePauseEvent(GamePauseEvent @event)
         {
-            // Pausing hands the ghost to physics, and unpausing turns path following back on.
-            InputEnabled = !@event.Paused;
+            // Pausing hands the ghost to physics, and unpausing turns path following back on
+            // while the recording has path left.
+            InputEnabled = !@event.Paused && !recordFinished;
         }
 
         private void UpdateConfig()
