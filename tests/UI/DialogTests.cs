@@ -171,6 +171,12 @@ namespace Tests.UI
             Assert.Equal(1, collected);
             Assert.False(dialog.gameObject.activeSelf);
             Assert.True(DailyLoginRewardDialogue.Instance.gameObject.activeSelf);
+
+            // The first launch is day 0, shown and paid as day 1.
+            dialog.Show(0, null);
+            Assert.Equal("+" + 250.IntToStringCulture(), days[0].coinsLabel.text);
+            Click(collect);
+            Assert.Equal(750 + 250, LocalPlayer.GetCredits(MoneyType.Coin));
         }
 
         [Fact]

@@ -262,10 +262,11 @@ namespace CYVATRA.UI.Dialogues
 
         private void AddReward()
         {
-            // The reward for day n is rewardsTable[n - 1]; past the table, the zero it returns
-            // falls back by cycle position. Example: day 3 gives 750, day 7 gives defaultReward
-            // 1000, and day 10 gives specialReward 3000.
-            int reward = rewardsTable.ElementAtOrDefault(currentDay - 1);
+            // The reward for day n is rewardsTable[n - 1], and day 0, the first launch, is paid as
+            // day 1, as UpdateData shows it; past the table, the zero it returns falls back by
+            // cycle position. Example: day 3 gives 750, day 7 gives defaultReward 1000, and day 10
+            // gives specialReward 3000.
+            int reward = rewardsTable.ElementAtOrDefault(Math.Max(currentDay, 1) - 1);
             if (reward == 0)
             {
                 reward = currentDay % interval != 0 ? defaultReward : specialReward;
