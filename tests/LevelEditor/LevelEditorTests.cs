@@ -2,6 +2,7 @@
 // levels, loading a saved level into the custom level slot and sharing the editor's level through
 // the cloud store on this machine.
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CYVATRA.LevelEditor;
@@ -39,8 +40,8 @@ namespace Tests.LevelEditor
 
         private static string Label(Object dialog, string field) => ((UILabel)Get(dialog, field)).text;
 
-        private static Dictionary<string, string> Trick(int id, int x, int y) =>
-            new Dictionary<string, string> { { "Id", id.ToString() }, { "PositionX", x.ToString() }, { "PositionY", y.ToString() }, { "PositionZ", "0" } };
+        private static Dictionary<string, string> Trick(int id, float x, int y) =>
+            new Dictionary<string, string> { { "Id", id.ToString() }, { "PositionX", x.ToString(CultureInfo.InvariantCulture) }, { "PositionY", y.ToString() }, { "PositionZ", "0" } };
 
         [Fact]
         public void SettingsFindTricksPickTheParseStoreOnceAndAddThisDeviceOnlyOnce()
@@ -94,17 +95,26 @@ namespace Tests.LevelEditor
             var level = new SaveData
             {
                 Id = "reef-show", Creator = SystemInfo.deviceUniqueIdentifier,
-                Tricksets = { new List<Dictionary<string, string>> { Trick(0, 1, 2), Trick(1, 3, 4) }, new List<Dictionary<string, string>> { Trick(2, 5, 6) } },
+                Tricksets = { new List<Dictionary<string, string>> { Trick(0, 1, 2), Trick(1, 3.5f, 4) }, new List<Dictionary<string, string>> { Trick(2, 5, 6) } },
                 Data = { { "World", 1 }, { "Regular", 0 } },
             };
             Utilities.CurrentEditorLevel = level;
             level = Utilities.CurrentEditorLevel;
 
             CustomLevelData custom = Utilities.CustomLevel;
-            Utilities.LoadLevel(custom, level);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Utilities.LoadLevel(custom, level);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             var first = (ObstacleTrickset)custom.OrderedTricksets[0];
             Assert.Equal(new[] { "CoinCollectObjective", "Coin", "Ring" }, first.TrickPrefabs.Select(e => e.Prefab.name));
-            Assert.Equal(new Vector3(3, 4, 0), first.TrickPrefabs[2].Position);
+            Assert.Equal(new Vector3(3.5f, 4, 0), first.TrickPrefabs[2].Position);
             Assert.Equal(2f, first.TimeBonus);
             Assert.Equal(3.5f, ((ObstacleTrickset)custom.OrderedTricksets[1]).TimeBonus);
             Assert.Equal(ShowType.EventShow, custom.ShowType);

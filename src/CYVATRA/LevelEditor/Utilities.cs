@@ -10,6 +10,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using elbeRo.General;
 using elbeRo.Platform;
@@ -280,11 +281,11 @@ namespace CYVATRA.LevelEditor
                         int trickId = -1;
 
                         // Entries whose Id is not an integer are logged and skipped. Position
-                        // components use float.Parse, which throws on malformed text and follows
-                        // the current culture's decimal separator.
+                        // components use float.Parse, which throws on malformed text, with the
+                        // dot decimals that levels are saved with on any device.
                         if (int.TryParse(serializedPrefab["Id"].ToString(), out trickId))
                         {
-                            Vector3 position = new Vector3(float.Parse(serializedPrefab["PositionX"]), float.Parse(serializedPrefab["PositionY"]), float.Parse(serializedPrefab["PositionZ"]));
+                            Vector3 position = new Vector3(float.Parse(serializedPrefab["PositionX"], CultureInfo.InvariantCulture), float.Parse(serializedPrefab["PositionY"], CultureInfo.InvariantCulture), float.Parse(serializedPrefab["PositionZ"], CultureInfo.InvariantCulture));
                             var trickData = Settings.Instance.GetTrickItemByID(trickId);
                             // Bonus times of all tricks in the trickset are summed; for example,
                             // tricks with BonusTime 2 and 3 give a TimeBonus of 5.
