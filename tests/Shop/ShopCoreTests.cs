@@ -181,6 +181,7 @@ namespace Tests.Shop
         public void SettingsTablesMapValuesToCostsStarsAndCoins()
         {
             Assert.Equal(100, GameSettings.GetUpgradeCosts(0.1f));
+            Assert.Equal(700, GameSettings.GetUpgradeCosts(0.7f));
             Assert.Equal(-1, GameSettings.GetUpgradeCosts(0.05f));
             Assert.Equal(2, GameSettings.GetStarsBySatisfaction(85));
             Assert.Equal(15, GameSettings.GetLevelStarCoins(2));

@@ -347,8 +347,9 @@ namespace CYVATRA.GameLogic
         public static int GetUpgradeCosts(float targetSkillValue)
         {
             // Maps 0.1 steps to indices: a target of 0.1 gives (0.1 - 0.1) * 10 = 0, and 0.55
-            // gives floor(4.5) = 4.
-            var upgradeLevel = Mathf.FloorToInt((targetSkillValue - 0.1f) * 10f);
+            // gives floor(4.5) = 4. The small margin keeps a step such as 0.7, which float holds
+            // as 5.9999 after the subtraction, on its own index 6.
+            var upgradeLevel = Mathf.FloorToInt((targetSkillValue - 0.1f) * 10f + 0.001f);
             if (upgradeLevel >= 0 && upgradeLevel < Instance.skillUpgradeCosts.Length)
             {
                 return Instance.skillUpgradeCosts[upgradeLevel];
