@@ -62,6 +62,7 @@ namespace Tests.PowerUps
             PowerUpManager.Instance.EnablePowerUp(PowerUpType.Parachute, true);
             Assert.Same(backpack, Backpack());
             Assert.True(backpack.activeSelf);
+            Assert.Equal(Vector3.zero, backpack.transform.GetChild(0).localScale);
         }
 
         [Fact]
@@ -98,14 +99,16 @@ namespace Tests.PowerUps
             backpack.SendMessage("LateUpdate");
 
             Assert.Equal(Vector3.one, canopy.localScale);
-            Assert.Equal(new Vector3(5, 1.1f, 0), body.velocity);
+            Assert.Equal(new Vector3(5, -1.1f, 0), body.velocity);
             Assert.Equal(-100, canopy.eulerAngles.x, 3);
+            backpack.SendMessage("LateUpdate");
+            Assert.Equal(Vector3.one, canopy.localScale);
 
             // Once open it stays open below the deployment height.
             dolphin.transform.position = new Vector3(0, 10, 0);
             body.velocity = new Vector3(0, -3, 0);
             backpack.SendMessage("LateUpdate");
-            Assert.Equal(1.1f, body.velocity.y);
+            Assert.Equal(-1.1f, body.velocity.y);
         }
 
         [Fact]

@@ -110,11 +110,12 @@ namespace CYVATRA.PowerUps
                         {
                             Deploy();
                         }
-                        // With the default modifier of 1.1, a body moving at -8 along y is set to
-                        // 1.1, and one already at 1.1 or more is left alone.
-                        if (velocity.y < fallSpeedModifier)
+                        // With the default modifier of 1.1, a body falling at -8 along y is slowed
+                        // to -1.1, and one already falling slower is left alone, so it keeps
+                        // falling and the parachute stays open.
+                        if (velocity.y < -fallSpeedModifier)
                         {
-                            velocity.y = fallSpeedModifier;
+                            velocity.y = -fallSpeedModifier;
                             body.velocity = velocity;
                         }
                     }
@@ -161,8 +162,8 @@ namespace CYVATRA.PowerUps
 
         private void OnReturnedToPool()
         {
-            Go.killAllTweensWithTarget(parachute);
-            parachute.transform.localScale = Vector3.one;
+            Go.killAllTweensWithTarget(parachute.transform);
+            parachute.transform.localScale = Vector3.zero;
             deployed = false;
         }
     }
