@@ -149,6 +149,12 @@ namespace Tests.PowerUps
             doubleJump.ShowReadyEffect(body);
             Assert.False(effect.emission.enabled);
             Assert.True(doubleJump.IsDoubleJumpReady(15));
+
+            body.velocity = Vector3.zero;
+            doubleJump.ShowReadyEffect(body);
+            PowerUpManager.Instance.EnablePowerUp(PowerUpType.DoubleJump, false);
+            doubleJump.ShowReadyEffect(body);
+            Assert.False(effect.emission.enabled);
         }
 
         [Fact]

@@ -111,6 +111,12 @@ namespace CYVATRA.PowerUp
                     emissionModule.enabled = false;
                 }
             }
+            else if (currentEffect != null)
+            {
+                // Stopped the same way once the power-up ends or control is lost.
+                var emissionModule = currentEffect.GetComponent<ParticleSystem>().emission;
+                emissionModule.enabled = false;
+            }
         }
 
         public void ShowUsedEffect(Rigidbody body)
