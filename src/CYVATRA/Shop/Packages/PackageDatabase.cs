@@ -77,7 +77,10 @@ namespace CYVATRA.Shop.Packages
             if (numLevelsPlayed % 5 == 0)
             {
                 AbstractGenericObjectDatabase<BasicPackage> database;
-                RuntimeDatabaseManager.TryGetDatabase(out database);
+                if (!RuntimeDatabaseManager.TryGetDatabase(out database))
+                {
+                    return false;
+                }
 
                 // Looked up by asset name; the cast gives null if that asset isn't a MultiPack,
                 // and the check below then fails.
