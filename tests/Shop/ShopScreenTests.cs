@@ -363,8 +363,8 @@ namespace Tests.Shop
             var previewPrefab = new GameObject("SwimPreview");
             Wire(previewPrefab.AddComponent<SwimmingPackPreview>(), ("swimPreviewPrefab", swimmer), ("costumeRoots", new CYVATRA.Game.Dolphin.DolphinSpawner[0]));
             previewPrefab.SetActive(false);
-            ShopManager.CurrentShopItem = Asset<OutfitPack>("Sailors", ("packageName", "Sailors"), ("hideOnAmountOfCostumesUnlocked", 2),
-                ("iapItem", Asset<IAPItemSettings>("SailorsItem", ("sku", "sailors"))), ("shopPreviewPrefab", previewPrefab),
+            // A pack with no store item of its own, as packs may be.
+            ShopManager.CurrentShopItem = Asset<OutfitPack>("Sailors", ("packageName", "Sailors"), ("hideOnAmountOfCostumesUnlocked", 2), ("shopPreviewPrefab", previewPrefab),
                 ("unlockables", new List<AbstractUnlockable> { Costume(1), Costume(3) }));
             BuyMenu();
             MenuManager.Instance.ActivateMenu("ShopBuy");
@@ -379,6 +379,8 @@ namespace Tests.Shop
                     root.BroadcastMessage("Update");
             }
             Assert.Equal(new[] { "Pirate model(Clone)", "Astronaut model(Clone)", "Pirate model(Clone)" }, dressed);
+            Click(MenuManager.Instance.CurrentMenu.GetComponentInChildren<SwimmingPackPreview>().BuyButton);
+            Assert.Equal("ShopBuy", MenuManager.Instance.CurrentMenu.name);
         }
 
         private static CYVATRA.UI.Dialogues.UISpecialOfferDialog OfferDialog()

@@ -236,12 +236,16 @@ namespace CYVATRA.UI.Shop
 		{
 			string price = string.Empty;
 			// GetPrice writes the store's localized price string into price. The original-price
-			// SKU gives the struck price and the package SKU gives the price actually charged.
-			elbeRo.Singleton.AbstractSingleton<IAPManager>.Instance.GetPrice(package.IapItem.OriginalPriceSku, out price);
-			originalPriceLabel.text = price;
+			// SKU gives the struck price and the package SKU gives the price actually charged. A
+			// package without an IAP item has no price to show.
+			if (package.IapItem)
+			{
+				elbeRo.Singleton.AbstractSingleton<IAPManager>.Instance.GetPrice(package.IapItem.OriginalPriceSku, out price);
+				originalPriceLabel.text = price;
 
-			elbeRo.Singleton.AbstractSingleton<IAPManager>.Instance.GetPrice(package.IapItem.Sku, out price);
-			discountedPriceLabel.text = price;
+				elbeRo.Singleton.AbstractSingleton<IAPManager>.Instance.GetPrice(package.IapItem.Sku, out price);
+				discountedPriceLabel.text = price;
+			}
 
 			// Falls back to the "Buy" key when no localization ID is set on the button.
 			buyButtonLabel.text = string.IsNullOrEmpty(buyButtonLoca.LocaID) ? Localizer.Get("Buy") : buyButtonLoca.LocalizedString; 
@@ -311,12 +315,12 @@ namespace CYVATRA.UI.Shop
 		protected override void HandleBuyButtonClick(GameObject go)
 		{
 			// Buys the deal SKU in promotion mode, otherwise the package SKU, both through the
-			// parental gate.
+			// parental gate; a package without an IAP item has nothing to buy.
 			if (promotionDealMode)
 			{
 				IAPManager.Instance.PurchaseItemParentalGate(LocalPlayer.CurrentDealPromotion.Sku);
 			}
-			else
+			else if (package.IapItem)
 			{
 				IAPManager.Instance.PurchaseItemParentalGate(package.IapItem.Sku);
 			}
