@@ -64,11 +64,11 @@ namespace Tests.Shop
         }
 
         [Fact]
-        public void TryOutPicksTheSlowestBetterCostumeCountsTheDayAndEnds()
+        public void TryOutPicksTheFastestBetterCostumeCountsTheDayAndEnds()
         {
             CostumeManager.SetCostume(0);
             CostumeItem tryOut = ShopManager.GetTryOutCostume(random: false);
-            Assert.Same(Costume(1), tryOut);
+            Assert.Same(Costume(2), tryOut);
 
             ShopManager.CurrentTryOutCostume = tryOut;
             Assert.Equal(1, ShopManager.UsedTryOutAmount);
@@ -77,11 +77,11 @@ namespace Tests.Shop
             Assert.True(ShopManager.TryShowTryOutDiscount(ref nextMenu));
             Assert.Equal("ShopBuy", nextMenu);
 
-            Assert.Same(Costume(2), ShopManager.GetTryOutCostume(random: false));
+            Assert.Null(ShopManager.GetTryOutCostume(random: false));
             ShopManager.FinishTryOutCostume();
             Assert.True(tryOut.UsedTryOut);
             Assert.Null(ShopManager.CurrentTryOutCostume);
-            Assert.Same(Costume(2), ShopManager.GetTryOutCostume(random: false));
+            Assert.Same(Costume(1), ShopManager.GetTryOutCostume(random: false));
         }
 
         [Fact]

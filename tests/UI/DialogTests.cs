@@ -250,7 +250,7 @@ namespace Tests.UI
             Assert.True(dialog.TryShow());
             Click(watch);
             AdNetwork.CloseVideo(true);
-            Assert.Same(Costume(2), ShopManager.CurrentTryOutCostume);
+            Assert.Same(Costume(1), ShopManager.CurrentTryOutCostume);
         }
 
         [Fact]

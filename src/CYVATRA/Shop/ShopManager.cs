@@ -139,7 +139,7 @@ namespace CYVATRA.Shop
             }
 
             // Sort for speed so we have the best costume on top
-            list.Sort((a, b) => { return (a.Speed).CompareTo(b.Speed); });
+            list.Sort((a, b) => { return (b.Speed).CompareTo(a.Speed); });
 
             if (list.Count > 0)
             {
@@ -149,7 +149,7 @@ namespace CYVATRA.Shop
                 }
                 else
                 {
-                    // The sort is ascending, so index 0 holds the slowest candidate that passed
+                    // The sort is descending, so index 0 holds the fastest candidate that passed
                     // the filters.
                     return list[0];
                 }
