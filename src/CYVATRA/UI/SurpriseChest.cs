@@ -166,6 +166,13 @@ namespace CYVATRA.UI
 				this.prizeLabel.text = "+ " + this.RewardAmount;
 			}
 
+			// A preview of an earlier prize goes back to the pool first.
+			if (this.previewMeshInstance)
+			{
+				GameObjectPool.ReturnToPool(this.previewMeshInstance);
+				this.previewMeshInstance = null;
+			}
+
 			if (this.RewardItem.HasUIPrefab)
 			{
 				this.previewMeshInstance = GameObjectPool.Instantiate(this.RewardItem.PrizeUIPrefab, this.previewMeshRoot);

@@ -33,7 +33,8 @@ namespace CYVATRA.Game.Dolphin
         {
             ConfigGlobals.Init();
             UpdateConfig();
-            // Each call to Initialize adds one more listener.
+            // A second call to Initialize replaces the listener instead of adding one more.
+            EventSystem.Instance.RemoveListener<GlobalsChangedEvent>(HandleGlobalsChangedEvent);
             EventSystem.Instance.AddListener<GlobalsChangedEvent>(HandleGlobalsChangedEvent);
         }
 

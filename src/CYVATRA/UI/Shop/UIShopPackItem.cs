@@ -110,6 +110,9 @@ namespace CYVATRA.UI.Shop
                     } else {
                         this.uiCostumes[i].flip = UIBasicSprite.Flip.Nothing;
                     }
+                } else if (this.uiCostumes[i]) {
+                    // A slot this pack doesn't fill must not keep the last pack's costume.
+                    NGUITools.SetActive(this.uiCostumes[i].gameObject, false);
                 }
             }
         }

@@ -35,7 +35,7 @@ namespace elbeRo.StateMachine.Actions.Scene
 
         public override void OnStateUpdated()
         {
-            base.OnStateLateUpdated();
+            base.OnStateUpdated();
             // everyFrame is a parameter, so its Value is read on each update and can change while
             // the state runs.
             if (everyFrame.Value)
