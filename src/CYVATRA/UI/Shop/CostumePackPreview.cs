@@ -4,8 +4,8 @@
  * is one, and UpdateData does nothing further unless package is set. It then fills the costumes,
  * name, prices and promotion panel, and subscribes HandleTimerUpdate to whichever timer applies.
  * Each tick refreshes the countdown, and when time runs out the preview unsubscribes and clicks
- * its own cancel button. A paid purchase-finished event for the matching SKU returns to the shop and
- * scrolls to the pack, and OnReturnedToPool drops the timer subscriptions.
+ * its own cancel button. A paid purchase-finished event for the matching SKU returns to the shop
+ * and scrolls to the pack, and OnReturnedToPool drops the timer subscriptions.
  */
 using elbeRo;
 using elbeRo.AssetVerifier.Attributes;
