@@ -176,20 +176,27 @@ namespace Tests.Shop
             Assert.Equal("Shop", MenuManager.Instance.CurrentMenu.name);
         }
 
+        /// <summary>The upgrade menu, woken and enabled.</summary>
+        private static UpgradeCostumeMenu UpgradeMenu()
+        {
+            var go = new GameObject("Upgrade");
+            go.SetActive(false);
+            var segment = new GameObject("Segment");
+            segment.AddComponent<UISprite>();
+            var menu = Wire(go.AddComponent<UpgradeCostumeMenu>(), ("upgradeBarSegment", segment));
+            go.SetActive(true);
+            return menu;
+        }
+
         [Fact]
         public void UpgradeMenuUpgradesForCoinsUntilTheyRunShortAndComparesWithTheLevel()
         {
             LevelManager.CurrentSelectedLevel = Asset<RegularLevelData>("Reef 1", ("recommendedSpeed", 0.3f), ("recommendedAirtime", 0.1f));
             PlayerPrefs.SetInt("CreditsCoin", 350);
             var coinsMenu = Menu<UIMDSMenu>("PurchaseCredits");
-            var go = new GameObject("Upgrade");
-            go.SetActive(false);
-            var segment = new GameObject("Segment");
-            segment.AddComponent<UISprite>();
-            var menu = Wire(go.AddComponent<UpgradeCostumeMenu>(), ("upgradeBarSegment", segment));
             var upgrades = new List<CostumeUpgradeEvent>();
             EventSystem.Instance.AddListener<CostumeUpgradeEvent>(upgrades.Add);
-            go.SetActive(true);
+            UpgradeCostumeMenu menu = UpgradeMenu();
             MenuManager.Instance.ActivateMenu(menu);
             Assert.Equal(Color.red, Field<UILabel>(menu, "recommendedSpeedLabel").color);
             Assert.Equal("200", Field<UILabel>(menu, "speedCostsLabel").text);
@@ -216,13 +223,8 @@ namespace Tests.Shop
             {
                 LevelManager.CurrentSelectedLevel = Asset<RegularLevelData>("Reef 1");
                 Part<CYVATRA.UI.Dialogues.UIParentalGate>(null);
-                var go = new GameObject("Upgrade");
-                go.SetActive(false);
-                var segment = new GameObject("Segment");
-                segment.AddComponent<UISprite>();
-                var menu = Wire(go.AddComponent<UpgradeCostumeMenu>(), ("upgradeBarSegment", segment));
                 AdNetwork.MakeVideoReady();
-                go.SetActive(true);
+                UpgradeCostumeMenu menu = UpgradeMenu();
                 GameObject freeAirTime = Field<GameObject>(menu, "freeAirTimeButton"), freeSpeed = Field<GameObject>(menu, "freeSpeedButton");
                 Assert.True(freeAirTime.activeSelf && !freeSpeed.activeSelf);
 
