@@ -301,14 +301,14 @@ namespace CYVATRA.UI.Shop
 			if (airTimeContainer.activeInHierarchy)
 			{
 				// The free offer needs the setting on, a rewarded video ready and air time below
-				// the free cap. It also needs air time or no free skill pending, or Speed pending
-				// while speed is already at the cap. After a free air time upgrade the pending
-				// skill becomes Speed, so the two free offers take turns.
+				// the free cap. It also needs air time or no free skill pending, or speed already
+				// at the cap. After a free air time upgrade the pending skill becomes Speed, so the
+				// two free offers take turns.
 				bool allowFreeUpgrade = GameSettings.AllowFreeSkillUpgrades 
 					&& AdsManager.HasRewardedVideo() 
 					&& costume.AirTime < GameSettings.MaxFreeUpgradeValue 
 					&& (LocalPlayer.CurrentFreeUpgrade != Skill.Speed 
-					|| LocalPlayer.CurrentFreeUpgrade == Skill.Speed && costume.Speed >= GameSettings.MaxFreeUpgradeValue);
+					|| costume.Speed >= GameSettings.MaxFreeUpgradeValue);
 
 				int cost = costume.GetNextAirTimeUpgradeCosts();
 
