@@ -38,8 +38,12 @@ namespace CYVATRA.Game.Missions
         {
             get
             {
-                if (currentQuest == null && (currentQuest = PlayerPrefsManager.GetObject<QuestRecord>(CurrentQuestKey)) != null)
-                    Follow();
+                if (currentQuest == null)
+                {
+                    currentQuest = PlayerPrefsManager.GetObject<QuestRecord>(CurrentQuestKey);
+                    if (currentQuest != null)
+                        Follow();
+                }
                 return currentQuest;
             }
         }
