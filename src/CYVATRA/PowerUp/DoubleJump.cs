@@ -86,7 +86,7 @@ namespace CYVATRA.PowerUp
 
         public void ShowReadyEffect(Rigidbody body)
         {
-            bool isActive = MonoBehaviourSingleton<PowerUpManager>.Instance.IsPowerUpActive(PowerUpType.DoubleJump);
+            bool isActive = PowerUpManager.Instance.IsPowerUpActive(PowerUpType.DoubleJump);
             if (isActive && !LostControl)
             {
                 float yVelocity = body.velocity.y;
@@ -123,7 +123,7 @@ namespace CYVATRA.PowerUp
         {
             GameObjectPool.Instantiate(usedEffect, body.transform, body.transform.position);
 
-            DolphinCostume dolphinCostume = MonoBehaviourSingleton<CYVATRA.Game.Dolphin.Dolphin>.Instance.Costume;
+            DolphinCostume dolphinCostume = CYVATRA.Game.Dolphin.Dolphin.Instance.Costume;
             if (dolphinCostume)
             {
                 dolphinCostume.PlayAudio(DolphinAudio.EatFish);

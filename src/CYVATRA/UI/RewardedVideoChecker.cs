@@ -111,7 +111,7 @@ namespace CYVATRA.UI
         {
             if (!isDisabled)
             {
-                MonoBehaviourSingleton<CYVATRA.UI.Dialogues.UIParentalGate>.Instance.ShowIOS("RewardedVideo_" + adLocation,
+                CYVATRA.UI.Dialogues.UIParentalGate.Instance.ShowIOS("RewardedVideo_" + adLocation,
                     false, null, null, () =>
                 {
                     var parameters = new Dictionary<string, object> {{"location", location}};
@@ -120,9 +120,9 @@ namespace CYVATRA.UI
                     // with whether the video succeeded.
                     Action<bool> completed = success =>
                     {
-                        var menu = MonoBehaviourSingleton<MenuManager>.Instance.GetMenu("ChartboostVideo") as UIChartboostVideoMenu;
+                        var menu = MenuManager.Instance.GetMenu("ChartboostVideo") as UIChartboostVideoMenu;
                         menu.UpdateMenu(success);
-                        MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(menu, null, MenuDeactivationType.Deactivate);
+                        MenuManager.Instance.ActivateMenu(menu, null, MenuDeactivationType.Deactivate);
                     };
 
                     AdsManager.ShowRewardedVideo(completed, AdLocation.General, false, parameters, true, null);
@@ -131,7 +131,7 @@ namespace CYVATRA.UI
                     // empty event name skips tracking.
                     if (!string.IsNullOrEmpty(trackEvent))
                     {
-                        MonoBehaviourSingleton<DaltavikCYVATRA>.Instance.TrackRewardButtonClick(trackEvent);
+                        DaltavikCYVATRA.Instance.TrackRewardButtonClick(trackEvent);
                     }
                 }, null);
             }

@@ -15,7 +15,7 @@ namespace elbeRo.General
 
         private Coroutine(IEnumerator routine)
         {
-            CoroutineRunner runner = MonoBehaviourSingleton<CoroutineRunner>.Instance;
+            CoroutineRunner runner = CoroutineRunner.Instance;
             UnityEngine.Object.DontDestroyOnLoad(runner);
             running = runner.StartCoroutine(routine);
         }
@@ -39,7 +39,7 @@ namespace elbeRo.General
 
         public void KillCoroutine()
         {
-            MonoBehaviourSingleton<CoroutineRunner>.Instance.StopCoroutine(running);
+            CoroutineRunner.Instance.StopCoroutine(running);
         }
 
         private static IEnumerator Wait(float seconds, Action then)

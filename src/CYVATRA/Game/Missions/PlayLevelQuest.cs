@@ -29,13 +29,13 @@ namespace CYVATRA.Game.Missions
             // Replaces any earlier callback, so only the latest one is invoked.
             this.eventHandler = eventHandler;
 
-            elbeRo.Singleton.AbstractSingleton<EventSystem>.Instance
+            EventSystem.Instance
                 .AddListener<LevelCompletedEvent<PlayableLevelData>>(QuestEventHandler);
         }
 
         public override void RemoveQuestProgressHandler()
         {
-            elbeRo.Singleton.AbstractSingleton<EventSystem>.Instance
+            EventSystem.Instance
                 .RemoveListener<LevelCompletedEvent<PlayableLevelData>>(QuestEventHandler);
         }
 

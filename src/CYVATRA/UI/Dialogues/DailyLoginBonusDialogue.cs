@@ -281,7 +281,7 @@ namespace CYVATRA.UI.Dialogues
 
             Hide(() =>
             {
-                MonoBehaviourSingleton<DailyLoginRewardDialogue>.Instance.Show(reward);
+                DailyLoginRewardDialogue.Instance.Show(reward);
             });
         }
 

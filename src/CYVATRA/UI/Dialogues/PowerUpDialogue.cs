@@ -101,14 +101,14 @@ namespace CYVATRA.UI.Dialogues
                 // The video is requested from the callback passed to the parental gate. On success
                 // the level starts with the costume set; on failure nothing changes and the dialog
                 // stays open.
-                MonoBehaviourSingleton<UIParentalGate>.Instance.ShowIOS("TryOutfit_LevelIntro", false, null, null, () =>
+                UIParentalGate.Instance.ShowIOS("TryOutfit_LevelIntro", false, null, null, () =>
                 {
                     System.Action<bool> rewardCallback = (success) =>
                     {
                         if (success)
                         {
                             ShopManager.CurrentTryOutCostume = tryOutCostume;
-                            MonoBehaviourSingleton<PowerUpDialogue>.Instance.CloseDialogue();
+                            PowerUpDialogue.Instance.CloseDialogue();
                             LevelManager.StartLevel(LevelManager.CurrentLevelController.Level);
                         }
                     };

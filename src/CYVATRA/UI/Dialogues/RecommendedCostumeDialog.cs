@@ -67,7 +67,7 @@ namespace CYVATRA.UI.Dialogues
         {
             if (AdsManager.HasRewardedVideo())
             {
-                MonoBehaviourSingleton<UIParentalGate>.Instance.ShowIOS("TryRecommendedOutfit", false, null, null, () =>
+                UIParentalGate.Instance.ShowIOS("TryRecommendedOutfit", false, null, null, () =>
                 {
                     Action<bool> rewardCallback = (success) =>
                     {

@@ -52,14 +52,14 @@ namespace CYVATRA.UI.Dialogues
         {
             if (AdsManager.HasRewardedVideo())
             {
-                MonoBehaviourSingleton<UIParentalGate>.Instance.ShowIOS("TryOutfit_LevelFailed", false, null, null, () =>
+                UIParentalGate.Instance.ShowIOS("TryOutfit_LevelFailed", false, null, null, () =>
                 {
                     System.Action<bool> rewardCallback = (success) =>
                     {
                         if (success)
                         {
                             ShopManager.CurrentTryOutCostume = tryOutCostume;
-                            MonoBehaviourSingleton<TryMorePowerfulCostumeDialog>.Instance.Hide();
+                            TryMorePowerfulCostumeDialog.Instance.Hide();
                             LevelManager.RestartLevel();
                         }
                     };

@@ -171,7 +171,7 @@ namespace CYVATRA.UI.Shop
             ShopManager.CurrentShopItem = Package;
             CameraFade.FadeIn(() =>
             {
-                MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu("ShopBuy", null, MenuDeactivationType.None);
+                MenuManager.Instance.ActivateMenu("ShopBuy", null, MenuDeactivationType.None);
                 CameraFade.FadeOut();
             });
         }

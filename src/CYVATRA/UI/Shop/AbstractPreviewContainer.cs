@@ -138,7 +138,7 @@ namespace CYVATRA.UI.Shop
         {
             CameraFade.FadeIn(() =>
             {
-                MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(UIPurchaseCreditsButtonOffer.GetMoreCoinsMenu(), null, MenuDeactivationType.None);
+                MenuManager.Instance.ActivateMenu(UIPurchaseCreditsButtonOffer.GetMoreCoinsMenu(), null, MenuDeactivationType.None);
                 CameraFade.FadeOut();
             });
         }
@@ -155,7 +155,7 @@ namespace CYVATRA.UI.Shop
             if (success && item && item.IapItem && sku == item.IapItem.Sku)
             {
                 CameraFade.FadeIn();
-                var shopMenu = MonoBehaviourSingleton<MenuManager>.Instance.GetMenu("Shop");
+                var shopMenu = MenuManager.Instance.GetMenu("Shop");
 
                 // If the shop is already active, only ShopBuy is closed and the shop is
                 // reactivated with deactivation type None; otherwise the shop is activated with
@@ -163,16 +163,16 @@ namespace CYVATRA.UI.Shop
                 // the fade started above.
                 if (shopMenu && shopMenu.IsActive)
                 {
-                    MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("ShopBuy", () =>
+                    MenuManager.Instance.DeactivateMenu("ShopBuy", () =>
                     {
-                        MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(shopMenu, null, MenuDeactivationType.None);
+                        MenuManager.Instance.ActivateMenu(shopMenu, null, MenuDeactivationType.None);
                         ScrollToItem();
                         CameraFade.FadeOut();
                     });
                 }
                 else
                 {
-                    MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(shopMenu, () =>
+                    MenuManager.Instance.ActivateMenu(shopMenu, () =>
                     {
                         ScrollToItem();
                         CameraFade.FadeOut();

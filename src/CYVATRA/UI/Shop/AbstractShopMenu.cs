@@ -100,7 +100,7 @@ namespace CYVATRA.UI.Shop
                         PlayerPrefsManager.SetString("PrizeWheel.LastVersion", RuntimePlayerSettings.BundleVersion);
                         PlayerPrefsManager.SetBool(PrizeWheelReward.FreeSpinButtonActiveKey, true);
                         var day = PlayerPrefsManager.GetInt("DailyLoginBonus.Day", 1);
-                        MonoBehaviourSingleton<UIPrizeWheelDialog>.Instance.Show(day);
+                        UIPrizeWheelDialog.Instance.Show(day);
                     }
 			    }
 			});
@@ -126,7 +126,7 @@ namespace CYVATRA.UI.Shop
 
         private void HandleBackButtonClickEvent(GameObject go)
         {
-            var previousMenu = MonoBehaviourSingleton<MenuManager>.Instance.GetPreviousMenu(this);
+            var previousMenu = MenuManager.Instance.GetPreviousMenu(this);
             var backToMenu = string.Empty;
             
             // From world select, level select or the main menu, the menu returns there, addressed
@@ -162,7 +162,7 @@ namespace CYVATRA.UI.Shop
                 }
             }
 
-            MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(backToMenu, null, MenuDeactivationType.Deactivate);
+            MenuManager.Instance.ActivateMenu(backToMenu, null, MenuDeactivationType.Deactivate);
         }
 
         /// <summary>
@@ -182,10 +182,10 @@ namespace CYVATRA.UI.Shop
 
             if (menu != null)
             {
-                res = GetPreviousLevelOrWorldMenu(MonoBehaviourSingleton<MenuManager>.Instance.GetPreviousMenu(menu));
+                res = GetPreviousLevelOrWorldMenu(MenuManager.Instance.GetPreviousMenu(menu));
             }
 
-            return res != null ? res : MonoBehaviourSingleton<MenuManager>.Instance.GetMenu("WorldSelection");
+            return res != null ? res : MenuManager.Instance.GetMenu("WorldSelection");
         }
 
         private void HandleAddCoinsClickEvent(GameObject go)
@@ -197,7 +197,7 @@ namespace CYVATRA.UI.Shop
         {
             CameraFade.FadeIn(() =>
             {
-                MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(UIPurchaseCreditsButtonOffer.GetMoreCoinsMenu(), null, MenuDeactivationType.None);
+                MenuManager.Instance.ActivateMenu(UIPurchaseCreditsButtonOffer.GetMoreCoinsMenu(), null, MenuDeactivationType.None);
                 CameraFade.FadeOut();
             });
         }
@@ -296,9 +296,9 @@ namespace CYVATRA.UI.Shop
             // The menu registered as Shop must be an AbstractShopMenu, otherwise the as-cast
             // yields null. ActiveCategory is set before activation so that Activate opens that
             // tab.
-            var shopMenu = MonoBehaviourSingleton<MenuManager>.Instance.GetMenu("Shop") as AbstractShopMenu;
+            var shopMenu = MenuManager.Instance.GetMenu("Shop") as AbstractShopMenu;
             shopMenu.ActiveCategory = categoryType;
-			MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(shopMenu, () =>
+			MenuManager.Instance.ActivateMenu(shopMenu, () =>
 			{
 				if (completed != null)
 				{

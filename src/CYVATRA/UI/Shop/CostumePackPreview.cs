@@ -240,10 +240,10 @@ namespace CYVATRA.UI.Shop
 			// package without an IAP item has no price to show.
 			if (package.IapItem)
 			{
-				elbeRo.Singleton.AbstractSingleton<IAPManager>.Instance.GetPrice(package.IapItem.OriginalPriceSku, out price);
+				IAPManager.Instance.GetPrice(package.IapItem.OriginalPriceSku, out price);
 				originalPriceLabel.text = price;
 
-				elbeRo.Singleton.AbstractSingleton<IAPManager>.Instance.GetPrice(package.IapItem.Sku, out price);
+				IAPManager.Instance.GetPrice(package.IapItem.Sku, out price);
 				discountedPriceLabel.text = price;
 			}
 
@@ -270,10 +270,10 @@ namespace CYVATRA.UI.Shop
 			{
 				string text = string.Empty;
 				// Promotion prices come from the current deal's SKUs, not the package's IAP item.
-				elbeRo.Singleton.AbstractSingleton<IAPManager>.Instance.GetPrice(LocalPlayer.CurrentDealPromotion.OriginalPriceSku, out text);
+				IAPManager.Instance.GetPrice(LocalPlayer.CurrentDealPromotion.OriginalPriceSku, out text);
 				promotionOriginalPriceLabel.text = text;
 
-				elbeRo.Singleton.AbstractSingleton<IAPManager>.Instance.GetPrice(LocalPlayer.CurrentDealPromotion.Sku, out text);
+				IAPManager.Instance.GetPrice(LocalPlayer.CurrentDealPromotion.Sku, out text);
 				promotionDealPriceLabel.text = text;
 			}
 		}

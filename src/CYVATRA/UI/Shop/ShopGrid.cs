@@ -105,7 +105,7 @@ namespace CYVATRA.UI.Shop
         {
             if (!costume.CanAfford)
             {
-                MonoBehaviourSingleton<MoneyWarningDialogue>.Instance.Show();
+                MoneyWarningDialogue.Instance.Show();
                 return;
             }
             LocalPlayer.AddCredits(-costume.CoinPrice, MoneyType.Coin, PlayerDataUpdateReasons.ItemBought, costume.name);

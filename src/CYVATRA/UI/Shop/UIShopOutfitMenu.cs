@@ -179,7 +179,7 @@ namespace CYVATRA.UI.Shop
             // Runs with interval 0, so the bars appear already filled when the menu opens.
             this.UpdateData();
 
-            AbstractSingleton<EventSystem>.Instance.AddListener<CostumeUpgradeEvent>(this.HandleUpgradeEvent);
+            EventSystem.Instance.AddListener<CostumeUpgradeEvent>(this.HandleUpgradeEvent);
             CostumeManager.OnCostumeChanged += this.HandleCostumeChangeEvent;
 
             // The handler is removed before it is added, so enabling the menu twice without a
@@ -197,7 +197,7 @@ namespace CYVATRA.UI.Shop
         protected override void OnDisable() {
             base.OnDisable();
             CostumeManager.OnCostumeChanged -= this.HandleCostumeChangeEvent;
-            AbstractSingleton<EventSystem>.Instance.RemoveListener<CostumeUpgradeEvent>(this.HandleUpgradeEvent);
+            EventSystem.Instance.RemoveListener<CostumeUpgradeEvent>(this.HandleUpgradeEvent);
 
             AdsManager.OnDisableAdsChanged -= this.HandleDisableAdsChanged;
 
@@ -484,7 +484,7 @@ namespace CYVATRA.UI.Shop
             // current costume's air time is upgraded; on success or failure, UpdateData refreshes
             // the rows and categories. The trailing callback passed to ShowRewardedVideo refreshes
             // only the skill rows.
-            MonoBehaviourSingleton<UIParentalGate>.Instance.ShowIOS("FreeSkillUpgrade", false, null, null, delegate () {
+            UIParentalGate.Instance.ShowIOS("FreeSkillUpgrade", false, null, null, delegate () {
                 System.Action<bool> onVideoCompleted = delegate(bool success){
                     if (success) {
                         LocalPlayer.CurrentFreeUpgrade = Skill.Speed;
@@ -501,7 +501,7 @@ namespace CYVATRA.UI.Shop
 
 		private void HandleFreeSpeedButtonClickEvent(GameObject go) {
             // Mirrors the free air-time flow, but upgrades speed on a successful video.
-            MonoBehaviourSingleton<UIParentalGate>.Instance.ShowIOS("FreeSkillUpgrade", false, null, null, delegate () {
+            UIParentalGate.Instance.ShowIOS("FreeSkillUpgrade", false, null, null, delegate () {
                 Action<bool> onVideoCompleted = delegate (bool success) {
                     if (success) {
                         LocalPlayer.CurrentFreeUpgrade = Skill.Airtime;
