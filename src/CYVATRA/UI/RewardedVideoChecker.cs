@@ -122,7 +122,7 @@ namespace CYVATRA.UI
                     {
                         var menu = MenuManager.Instance.GetMenu("ChartboostVideo") as UIChartboostVideoMenu;
                         menu.UpdateMenu(success);
-                        MenuManager.Instance.ActivateMenu(menu, null, MenuDeactivationType.Deactivate);
+                        MenuManager.Instance.ActivateMenu(menu);
                     };
 
                     AdsManager.ShowRewardedVideo(completed, AdLocation.General, false, parameters, true, null);

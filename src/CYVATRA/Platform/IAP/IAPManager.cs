@@ -29,7 +29,7 @@ namespace CYVATRA.Platform.IAP
 
         public void PurchaseItemParentalGate(string sku)
         {
-            UIParentalGate.Instance.ShowIOS("Purchase", false, null, null, () => AppStore.Purchase(sku, paid => FinishPurchase(paid, sku)));
+            MonoBehaviourSingleton<UIParentalGate>.Instance.ShowIOS("Purchase", false, null, null, () => AppStore.Purchase(sku, paid => FinishPurchase(paid, sku)));
         }
 
         private void FinishPurchase(bool success, string sku)

@@ -101,7 +101,7 @@ namespace CYVATRA.UI.Dialogues
                 // The video is requested from the callback passed to the parental gate. On success
                 // the level starts with the costume set; on failure nothing changes and the dialog
                 // stays open.
-                UIParentalGate.Instance.ShowIOS("TryOutfit_LevelIntro", false, null, null, () =>
+                UIParentalGate.Instance.ShowIOS("TryOutfit_LevelIntro", onSuccess: () =>
                 {
                     System.Action<bool> rewardCallback = (success) =>
                     {

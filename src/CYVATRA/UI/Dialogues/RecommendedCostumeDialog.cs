@@ -67,7 +67,7 @@ namespace CYVATRA.UI.Dialogues
         {
             if (AdsManager.HasRewardedVideo())
             {
-                UIParentalGate.Instance.ShowIOS("TryRecommendedOutfit", false, null, null, () =>
+                UIParentalGate.Instance.ShowIOS("TryRecommendedOutfit", onSuccess: () =>
                 {
                     Action<bool> rewardCallback = (success) =>
                     {

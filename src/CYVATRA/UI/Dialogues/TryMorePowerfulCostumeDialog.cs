@@ -52,7 +52,7 @@ namespace CYVATRA.UI.Dialogues
         {
             if (AdsManager.HasRewardedVideo())
             {
-                UIParentalGate.Instance.ShowIOS("TryOutfit_LevelFailed", false, null, null, () =>
+                UIParentalGate.Instance.ShowIOS("TryOutfit_LevelFailed", onSuccess: () =>
                 {
                     System.Action<bool> rewardCallback = (success) =>
                     {

@@ -162,7 +162,7 @@ namespace CYVATRA.UI.Shop
                 }
             }
 
-            MenuManager.Instance.ActivateMenu(backToMenu, null, MenuDeactivationType.Deactivate);
+            MenuManager.Instance.ActivateMenu(backToMenu);
         }
 
         /// <summary>

@@ -265,7 +265,7 @@ namespace CYVATRA.UI.Shop
 			if (AdsManager.HasRewardedVideo())
 			{
 				// Show a parental gate if needed
-				UIParentalGate.Instance.ShowIOS("TryOutfitVideo", false, null, null, () =>
+				UIParentalGate.Instance.ShowIOS("TryOutfitVideo", onSuccess: () =>
 				{
 					Action<bool> onVideoAdCompleted = success =>
 					{
@@ -289,12 +289,11 @@ namespace CYVATRA.UI.Shop
 
 					Dictionary<string, object> paramDict = new Dictionary<string, object>();
 					paramDict.Add("location", "Try Out Costume");
-					paramDict = paramDict;
 
 					// The completion callback receives whether the video succeeded; only success
 					// starts the try-out.
 					AdsManager.ShowRewardedVideo(onVideoAdCompleted, AdLocation.General, overrideParentalGate: false, paramDict: paramDict, chargeItAnyway: true); 
-				}, null);
+				});
 			}
 		}
 

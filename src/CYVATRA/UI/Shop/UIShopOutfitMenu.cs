@@ -412,8 +412,8 @@ namespace CYVATRA.UI.Shop
             // faded back in.
             if (MenuManager.Instance.GetMenu("DressUpMenu").IsDeactivated){
                 CameraFade.FadeIn(() => { 
-                    MenuManager.Instance.ActivateMenu("DressUpMenu", null);
-                    CameraFade.FadeOut(null);
+                    MenuManager.Instance.ActivateMenu("DressUpMenu");
+                    CameraFade.FadeOut();
                 });
             }
         }
@@ -484,7 +484,7 @@ namespace CYVATRA.UI.Shop
             // current costume's air time is upgraded; on success or failure, UpdateData refreshes
             // the rows and categories. The trailing callback passed to ShowRewardedVideo refreshes
             // only the skill rows.
-            UIParentalGate.Instance.ShowIOS("FreeSkillUpgrade", false, null, null, delegate () {
+            UIParentalGate.Instance.ShowIOS("FreeSkillUpgrade", onSuccess: delegate () {
                 System.Action<bool> onVideoCompleted = delegate(bool success){
                     if (success) {
                         LocalPlayer.CurrentFreeUpgrade = Skill.Speed;
@@ -496,12 +496,12 @@ namespace CYVATRA.UI.Shop
                 AdsManager.ShowRewardedVideo(onVideoCompleted, AdLocation.FreeSkillUpgrade, true, new Dictionary<string, object> { { "location","Free Skill upgrade " + Skill.Airtime} }, true, () => {
                     this.UpdateSkillsData();
                 });
-            }, null);
+            });
 		}
 
 		private void HandleFreeSpeedButtonClickEvent(GameObject go) {
             // Mirrors the free air-time flow, but upgrades speed on a successful video.
-            UIParentalGate.Instance.ShowIOS("FreeSkillUpgrade", false, null, null, delegate () {
+            UIParentalGate.Instance.ShowIOS("FreeSkillUpgrade", onSuccess: delegate () {
                 Action<bool> onVideoCompleted = delegate (bool success) {
                     if (success) {
                         LocalPlayer.CurrentFreeUpgrade = Skill.Airtime;
@@ -513,7 +513,7 @@ namespace CYVATRA.UI.Shop
                 AdsManager.ShowRewardedVideo(onVideoCompleted, AdLocation.FreeSkillUpgrade, true, new Dictionary<string, object> { { "location","Free Skill upgrade " + Skill.Speed} }, true, () => {
                     this.UpdateSkillsData();
                 });
-            }, null);
+            });
 		}
 
         private void HandleDealPromotionButtonClickEvent(GameObject go) {
@@ -534,7 +534,7 @@ namespace CYVATRA.UI.Shop
                     MenuManager.Instance.ActivateMenu(shopMenu, () => {
                         // The fade back happens in the activation callback, so the screen stays
                         // covered until ShopBuy is up.
-                        CameraFade.FadeOut(null);
+                        CameraFade.FadeOut();
                     }, MenuDeactivationType.Deactivate);
                 });
             } else {
