@@ -81,7 +81,7 @@ public class ShopPowerItem : ShopPowerBase
         if (confettiEffect)
         {
             // Spawned from the pool as a child of this card at its position.
-            GameObject go = GameObjectPool.Instantiate(confettiEffect, cachedTransform, cachedTransform.position);
+            GameObjectPool.Instantiate(confettiEffect, cachedTransform, cachedTransform.position);
         }
     }
 

@@ -54,11 +54,10 @@ namespace CYVATRA.UI.Shop
             for (int i = 0; i < powerUps.Count; ++i)
             {
                 PowerUpBase powerUp = powerUps[i];
-                GameObject instance = null;
 
                 if (powerUp is PowerUpItem)
                 {
-                    instance = InstantiatePowerUp<ShopPowerItem, PowerUpItem>(powerUp as PowerUpItem, gridPowerPrefab);
+                    InstantiatePowerUp<ShopPowerItem, PowerUpItem>(powerUp as PowerUpItem, gridPowerPrefab);
                 }
                 else if (powerUp is PowerUpDeal)
                 {
@@ -69,7 +68,7 @@ namespace CYVATRA.UI.Shop
                         continue;
                     }
 
-                    instance = InstantiatePowerUp<ShopPowerBase, PowerUpDeal>(powerUp as PowerUpDeal, gridPowerDealPrefab);
+                    InstantiatePowerUp<ShopPowerBase, PowerUpDeal>(powerUp as PowerUpDeal, gridPowerDealPrefab);
                 }
             }
 
@@ -91,7 +90,7 @@ namespace CYVATRA.UI.Shop
             NGUITools.SetActive(instance, true);
 
             T shopPowerUp = instance.GetComponent<T>();
-            shopPowerUp.UpdateValues(powerUp as PowerUpBase);
+            shopPowerUp.UpdateValues(powerUp);
 
             shopPowerUp.Grid = this;
             shopPowerUp.grid = this;

@@ -120,9 +120,9 @@ namespace CYVATRA.UI.Shop
 				go.transform.localPosition = (swimStartPosition.localPosition + (Vector3.up * swimHeightOffsetLimits.RandomRange()));
 				go.transform.localRotation = swimStartPosition.localRotation;
 
-				DolphinSpawner js = go.GetComponent<DolphinSpawner>();
+				DolphinSpawner spawner = go.GetComponent<DolphinSpawner>();
 
-				js.SetCostume(swimPreviewUnlockables[swimPreviewIndex].CostumeId); 
+				spawner.SetCostume(swimPreviewUnlockables[swimPreviewIndex].CostumeId); 
 
 				swimPreviewIndex++;
 
@@ -138,7 +138,7 @@ namespace CYVATRA.UI.Shop
 				{
 					// Keys are evenly spaced over 0..1 with flat tangents. With 3 samples the
 					// times are 0, 0.5 and 1, each with its own random height.
-					animationCurveMapping[go.transform].AddKey(new Keyframe((float)c / (float)(curveSamples - 1), swimHeightOffsetLimits.RandomRange(), 0.0f, 0.0f)); 
+					animationCurveMapping[go.transform].AddKey(new Keyframe((float)c / (curveSamples - 1), swimHeightOffsetLimits.RandomRange(), 0.0f, 0.0f)); 
 				}
 
 				if (showDebugLines)

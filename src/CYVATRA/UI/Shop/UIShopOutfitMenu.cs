@@ -439,7 +439,7 @@ namespace CYVATRA.UI.Shop
             if (component != null) {
                 // The grid is looked up among the children at purchase time; if none is found, the
                 // power is not applied by this menu.
-                ShopPowersGrid powersGrid = base.GetComponentInChildren<ShopPowersGrid>();
+                ShopPowersGrid powersGrid = GetComponentInChildren<ShopPowersGrid>();
                 if (powersGrid != null) {
                     powersGrid.Buy(component.Power);
                 }
@@ -449,7 +449,7 @@ namespace CYVATRA.UI.Shop
         private void HandleLimitedDealPurchaseSucceeded(IAPItemSettings item) {
             LimitedDealComponent component = item.GetComponent<LimitedDealComponent>();
             if (component != null) {
-                SalesGrid salesGrid = base.GetComponentInChildren<SalesGrid>();
+                SalesGrid salesGrid = GetComponentInChildren<SalesGrid>();
                 if (salesGrid != null) {
                     CostumeItem costume = component.Costume;
                     salesGrid.BuyLimitedItem(costume, component.CoinGift);
@@ -457,7 +457,7 @@ namespace CYVATRA.UI.Shop
                 
                 // Sent to this object and all its children with the deal id. DontRequireReceiver
                 // prevents an error when no component handles the message.
-                base.BroadcastMessage("OnLimitedItemBought", component.DealId, SendMessageOptions.DontRequireReceiver);
+                BroadcastMessage("OnLimitedItemBought", component.DealId, SendMessageOptions.DontRequireReceiver);
             }
         }
 

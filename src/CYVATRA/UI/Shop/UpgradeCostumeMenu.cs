@@ -616,7 +616,7 @@ namespace CYVATRA.UI.Shop
 
 		private void ShowUpgradeEffectOnCostume(GameObject effectPrefab, Vector3 screenPosition)
 		{
-			GameObject effectInstance = elbeRo.Pooling.GameObjectPool.Instantiate(effectPrefab, this.cachedTransform, screenPosition);
+			elbeRo.Pooling.GameObjectPool.Instantiate(effectPrefab, this.cachedTransform, screenPosition);
 		}
 
 		private Vector3 GetTrailEffectTargetScreenPosition()

@@ -330,7 +330,7 @@ namespace CYVATRA.Game.Missions.UI
                 SubGoalRecord questReward = quest.QuestGoals[i];
 
                 // A sub-goal of 10 in a quest target of 40 on a 400-wide background sits at x=100.
-                float barPosition = ((float)questReward.TargetValue / (float)quest.TargetValue) * progressBarBackground.width;
+                float barPosition = ((float)questReward.TargetValue / quest.TargetValue) * progressBarBackground.width;
 
                 GameObject marker = GameObjectPool.Instantiate(prizeMarkerPrefab, prizeMarkerContainer);
                 marker.SetActive(true);

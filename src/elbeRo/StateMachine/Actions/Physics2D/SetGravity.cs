@@ -23,10 +23,9 @@ namespace elbeRo.StateMachine.Actions.Physics2D
         {
             base.OnStateEnter();
 
-            // The explicit cast turns the parameter into a Vector2. The new gravity stays in
-            // effect for all 2D rigidbodies after the state exits, because nothing here restores
-            // the old value.
-            Physics2D.gravity = (Vector2)gravity;
+            // The new gravity stays in effect for all 2D rigidbodies after the state exits,
+            // because nothing here restores the old value.
+            Physics2D.gravity = gravity;
         }
     }
 }
