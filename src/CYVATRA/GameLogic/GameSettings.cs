@@ -240,7 +240,7 @@ namespace CYVATRA.GameLogic
             }
         }
 
-        public static float TryOutSpeedTreshold { get { return Instance.tryOutSpeedThreshold; } }
+        public static float TryOutSpeedThreshold { get { return Instance.tryOutSpeedThreshold; } }
         public static float TryOutAirtimeThreshold { get { return Instance.tryOutAirtimeThreshold; } }
         public static float TryOutCostumeDiscount { get { return Instance.tryOutCostumeDiscount; } }
         public static int TryOutsPerDay { get { return Instance.tryOutsPerDay; } }

@@ -88,9 +88,9 @@ namespace CYVATRA.PowerUps
         private void HandleParachute(Rigidbody body)
         {
             // first check if the parachute power-up is active
-            bool parachteEquipped = PowerUpManager.Instance.IsPowerUpActive(PowerUpType.Parachute);
+            bool parachuteEquipped = PowerUpManager.Instance.IsPowerUpActive(PowerUpType.Parachute);
 
-            if (parachteEquipped)
+            if (parachuteEquipped)
             {
                 // then check whether any tween is currently running on the dolphin
                 PowerUpTween throwAnims = Go.tweensWithTarget(Dolphin.Instance.transform);
@@ -103,8 +103,8 @@ namespace CYVATRA.PowerUps
                 if (velocity.y < triggerVelocityThreshold && !LostControl && throwAnims.Count <= 0)
                 {
                     // deploy only above the minimum height, or keep it while already deployed
-                    float dolphinheight = body.transform.position.y;
-                    if (dolphinheight >= deploymentMinHeight || deployed)
+                    float dolphinHeight = body.transform.position.y;
+                    if (dolphinHeight >= deploymentMinHeight || deployed)
                     {
                         if (!deployed)
                         {

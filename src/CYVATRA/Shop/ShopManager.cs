@@ -127,7 +127,7 @@ namespace CYVATRA.Shop
                             (
                             (!c.CanTryOut || c.UsedTryOut || c.IsUnlocked || c.UnlockedByIAP || c.UnlockedExclusive ||
                             c == CurrentTryOutCostume ||
-                            c.Speed < (speed + GameSettings.TryOutSpeedTreshold)) ||
+                            c.Speed < (speed + GameSettings.TryOutSpeedThreshold)) ||
                             c.AirTime < (airTime + GameSettings.TryOutAirtimeThreshold));
             });
 

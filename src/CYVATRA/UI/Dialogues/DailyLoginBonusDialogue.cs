@@ -114,10 +114,10 @@ namespace CYVATRA.UI.Dialogues
                 // past the table, so each slot shows defaultReward 1000.
                 for (int i = 0; i < daySlots.Count; i++)
                 {
-                    string day1 = Localizer.Get("day_daily_bonus_txt");
-                    day1 = day1.Substitute(new Dictionary<string, string> { { "{DAY}", (currentDay + i + 1).ToString() } });
+                    string slotDay = Localizer.Get("day_daily_bonus_txt");
+                    slotDay = slotDay.Substitute(new Dictionary<string, string> { { "{DAY}", (currentDay + i + 1).ToString() } });
 
-                    daySlots[i].day.text = day1;
+                    daySlots[i].day.text = slotDay;
                     daySlots[i].day.alpha = 0.5f;
 
                     daySlots[i].coins.enabled = true;
@@ -202,9 +202,9 @@ namespace CYVATRA.UI.Dialogues
                         daySlots[i].selection.SetActive(false);
                     }
                 }
-                string day1 = Localizer.Get("day_daily_bonus_txt");
-                day1 = day1.Substitute(new Dictionary<string, string> { { "{DAY}", (indexOfDay - 1 + interval).ToString() } });
-                specialDayLabel.text = day1;
+                string specialDay = Localizer.Get("day_daily_bonus_txt");
+                specialDay = specialDay.Substitute(new Dictionary<string, string> { { "{DAY}", (indexOfDay - 1 + interval).ToString() } });
+                specialDayLabel.text = specialDay;
             }
             // Collect's collider is re-enabled and its handler reassigned on each refresh, because
             // the click handler disables the collider to block a second collection.

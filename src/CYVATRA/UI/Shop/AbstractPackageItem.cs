@@ -152,9 +152,9 @@ namespace CYVATRA.UI.Shop
             UpdatePackageData(Package);
         }
 
-		public void OnPackItemBought (BasicPackage basicBackage)
+		public void OnPackItemBought (BasicPackage basicPackage)
 		{
-            if (Package && Package == basicBackage)
+            if (Package && Package == basicPackage)
             {
                 AchievementChecker.CheckAndReportShoppingAchievements();
 

@@ -181,7 +181,7 @@ namespace CYVATRA.UI.Shop
 			RegularLevelData lvl = LevelManager.GetTryOutLevel();
 
 			// Needs a current try-out costume, but does not compare it with this costume.
-			bool tempModeActive = ShopManager.TemptBuyOfferMode && costume && ShopManager.CurrentTryOutCostume;
+			bool temptModeActive = ShopManager.TemptBuyOfferMode && costume && ShopManager.CurrentTryOutCostume;
 
 			// The button needs an unused, eligible try-out, a rewarded video ready, and normal
 			// shop mode.
@@ -193,10 +193,10 @@ namespace CYVATRA.UI.Shop
 
 			NGUITools.SetActive(tryOutButton, showTryOut);
 
-			NGUITools.SetActive(tryOutDiscountLabel.gameObject, tempModeActive);
-			NGUITools.SetActive(tryOutDiscountPriceLabel.gameObject, tempModeActive);
-			NGUITools.SetActive(tryOutDiscountStroke, tempModeActive);
-			NGUITools.SetActive(tryOutMessageLabel, tempModeActive);
+			NGUITools.SetActive(tryOutDiscountLabel.gameObject, temptModeActive);
+			NGUITools.SetActive(tryOutDiscountPriceLabel.gameObject, temptModeActive);
+			NGUITools.SetActive(tryOutDiscountStroke, temptModeActive);
+			NGUITools.SetActive(tryOutMessageLabel, temptModeActive);
 
 			if (ShopManager.TemptBuyOfferMode && costume && ShopManager.CurrentTryOutCostume)
 			{
