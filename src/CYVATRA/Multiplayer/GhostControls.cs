@@ -454,17 +454,17 @@ namespace CYVATRA.Multiplayer
         {
             // Speed buff 6 with range 5 and multiplier 0.1 gives a modifier of 0.1, so 25 becomes
             // 27.5; a buff below the range lowers the limit.
-            return this.MaxSpeed + (this.MaxSpeed * CaluclateBalancedSpeedModifier());
+            return this.MaxSpeed + (this.MaxSpeed * CalculateBalancedSpeedModifier());
         }
 
         private float GetAirDownForce()
         {
             // A higher AirTime lowers the down force: AirTime 6, range 5 and multiplier 0.1 turn
             // 40 into 36.
-            return airDownForce - (airDownForce * CaluclateBalancedAirTimeModifier());
+            return airDownForce - (airDownForce * CalculateBalancedAirTimeModifier());
         }
 
-        private float CaluclateBalancedSpeedModifier()
+        private float CalculateBalancedSpeedModifier()
         {
             float result = GhostManager.CurrentGhostData.Speed;
             result -= buffsSpeedRange;
@@ -472,7 +472,7 @@ namespace CYVATRA.Multiplayer
             return result;
         }
 
-        private float CaluclateBalancedAirTimeModifier()
+        private float CalculateBalancedAirTimeModifier()
         {
             float result = GhostManager.CurrentGhostData.AirTime;
             result -= buffsAirTimeRange;

@@ -47,7 +47,7 @@ namespace elbeRo.StateMachine.Actions.Physics2D
         {
             base.OnStateEnter();
 
-            PerformCheckBox();
+            PerformCheckArea();
         }
 
         public override void OnStateUpdated()
@@ -55,10 +55,10 @@ namespace elbeRo.StateMachine.Actions.Physics2D
             base.OnStateUpdated();
 
             if (everyFrame)
-                PerformCheckBox();
+                PerformCheckArea();
         }
 
-        private void PerformCheckBox()
+        private void PerformCheckArea()
         {
             // The Collider2D itself, or null when the area is empty, goes into the parameter.
             // Unlike OverlapBox, there is no conversion to a GameObject.

@@ -48,7 +48,7 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 		{
 			base.OnStateEnter();
 
-			PerformCheckBox();
+			PerformCheckArea();
 		}
 
 		public override void OnStateUpdated()
@@ -56,10 +56,10 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 			base.OnStateUpdated();
 
 			if (everyFrame)
-				PerformCheckBox();
+				PerformCheckArea();
 		}
 
-		private void PerformCheckBox()
+		private void PerformCheckArea()
 		{
 			// A new array is stored on each call. Zero overlaps give an empty array rather than
 			// null.

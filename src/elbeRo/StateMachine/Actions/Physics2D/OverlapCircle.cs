@@ -54,7 +54,7 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 		{
 			base.OnStateEnter();
 
-			PerformCheckBox();
+			PerformCheckCircle();
 		}
 
 		public override void OnStateUpdated()
@@ -62,10 +62,10 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 			base.OnStateUpdated();
 
 			if (everyFrame)
-				PerformCheckBox();
+				PerformCheckCircle();
 		}
 
-		private void PerformCheckBox()
+		private void PerformCheckCircle()
 		{
             // The result is the Collider2D itself, or null when nothing overlaps, not its
             // GameObject as in OverlapBox.

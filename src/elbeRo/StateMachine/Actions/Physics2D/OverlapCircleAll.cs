@@ -52,7 +52,7 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 		{
 			base.OnStateEnter();
 
-			PerformCheckBox();
+			PerformCheckCircle();
 		}
 
 		public override void OnStateUpdated()
@@ -60,10 +60,10 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 			base.OnStateUpdated();
 
 			if (everyFrame)
-				PerformCheckBox();
+				PerformCheckCircle();
 		}
 
-		private void PerformCheckBox()
+		private void PerformCheckCircle()
 		{
 			// Each run stores a newly allocated array. An empty array, not null, signals that
 			// nothing overlaps.

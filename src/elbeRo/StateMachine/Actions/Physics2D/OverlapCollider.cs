@@ -41,7 +41,7 @@ namespace elbeRo.StateMachine.Actions.Physics2D
             // The GameObject must carry a Collider2D at entry. Changing the parameter while the
             // state is active has no effect until the state is entered again.
             cachedCollider = collider.Value.GetComponent<Collider2D>();
-			PerformCheckBox();
+			PerformCheckCollider();
 		}
 
 		public override void OnStateUpdated()
@@ -49,10 +49,10 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 			base.OnStateUpdated();
 
 			if (everyFrame)
-				PerformCheckBox();
+				PerformCheckCollider();
 		}
 
-		private void PerformCheckBox()
+		private void PerformCheckCollider()
 		{
 			// The query fills at most the buffer length, so a full buffer may mean results were
 			// cut off. The loop doubles the buffer and retries until a count below capacity shows

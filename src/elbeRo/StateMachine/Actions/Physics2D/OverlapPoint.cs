@@ -35,7 +35,7 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 		{
 			base.OnStateEnter();
 
-			PerformCheckBox();
+			PerformCheckPoint();
 		}
 
 		public override void OnStateUpdated()
@@ -43,10 +43,10 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 			base.OnStateUpdated();
 
 			if (everyFrame)
-				PerformCheckBox();
+				PerformCheckPoint();
 		}
 
-		private void PerformCheckBox()
+		private void PerformCheckPoint()
 		{
             Collider2D[] c = new Collider2D[16];
 			int count;

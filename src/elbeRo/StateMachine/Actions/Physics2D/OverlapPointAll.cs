@@ -45,7 +45,7 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 		{
 			base.OnStateEnter();
 
-			PerformCheckBox();
+			PerformCheckPoint();
 		}
 
 		public override void OnStateUpdated()
@@ -53,10 +53,10 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 			base.OnStateUpdated();
 
 			if (everyFrame)
-				PerformCheckBox();
+				PerformCheckPoint();
 		}
 
-		private void PerformCheckBox()
+		private void PerformCheckPoint()
 		{
 			// A fresh array is assigned every run. An empty one means no collider covers the
 			// point.
