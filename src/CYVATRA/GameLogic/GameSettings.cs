@@ -321,7 +321,7 @@ namespace CYVATRA.GameLogic
 
         public static TimeSpan CoinModeCooldown { get { return TimeSpan.FromSeconds(Instance.coinModeCooldown); } }
 
-        public static float SurpriseChestCostumePropability { get { return Instance.costumePropability; } }
+        public static float SurpriseChestCostumeProbability { get { return Instance.costumePropability; } }
 
         public static bool EnableCrossPromotion
         {

@@ -349,9 +349,9 @@ namespace CYVATRA.LevelEditor
 
         public static void UnlockAllEditorItems()
         {
-            List<Settings.WorldImage> backgroundAmount = Settings.Instance.Worlds;
+            List<Settings.WorldImage> worldImages = Settings.Instance.Worlds;
 
-            for (int i = 1; i <= backgroundAmount.Count; i++)
+            for (int i = 1; i <= worldImages.Count; i++)
             {
                 CloudSave.SetBool("BackgroundBought" + i, true, (target, cloud) => target || cloud);
             }

@@ -101,26 +101,24 @@ namespace CYVATRA.Multiplayer
                 {
                     // Unit vector pointing from the other agent toward the ghost.
                     Vector3 direction = (cachedTransform.position - player.CachedTransform.position).normalized;
+                    // A positive difference means the ghost is faster, so the player is pushed
+                    // away from it: ghost speed 5 against player 3 bounces the player. On
+                    // equal or lower speed the ghost bounces off instead.
+                    float speedDifference = GhostManager.CurrentGhostData.Speed - player.Player.PlayerCostume.Speed;
+                    if (speedDifference > 0)
                     {
-                        // A positive difference means the ghost is faster, so the player is pushed
-                        // away from it: ghost speed 5 against player 3 bounces the player. On
-                        // equal or lower speed the ghost bounces off instead.
-                        float speedDifference = GhostManager.CurrentGhostData.Speed - player.Player.PlayerCostume.Speed;
-                        if (speedDifference > 0)
-                        {
-                            player.Controls.Bounce(-direction * Settings.BounceForce);
-                        }
-                        else
-                        {
-                            Controls.Bounce(direction * Settings.BounceForce);
-                        }
-
-                        Debug.Log(string.Format("{0} (Speed: {1}) bounced into {2} (Speed: {3})",
-                                                    name,
-                                                    GhostManager.CurrentGhostData.Speed,
-                                                    player.CachedGameObject.name,
-                                                    player.Player.PlayerCostume.Speed));
+                        player.Controls.Bounce(-direction * Settings.BounceForce);
                     }
+                    else
+                    {
+                        Controls.Bounce(direction * Settings.BounceForce);
+                    }
+
+                    Debug.Log(string.Format("{0} (Speed: {1}) bounced into {2} (Speed: {3})",
+                                                name,
+                                                GhostManager.CurrentGhostData.Speed,
+                                                player.CachedGameObject.name,
+                                                player.Player.PlayerCostume.Speed));
                 }
             }
         }

@@ -173,10 +173,7 @@ namespace CYVATRA.Multiplayer
             get
             {
                 float sign = Mathf.Sign(cachedTransform.position.x) * -1f;
-                {
-                    Vector3 lookRotation = new Vector3(sign, 0, -1);
-                    return lookRotation;
-                }
+                return new Vector3(sign, 0, -1);
             }
         }
 
