@@ -395,17 +395,17 @@ namespace CYVATRA.LevelEditor
         public void UpdateDeviceIds()
         {
             var storedIds = CloudSave.GetString("deviceIds", string.Empty);
-            var instance = JsonUtility.FromJson<DeviceIds>(storedIds);
+            var loaded = JsonUtility.FromJson<DeviceIds>(storedIds);
 
             // Falls back to a fresh DeviceIds object when parsing yields null.
-            if (instance == null)
+            if (loaded == null)
             {
-                instance = new DeviceIds();
+                loaded = new DeviceIds();
             }
 
             // deviceIds now refers to the list inside the parsed object, so the Add below also
             // changes that list before it is serialized.
-            deviceIds = instance.deviceIds;
+            deviceIds = loaded.deviceIds;
 
             var currentId = SystemInfo.deviceUniqueIdentifier;
 

@@ -11,7 +11,7 @@ using CYVATRA.Physics;
 using UnityEngine;
 using elbeRo.Singleton;
 
-using PowerUpTween = System.Collections.Generic.List<GoTween>;
+using System.Collections.Generic;
 
 namespace CYVATRA.PowerUps
 {
@@ -93,7 +93,7 @@ namespace CYVATRA.PowerUps
             if (parachuteEquipped)
             {
                 // then check whether any tween is currently running on the dolphin
-                PowerUpTween throwAnims = Go.tweensWithTarget(Dolphin.Instance.transform);
+                List<GoTween> throwAnims = Go.tweensWithTarget(Dolphin.Instance.transform);
 
                 Vector3 velocity = body.velocity;
 
