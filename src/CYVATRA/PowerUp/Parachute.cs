@@ -30,13 +30,13 @@ namespace CYVATRA.PowerUp
 
             if (attachTransform)
 			{
-				GameObject powerUpWings = GameObjectPool.Instantiate(backpack);
-                powerUpWings.transform.parent = attachTransform;
+				GameObject backpackInstance = GameObjectPool.Instantiate(backpack);
+                backpackInstance.transform.parent = attachTransform;
 				// The reset places the backpack exactly on the attach point, at its own scale.
-				powerUpWings.transform.localPosition = Vector3.zero;
-				powerUpWings.transform.localRotation = Quaternion.identity;
-				powerUpWings.transform.localScale = Vector3.one;
-				result.Add(powerUpWings);
+				backpackInstance.transform.localPosition = Vector3.zero;
+				backpackInstance.transform.localRotation = Quaternion.identity;
+				backpackInstance.transform.localScale = Vector3.one;
+				result.Add(backpackInstance);
 			}
 		}
 	}

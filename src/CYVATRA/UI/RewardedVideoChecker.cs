@@ -68,7 +68,7 @@ namespace CYVATRA.UI
                 }
 
                 // Full saturation while available, zero (grey) once the limit is reached.
-                UIBaseSaturationExtension.SetSaturation(cachedGameObject, !isDisabled ? 1.0f : 0.0f);
+                cachedGameObject.SetSaturation(!isDisabled ? 1.0f : 0.0f);
                 
                 previousDisabledState = isDisabled;
             }

@@ -46,10 +46,6 @@ namespace CYVATRA.UI.Shop
 		protected AbstractUnlockable item;
         protected string nextMenu;
 
-        protected AbstractPreviewContainer()
-        {
-        }
-
         /// <summary>
         /// Filled on the first access of Transitions and not reset afterwards.
         /// </summary>

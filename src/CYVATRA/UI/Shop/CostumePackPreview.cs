@@ -300,7 +300,7 @@ namespace CYVATRA.UI.Shop
 		/// </summary>
 		protected override void HandleCancelButtonClick(GameObject go)
 		{
-			ITransitionContainerExtension.TweenOut(this);
+			this.TweenOut();
 
 			if (ShopManager.TemptBuyOfferMode)
 			{
