@@ -129,7 +129,7 @@ namespace CYVATRA.LevelEditor
         /// </summary>
         public static SaveData CurrentEditorLevel
         {
-            get { return PlayerPrefsManager.GetObject<SaveData>("LevelEditorCurrentWIP", default(SaveData), null); }
+            get { return PlayerPrefsManager.GetObject<SaveData>("LevelEditorCurrentWIP"); }
             set 
             {
                 if (value != null)

@@ -111,8 +111,7 @@ namespace CYVATRA.UI
         {
             if (!isDisabled)
             {
-                CYVATRA.UI.Dialogues.UIParentalGate.Instance.ShowIOS("RewardedVideo_" + adLocation,
-                    false, null, null, () =>
+                CYVATRA.UI.Dialogues.UIParentalGate.Instance.ShowIOS("RewardedVideo_" + adLocation, onSuccess: () =>
                 {
                     var parameters = new Dictionary<string, object> {{"location", location}};
 
@@ -125,7 +124,7 @@ namespace CYVATRA.UI
                         MenuManager.Instance.ActivateMenu(menu);
                     };
 
-                    AdsManager.ShowRewardedVideo(completed, AdLocation.General, false, parameters, true, null);
+                    AdsManager.ShowRewardedVideo(completed, AdLocation.General, false, parameters, true);
 
                     // The click is tracked as soon as the video is requested, not when it ends; an
                     // empty event name skips tracking.
@@ -133,7 +132,7 @@ namespace CYVATRA.UI
                     {
                         DaltavikCYVATRA.Instance.TrackRewardButtonClick(trackEvent);
                     }
-                }, null);
+                });
             }
         }
     }

@@ -54,7 +54,7 @@ namespace CYVATRA.UI.Shop
             {
                 // The level is looked up by NextLevel's id as playable level data; with no
                 // NextLevel set, the back button does nothing.
-                Level.LevelManager.StartLevel(Level.LevelDatabase.GetLevel<CYVATRA.Level.PlayableLevelData>(NextLevel.LevelId), null);
+                Level.LevelManager.StartLevel(Level.LevelDatabase.GetLevel<CYVATRA.Level.PlayableLevelData>(NextLevel.LevelId));
             }
         }
     }
