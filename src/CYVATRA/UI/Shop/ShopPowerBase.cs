@@ -107,11 +107,11 @@ namespace CYVATRA.UI.Shop
             this.labelName.text = Localizer.Get(PowerUp.Name);
             this.labelDescription.text = Localizer.Get(PowerUp.Description);
 
-            string type;
-            IAPManager.Instance.GetPrice(PowerUp.IapItem.Sku, out type);
+            string price;
+            IAPManager.Instance.GetPrice(PowerUp.IapItem.Sku, out price);
             // An owned power-up shows no price; otherwise the label shows the price string
             // returned for its SKU.
-            this.labelPrice.text = PowerUpManager.Instance.OwnsPowerUp(PowerUp.Id) ? string.Empty : type;
+            this.labelPrice.text = PowerUpManager.Instance.OwnsPowerUp(PowerUp.Id) ? string.Empty : price;
             this.labelPrice.color = Color.yellow;
 
             string original;
