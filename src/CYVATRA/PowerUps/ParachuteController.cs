@@ -149,7 +149,7 @@ namespace CYVATRA.PowerUps
 
         private void SecondScale(AbstractGoTween tween)
         {
-            parachute.transform.scaleTo(0.2f, new Vector3(1, 1, 1));
+            parachute.transform.scaleTo(0.2f, Vector3.one);
         }
 
         public void Stow()

@@ -36,7 +36,7 @@ namespace CYVATRA.LevelEditor.World
 
         #endregion
 
-        #region Propertie
+        #region Properties
 
         public override bool UnlockRequirementsFulfilled
         {

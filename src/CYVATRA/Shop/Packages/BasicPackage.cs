@@ -70,7 +70,7 @@ namespace CYVATRA.Shop.Packages
         /// </summary>
         [SerializeField]
         [HideIf("forceSize", false)]
-        private Vector2 size = new Vector2(0, 0);
+        private Vector2 size = Vector2.zero;
         [SerializeField]
         private bool forceSize;
 
