@@ -58,12 +58,12 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 			// cut off. The loop doubles the buffer and retries until a count below capacity shows
 			// all were returned. For example, with 20 overlaps, 16 fills the buffer, the retry
 			// with 32 returns 20, and the array is trimmed to 20.
-			Collider2D[] c = new Collider2D[16];
+			Collider2D[] results = new Collider2D[16];
 			int count;
-			while ((count = Physics2D.OverlapCollider(cachedCollider, contactFilter, c)) == c.Length)
-				c = new Collider2D[c.Length * 2];
-			Array.Resize(ref c, count);
-			colliders.Value = c;
+			while ((count = Physics2D.OverlapCollider(cachedCollider, contactFilter, results)) == results.Length)
+				results = new Collider2D[results.Length * 2];
+			Array.Resize(ref results, count);
+			colliders.Value = results;
 		}
 	}
 }
